@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using ElviVia;
+using Cyleno.ESX.XmlFramework;
+using CommonTools;
+
+namespace AgentProvider
+{
+	/// <summary>
+	/// Opened is false when the port was already open, so only ports this code opened get closed.
+	/// </summary>
+	public struct СFirewallPort
+	{
+		public readonly int Port;
+		public readonly bool IsOut;
+		public readonly bool Opened;
+
+		public СFirewallPort(int port, bool isOut, bool opened)
+		{
+			Port = port;
+			IsOut = isOut;
+			Opened = opened;
+		}
+	}
+
+	/// <summary>
+	/// Records the ports it opens and closes only those on Dispose.
+	/// </summary>
+	public class CEsxFirewall : IDisposable
+	{
+		CSshConnection _conn;
+		List<СFirewallPort> _openedPorts;
+
+		public CEsxFirewall(CSshConnection conn)
+		{
+			_conn = conn;
+			_openedPorts = new List<СFirewallPort>();
+		}
+
+		public void OpenServerPort(int port)
+		{
+			using (var soap = GetPerlSOAP(_conn))
+			{
+				LogFile.AppendToLog(1, "Opening incomming port {0}", port);
+				_openedPorts.Add(CheckAndOpenPortIn(soap, port));
+			}
+		}
+
+		public void OpenClientPort(int serverPort)
+		{
+			using (var soap = GetPerlSOAP(_conn))
+			{
+				LogFile.AppendToLog(1, "Opening outgoing port {0}", serverPort);
+				_openedPorts.Add(CheckAndOpenPortOut(soap, serverPort));
+			}
+		}
+
+		static СFirewallPort CheckAndOpenPortOut(PerlSoapProtocol prot, int port)
+		{
+			if (!ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.CheckOut, port))
+			{
+				ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.OpenOut, port);
+				return new СFirewallPort(port, true, true);
+			}
+
+			return new СFirewallPort(port, true, false);
+		}
+
+		static СFirewallPort CheckAndOpenPortIn(PerlSoapProtocol prot, int port)
+		{
+			if (!ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.CheckIn, port))
+			{
+				ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.OpenIn, port);
+				return new СFirewallPort(port, false, true);
+			}
+
+			return new СFirewallPort(port, false, false);
+		}
+
+		void ClosePorts()
+		{
+			using (var soap = GetPerlSOAP(_conn))
+			{
+				// If one close fails, the loop stops and the list is not cleared.
+				foreach (СFirewallPort port in _openedPorts)
+				{
+					if (port.Opened)
+					{
+						if (port.IsOut)
+						{
+							ESXManager.CommandFirewall(soap, ESXManager.FirewallOperations.CloseOut, port.Port);
+						}
+						else
+						{
+							ESXManager.CommandFirewall(soap, ESXManager.FirewallOperations.CloseIn, port.Port);
+						}
+					}
+				}
+			}
+
+			_openedPorts.Clear();
+		}
+
+		static PerlSoapProtocol GetPerlSOAP(CSshConnection conn)
+		{
+			try
+			{
+				var f = new LibFactory(conn);
+
+				// A machine-wide mutex per host serializes only the start of the SOAP protocol,
+				// not its use.
+				using (new MachineMutex("perlsoap", conn.HostName, true))
+				{
+					return f.StartSoapProtocol();
+				}
+			}
+			catch (Exception e)
+			{
+				throw new CommonException(e, "Faied to start PerlSoap protocol");
+			}
+
+		}
+
+
+		#region IDisposable Members
+
+		public void Dispose()
+		{
+			ClosePorts();
+		}
+		#endregion
+	}
+}

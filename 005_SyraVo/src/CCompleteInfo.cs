@@ -1,0 +1,15 @@
+namespace SyraVo
+{
+    /// <summary>
+    /// Complete information
+    /// </summary>
+    public class CCompleteInfo
+    {
+        /// <summary>
+        /// Holds no data; only its type is carried.
+        /// </summary>
+        public CCompleteInfo()
+        {
+        }
+    }
+}

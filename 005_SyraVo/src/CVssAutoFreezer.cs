@@ -1,0 +1,130 @@
+using System;
+using VimApi;
+using DBManager;
+using CommonTools;
+using AgentProvider;
+using IxreRex;
+
+namespace SyraVo
+{
+    public class CVssAutoFreezer : IDisposable
+    {
+        private CVssFreezer _vssFreezer;
+        private bool _ignoreErrors;
+        private CDBSessionInfo _taskSess;
+
+        /// <summary>
+        /// Freezes guest writes on construction and thaws them on Dispose; when errors are ignored,
+        /// a failure is recorded on the task session and the backup continues unfrozen.
+        /// </summary>
+        public CVssAutoFreezer(string vmName, VirtualMachinePowerState vmPowerState, CGuestOs vmGuestOs, CVssOptions options, CDBSessionInfo taskSess)
+        {
+            _ignoreErrors = options.IgnoreErrors;
+            _taskSess = taskSess;
+
+            try
+            {
+                if (!options.Enabled)
+                { // vss freeze disabled
+                    LogFile.AppendToLog(1, "VSSFreezer: Cyleno VSS freeze is not enabled for the VM \"{0}\"", vmName);
+                    return;
+                }
+
+                if (vmPowerState != VirtualMachinePowerState.poweredOn)
+                {
+                    LogFile.AppendToLog(1, "VSSFreezer: Cyleno VSS freeze is not needed for powered off or suspended VM");
+                    return;
+                }
+
+                CheckForVssAvailiable(vmGuestOs);
+
+                if (options.Credentials != null)
+                {
+                    _vssFreezer = new CVssFreezer(vmGuestOs, options.Credentials.UserName, options.Credentials.GetPassword());
+                }
+                else
+                {
+                    _vssFreezer = new CVssFreezer(vmGuestOs, string.Empty, string.Empty);
+                }
+                _vssFreezer.Freeze();
+
+            }
+            catch (Exception e)
+            {
+                CommonTools.CCatcher.Write(e);
+                // Dispose thaws a freezer that was created before the failure.
+                Dispose();
+                if (_ignoreErrors)
+                {
+                    _taskSess.SetVssFailed(e);
+                }
+                else
+                {
+                    throw;
+                }
+            }
+        }
+
+        public static void CheckForVssAvailiable(CGuestOs guestOs)
+        {
+            LogFile.AppendToLog(1, "VSSFreezer: Validating Cyleno VSS availability for the VM");
+
+            if (guestOs.State != CGuestOs.EState.RUNNING)
+            {
+                throw new CommonException("Failed to perform Cyleno VSS freeze: VM guest OS state is\"{0}\"", guestOs.State.ToString());
+            }
+
+            if (guestOs.ToolsStatus != VirtualMachineToolsStatus.toolsOk)
+            {
+                throw new CommonException("Failed to perform Cyleno VSS freeze: VMware tools status is \"{0}\"", guestOs.ToolsStatus.ToString());
+            }
+
+            // Only the listed Windows server guest types are accepted; any other guest ID fails
+            // the check.
+            if (guestOs.Id != CGuestOs.EId.WIN2K8R2_64
+                && guestOs.Id != CGuestOs.EId.WINNETENTERPRISE_64
+                && guestOs.Id != CGuestOs.EId.WINNETENTERPRISE
+                && guestOs.Id != CGuestOs.EId.WINNETSTANDARD
+                && guestOs.Id != CGuestOs.EId.WINNETSTANDARD_64
+                && guestOs.Id != CGuestOs.EId.WINNETDATACENTER
+                && guestOs.Id != CGuestOs.EId.WINNETDATACENTER_64
+                && guestOs.Id != CGuestOs.EId.WIN2K
+                && guestOs.Id != CGuestOs.EId.WIN2K8
+                && guestOs.Id != CGuestOs.EId.WIN2K8_64
+                )
+            {
+                throw new CommonException("Failed to perform Cyleno VSS freeze: guest OS \"{0}\" is not supported", guestOs.Id.ToString());
+            }
+        }
+
+        public void Dispose()
+        {
+            if (_vssFreezer != null)
+            {
+                try
+                {
+                    _vssFreezer.Unfreeze();
+                }
+                catch (Exception e)
+                {
+                    CommonTools.CCatcher.Write(e);
+                    if (_ignoreErrors)
+                    {
+                        _taskSess.SetVssFailed(e);
+                    }
+                    else
+                    {
+                        throw;
+                    }
+                }
+                finally
+                {
+                    // Released and cleared even if thawing throws, so a second Dispose does
+                    // nothing.
+                    _vssFreezer.Dispose();
+                    _vssFreezer = null;
+                }
+            }
+        }
+    }
+}
