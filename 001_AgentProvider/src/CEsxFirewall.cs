@@ -57,9 +57,9 @@ namespace AgentProvider
 
 		static СFirewallPort CheckAndOpenPortOut(PerlSoapProtocol prot, int port)
 		{
-			if (!ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.CheckOut, port))
+			if (!ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.IsPortOpenOut, port))
 			{
-				ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.OpenOut, port);
+				ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.OpenPortOut, port);
 				return new СFirewallPort(port, true, true);
 			}
 
@@ -68,9 +68,9 @@ namespace AgentProvider
 
 		static СFirewallPort CheckAndOpenPortIn(PerlSoapProtocol prot, int port)
 		{
-			if (!ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.CheckIn, port))
+			if (!ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.IsPortOpenIn, port))
 			{
-				ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.OpenIn, port);
+				ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.OpenPortIn, port);
 				return new СFirewallPort(port, false, true);
 			}
 
@@ -88,11 +88,11 @@ namespace AgentProvider
 					{
 						if (port.IsOut)
 						{
-							ESXManager.CommandFirewall(soap, ESXManager.FirewallOperations.CloseOut, port.Port);
+							ESXManager.CommandFirewall(soap, ESXManager.FirewallOperations.ClosePortOut, port.Port);
 						}
 						else
 						{
-							ESXManager.CommandFirewall(soap, ESXManager.FirewallOperations.CloseIn, port.Port);
+							ESXManager.CommandFirewall(soap, ESXManager.FirewallOperations.ClosePortIn, port.Port);
 						}
 					}
 				}

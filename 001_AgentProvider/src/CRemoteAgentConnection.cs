@@ -13,6 +13,19 @@ namespace AgentProvider
         public event ProcessErrorDelegate OnProcessErrorEevnt;
         public event ChannelStateChangedDelegate OnChannelStateChangedEvent;
 
+        /// <summary>
+        /// The console control is also the source of the console's events; its three callbacks are
+        /// hooked here.
+        /// </summary>
+        public CRemoteAgentConnection(CylenoGuestAgentCtrlLib.ICylenoRemoteConsoleCtrl control)
+        {
+            _control = control;
+            _controlEvents = (CylenoGuestAgentCtrlLib.CylenoRemoteConsoleEvtClass)control;
+            _controlEvents.OnStdOutputEvt += RemoteEvents_OnStdOutputEvt;
+            _controlEvents.OnStdErrorEvt += RemoteEvents_OnStdErrorEvt;
+            _controlEvents.OnChannelStateChangedEvt += RemoteEvents_OnChannelStateChangedEvt;
+        }
+
         private void RemoteEvents_OnStdOutputEvt(string bstrData)
         {
             if (null != OnProcessOutputEvent)

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Data;
-using CylenoKernelCE;
 using CommonTools;
 
 namespace DBManager

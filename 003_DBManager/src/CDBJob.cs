@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Data;
-using CylenoKernelCE;
 using CommonTools;
 
 namespace DBManager

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Data;
 using System.Collections;
 
 namespace DBManager

@@ -272,10 +272,10 @@ namespace DBManager {
                             BackupsToDelete.Add(BBackupToDelete);
                     }
 
-                    foreach (BackupsRow BackupsToModifyed in hr.GetModifyedBackups())
+                    foreach (BackupsRow BBackupToModifyed in hr.GetModifyedBackups())
                     {
-                        if (!BackupsToModifyed.Contains(BackupsToModifyed))
-                            BackupsToModifyed.Add(BackupsToModifyed);
+                        if (!BackupsToModifyed.Contains(BBackupToModifyed))
+                            BackupsToModifyed.Add(BBackupToModifyed);
                     }
                 }
                 JobsToDelete.AddRange(foldersBjob);

@@ -488,7 +488,14 @@ namespace DBManager {
         }
         
         public void FillCell(global::System.Data.DataTable table, global::System.Guid rowId, string column) {
-            DBService.Select(this.SqlConnection, table, rowId, column);
+            if (global::CommonTools.SOptions.Instance.WorkWithoutSQL) {
+                using (MainDs stored = this.ReadLocalStorage()) {
+                    table.Rows.Find(rowId)[column] = stored.Tables[table.TableName].Rows.Find(rowId)[column];
+                }
+            }
+            else {
+                DBService.Select(this.SqlConnection, table, rowId, column);
+            }
             this.AcceptChanges();
             this.i_LastSeen = this.LastUpdateCount();
         }
@@ -515,6 +522,11 @@ namespace DBManager {
             localHost.SetipNull();
             localHost.Setparent_idNull();
             this.Hosts.AddHostsRow(localHost);
+            OptionsRow version30 = this.Options.NewOptionsRow();
+            version30.id = VERSION30_ID;
+            version30.name = "update_version30";
+            version30.value = CDBUpdateVersion30.Results.Complete.ToString();
+            this.Options.AddOptionsRow(version30);
             this.AcceptChanges();
         }
         

@@ -990,6 +990,15 @@ namespace DBManager
 		/// </summary>
 		public void FillTable(System.Data.DataTable table)
 		{
+			if (SOptions.Instance.WorkWithoutSQL)
+			{
+				using (MainDs stored = this.ReadLocalStorage())
+				{
+					table.Merge(stored.Tables[table.TableName], false, System.Data.MissingSchemaAction.Ignore);
+				}
+				return;
+			}
+
 			using (System.Data.SqlClient.SqlCommand c = new System.Data.SqlClient.SqlCommand())
 			{
 				c.CommandType = System.Data.CommandType.Text;
@@ -1011,6 +1020,12 @@ namespace DBManager
 		/// </summary>
 		protected int LastUpdateCount()
 		{
+			// The local XML storage keeps no change log
+			if (SOptions.Instance.WorkWithoutSQL)
+			{
+				return 0;
+			}
+
 			using (System.Data.SqlClient.SqlCommand c = new System.Data.SqlClient.SqlCommand())
 			{
 				c.CommandType = System.Data.CommandType.StoredProcedure;

@@ -30,13 +30,13 @@ namespace SyraVo
 				case CDBJob.EType.Backup:
 					return new CMethodNetBackup();
 
-				case CDBJob.EType.BackupCopyVcb:
+				case CDBJob.EType.VcbBackup:
 					return new CMethodVcbBackup();
 
-				case CDBJob.EType.ReplicationNetwork:
+				case CDBJob.EType.Replica:
 					return new CMethodNetReplica();
 
-				case CDBJob.EType.ReplicationVcb:
+				case CDBJob.EType.VcbReplica:
 					return new CMethodVcbReplica();
 
 				default:
@@ -131,7 +131,7 @@ namespace SyraVo
 			if (vmTasks.Count == 0)
 			{
 				_jobSess.SetOperation("");
-				_jobSess.SetResult(CDBSession.EResultType.Success, "There are no objects to backup");
+				_jobSess.SetResult(CDBSession.EResultType.Info, "There are no objects to backup");
 				return;
 			}
 
@@ -320,7 +320,7 @@ namespace SyraVo
 				// the first object checks; replicas check on every VM.
 				if (previousBackup == null && !_jobSess.IsRetryMode)
 				{
-					if (currentBackup.JobType == CDBJob.EType.Backup || currentBackup.JobType == CDBJob.EType.BackupCopyVcb)
+					if (currentBackup.JobType == CDBJob.EType.Backup || currentBackup.JobType == CDBJob.EType.VcbBackup)
 					{
 						if (_jobSess.CurrentObject == 1)
 						{
@@ -439,7 +439,7 @@ namespace SyraVo
 							}
 							else
 							{
-								taskSess.Complete(CDBSessionInfo.EStatus.Error, CCatcher.FormatMessage(e));
+								taskSess.Complete(CDBSessionInfo.EStatus.Failed, CCatcher.FormatMessage(e));
 								_method.CompleteObjectBackup(true);
 								throw;
 							}
@@ -453,7 +453,7 @@ namespace SyraVo
 			}
 			catch (Exception ee)
 			{
-				taskSess.Complete(CDBSessionInfo.EStatus.Error, CCatcher.FormatMessage(ee));
+				taskSess.Complete(CDBSessionInfo.EStatus.Failed, CCatcher.FormatMessage(ee));
 				throw;
 			}
 
@@ -516,9 +516,9 @@ namespace SyraVo
 					// The stop flag is re-read on every progress event, so a termination cancels a
 					// copy in progress instead of waiting for the next file.
 					_job.LoadControl();
-					if (_job.Control == CDBJob.EControl.Terminate)
+					if (_job.Control == CDBJob.EControl.Stop)
 					{
-						_jobSess.Status = CDBSession.EStatus.Terminated;
+						_jobSess.Status = CDBSession.EStatus.Stopping;
 						_jobSess.Save();
 						_method.Terminate();
 						_source.AbortSession(_method);
@@ -649,7 +649,7 @@ namespace SyraVo
 			}
 			if (retainCycles == 0)
 			{
-				_jobSess.SetResult(CDBSession.EResultType.Success, "The Backup has been cleaned");
+				_jobSess.SetResult(CDBSession.EResultType.Info, "The Backup has been cleaned");
 			}
 		}
 
@@ -794,9 +794,9 @@ namespace SyraVo
 		private void CheckStop()
 		{
 			_job.LoadControl();
-			if (_job.Control == CDBJob.EControl.Terminate)
+			if (_job.Control == CDBJob.EControl.Stop)
 			{
-				_jobSess.Status = CDBSession.EStatus.Terminated;
+				_jobSess.Status = CDBSession.EStatus.Stopping;
 				_jobSess.Save();
 				throw new TerminatedByUserException();
 			}
@@ -934,8 +934,8 @@ namespace SyraVo
 		{
 			for (MainDs.ObjectsInBackupsRow row = lastOIB; row != null; row = row.PrevObjectInBackups)
 			{
-				if (row.state != (int)CDBObjectInBackup.EState.None && 
-					row.state != (int)CDBObjectInBackup.EState.Backup)
+				if (row.state != (int)CDBObjectInBackup.EState.Nothing && 
+					row.state != (int)CDBObjectInBackup.EState.Nothing)
 				{
 					throw new CommonTools.CommonException("Cannot process the VM because the target VM state is \"{0}\".", (CDBObjectInBackup.EState)row.state);
 				}

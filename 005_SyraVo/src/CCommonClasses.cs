@@ -358,7 +358,7 @@ namespace SyraVo
                 var backupFileName = oibRow.filename;
                 // A separate client is started here, not TargetClient, because _targetHost and
                 // _compressionLevel are only set during a backup run.
-                using (var dbSCC = ClientFactoryEx.StartClient(_job.GetTargetHost(), false, GetAgentLogName()))
+                using (var dbSCC = ClientFactoryEx.StartClient(_job.GetTargetHost(), !_job.IsReplica(), GetAgentLogName()))
                 {
                     dbSCC.CompressionLevel = _job.GetOptions().CompressionLevel;
 
@@ -391,7 +391,7 @@ namespace SyraVo
                         vbkOIB.filename,
                         vrbOIB.backup_id.ToString(), vrbOIB.object_id.ToString(), vrbOIB.id.ToString());
                 
-                using (var dbSCC = ClientFactoryEx.StartClient(_job.GetTargetHost(), false, GetAgentLogName()))
+                using (var dbSCC = ClientFactoryEx.StartClient(_job.GetTargetHost(), !_job.IsReplica(), GetAgentLogName()))
                 {
                     dbSCC.CompressionLevel = _job.GetOptions().CompressionLevel;
 
@@ -496,14 +496,14 @@ namespace SyraVo
             {
                 RollbackFileName = vrbOIB.FileName;
 
-                _vrbOIB.State = CDBObjectInBackup.EState.Creating;
+                _vrbOIB.State = CDBObjectInBackup.EState.Initializing;
                 _vrbOIB.DBManager.Save();
                             
                 string backupSummary = TargetClient.Tar2Text(vbkOIB.FileName, GetInsideDirectoryName(_vm, _sourceHost), @"summary.xml");
 
                 TargetClient.Text2Tar(backupSummary, vrbOIB.FileName, GetInsideDirectoryName(_vm, _sourceHost), @"summary.xml");
                             
-                _vrbOIB.State = CDBObjectInBackup.EState.Created;
+                _vrbOIB.State = CDBObjectInBackup.EState.Nothing;
                 _vrbOIB.DBManager.Save();
             }
 

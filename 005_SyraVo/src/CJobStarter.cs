@@ -63,7 +63,7 @@ namespace SyraVo
                     catch (Exception e)
                     {
                         CCatcher.Write(e);
-                        session.SetResult(CDBSession.EResultType.Failed, CCatcher.FormatMessage(e));
+                        session.SetResult(CDBSession.EResultType.Error, CCatcher.FormatMessage(e));
                     }
                     finally
                     {
@@ -116,11 +116,18 @@ namespace SyraVo
 
         /// <summary>
         /// Copies the session, its task sessions and the job into a new manager and saves them in
-        /// one UpdateData call.
+        /// one UpdateData call. The run's other unsaved rows (backups, objects in backups,
+        /// objects, licensed hosts, retention deletions) are merged in first, so the backup chain
+        /// is kept for the next run.
         /// </summary>
         public static void UpdateWithoutSQL(CDBSession session, CDBJob dbJob)
         {
             CDBManager dbManager = new CDBManager();
+            System.Data.DataSet changes = session.DBManager.MainDS.GetChanges();
+            if (changes != null)
+            {
+                dbManager.MainDS.Merge(changes);
+            }
             CDBSession.CopyFrom(dbManager, session);
             
             foreach (CDBSessionInfo taskSess in session.GetTaskSessions())

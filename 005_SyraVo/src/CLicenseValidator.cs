@@ -47,9 +47,9 @@ namespace SyraVo
 				// Behind a vCenter every managed host is listed, so the entry is found by name and
 				// always counted as Standard; a direct connection reports only its own host.
 				if (host.GetSoapConnHost().IsVc())
-					LicenseHost(FindInfoByHostName(hi, host.Name), CDBLicensedHost.EEdition.Standard);
+					LicenseHost(FindInfoByHostName(hi, host.Name), CDBLicensedHost.EEdition.Licensed);
 				else
-					LicenseHost(hi[0], IsFreeHostEdition(conn)? CDBLicensedHost.EEdition.Free: CDBLicensedHost.EEdition.Standard);
+					LicenseHost(hi[0], IsFreeHostEdition(conn)? CDBLicensedHost.EEdition.Free: CDBLicensedHost.EEdition.Licensed);
 			}
 		}
 
@@ -75,9 +75,9 @@ namespace SyraVo
 					return;
 				}
 				
-				if (CDBLicensedHost.CalcCPU(_man, CDBLicensedHost.EEdition.Standard) + info.Cpu <= GetIntProperty ("Number of CPUs"))
+				if (CDBLicensedHost.CalcCPU(_man, CDBLicensedHost.EEdition.Licensed) + info.Cpu <= GetIntProperty ("Number of CPUs"))
 				{
-					CDBLicensedHost.Create(_man, info.Uuid, info.Name, info.Cpu, CDBLicensedHost.EEdition.Standard);
+					CDBLicensedHost.Create(_man, info.Uuid, info.Name, info.Cpu, CDBLicensedHost.EEdition.Licensed);
 					return;
 				}
 

@@ -73,7 +73,7 @@ namespace SyraVo
         /// </summary>
         private string GetTargetDir(bool isScPath)
         {
-            HostSystem host = (HostSystem) _targetHierarchy.HostsAndDatastores().GetChild(_job.GetTargetHost().Reference, CEntity.EType.Host, true);
+            HostSystem host = (HostSystem) _targetHierarchy.HostsAndDatastores().GetChild(_job.GetTargetHost().Reference, CEntity.EType.HostSystem, true);
             Datastore ds = (Datastore) host.GetChild(_job.GetOptions().DatastoreReference, CEntity.EType.Datastore, true);
             // The VM reference is part of the folder name, so two VMs with the same name still get
             // separate replica folders.
@@ -101,7 +101,7 @@ namespace SyraVo
                 else
                 {
                     LogFile.AppendToLog("This is full backup - delete the whole directory - it is useless without full backup");
-                    string dir = Path.GetDirectoryName(lastBackup.filename);
+                    string dir = _targetFileComm.GetDir(lastBackup.filename);
                     if (_targetFileComm.IsExists(dir))
                     {
                         LogFile.AppendToLog(1, "Deleting directory \"{0}\"", dir);
@@ -131,7 +131,7 @@ namespace SyraVo
 
                     // A rollback left in SavePrevious state was interrupted while being filled, so
                     // its contents are not replayed; it is only deleted.
-                    if (vrbOIB.state != (int)CDBObjectInBackup.EState.SavePrevious)
+                    if (vrbOIB.state != CDBObjectInBackup.EState.Initializing)
                     {
                         BackupSummary summ = BackupSummary.LoadFromText(summText);
 
@@ -222,20 +222,20 @@ namespace SyraVo
 
                 // The state is saved as SavePrevious before copying, so a crash mid-copy leaves a
                 // marker that Repair recognises and skips.
-                _vrbOIB.State = (int)CDBObjectInBackup.EState.SavePrevious;
+                _vrbOIB.State = CDBObjectInBackup.EState.Initializing;
                 _vrbOIB.DBManager.Save();
 
                 SaveControlledFiles(TargetClient, vbkOIB.FileName, vrbOIB.FileName);
 
                 // The state returns to Okay only after every controlled file is in the rollback.
-                _vrbOIB.State = (int)CDBObjectInBackup.EState.Okay;
+                _vrbOIB.State = CDBObjectInBackup.EState.Nothing;
                 _vrbOIB.DBManager.Save();
             }
 
             _summary = new BackupSummary();
             // The end time stays at MaxValue until the run completes.
             _summary.Summary.AddSummaryRow(_job.Name, vbkOIB.CreationTime, DateTime.MaxValue, 0, 0, jobSess.Id, dbCurrBackup.Id, _job.Id, BackupFileName, CDBBackupFile.EType.Full, RollbackFileName, false, string.Empty);
-            _summary.Object.AddObjectRow(_summary.Summary[0], (int)CDBObjectInBackup.EState.Okay, _vm.Name, _vm.Ref, 0, false, "", sourceHost.Name, _vm.Name, _vm.ResourcePool, _sourceHost.Id, true);
+            _summary.Object.AddObjectRow(_summary.Summary[0], (int)CDBObjectInBackup.EState.Nothing, _vm.Name, _vm.Ref, 0, false, "", sourceHost.Name, _vm.Name, _vm.ResourcePool, _sourceHost.Id, true);
 
             TargetClient.Text2Tar(_summary.SaveToString(), vbkOIB.FileName, "", "summary.xml");
         }
@@ -296,7 +296,7 @@ namespace SyraVo
                         VmConfigFile = _targetFileComm.CombinePath(_targetFileComm.GetDir(BackupFileName), Path.GetFileName(fullSourceVmPath));
                         LogFile.AppendToLog("Checking whether machine is already started");
                         Entity ent = _targetHierarchy.HostsAndVms();
-                        HostSystem host = (HostSystem) ent.GetChild(_job.GetTargetHost().Reference, CEntity.EType.Host, true);
+                        HostSystem host = (HostSystem) ent.GetChild(_job.GetTargetHost().Reference, CEntity.EType.HostSystem, true);
                         CVm target_vm = CHierarchyHelper.FindVmByVmxScPath(ent, VmConfigFile);
                         // The config cannot be overwritten while the replica is running or
                         // suspended on the target host, so the run stops here.
@@ -385,7 +385,7 @@ namespace SyraVo
                         if (target_vm == null)
                         {
                             // find datacenter
-                            HostSystem host = (HostSystem) ent.GetChild(_job.GetTargetHost().Reference, CEntity.EType.Host, true);
+                            HostSystem host = (HostSystem) ent.GetChild(_job.GetTargetHost().Reference, CEntity.EType.HostSystem, true);
                             Datacenter dc = (Datacenter) host.GetParent(CEntity.EType.Datacenter);
                             Datacenter vmfc = (Datacenter) _targetHierarchy.FoldersAndVms().GetChild(dc.Ref, CEntity.EType.Datacenter, true);
                             Folder vmFolder = (Folder) CHierarchyHelper.GetFirstChildByName(vmfc, "vm", false);

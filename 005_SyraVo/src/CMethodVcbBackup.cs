@@ -56,7 +56,7 @@ namespace SyraVo
                 RollbackFileName = _vrbOIB.FileName;
 
                 //state: processing
-                _vrbOIB.State = CDBObjectInBackup.EState.STATE_PROCESSING;
+                _vrbOIB.State = CDBObjectInBackup.EState.Initializing;
                 _vrbOIB.DBManager.Save();
 
 				// The rollback archive gets a copy of the summary.xml that is still inside the
@@ -65,7 +65,7 @@ namespace SyraVo
 				TargetClient.Text2Tar(state_file, vrbOIB.FileName, GetInsideDirectoryName(_vm, _sourceHost), "summary.xml");
 
                 //state: ready
-                _vrbOIB.State = CDBObjectInBackup.EState.STATE_READY;
+                _vrbOIB.State = CDBObjectInBackup.EState.Nothing;
                 _vrbOIB.DBManager.Save();
             }
             #endregion

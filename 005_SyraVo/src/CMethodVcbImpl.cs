@@ -132,15 +132,15 @@ namespace SyraVo
       {
         if (file.IsFlatVmdk())
         {
-          return new HookPolicy(HookPolicy.EAction.Copy, Path.GetFileName(file.SourceFilename), BackupClientUtil.GetTargetForMirror(backupFileName, Path.GetFileName(file.TargetFilename)), file.Size);
+          return new HookPolicy(HookPolicy.EAction.Add, Path.GetFileName(file.SourceFilename), BackupClientUtil.GetTargetForMirror(backupFileName, Path.GetFileName(file.TargetFilename)), file.Size);
         }
         if (SReplicaHelper.IsControlledExt(file.SourceFilename))
         {
-          return new HookPolicy(HookPolicy.EAction.MonitoredCopy, Path.GetFileName(file.SourceFilename), Path.GetFileName(file.TargetFilename), file.Size);
+          return new HookPolicy(HookPolicy.EAction.Pass, Path.GetFileName(file.SourceFilename), Path.GetFileName(file.TargetFilename), file.Size);
         }
         else
         {
-          return new HookPolicy(HookPolicy.EAction.MonitoredCopy, Path.GetFileName(file.SourceFilename), BackupClientUtil.GetTargetForMirror(backupFileName, Path.GetFileName(file.TargetFilename)), file.Size);
+          return new HookPolicy(HookPolicy.EAction.Pass, Path.GetFileName(file.SourceFilename), BackupClientUtil.GetTargetForMirror(backupFileName, Path.GetFileName(file.TargetFilename)), file.Size);
         }
       }
       else
@@ -151,7 +151,7 @@ namespace SyraVo
         {
           if (file.IsToBackup)
           {
-            return new HookPolicy(HookPolicy.EAction.Copy, Path.GetFileName(file.SourceFilename), BackupClientUtil.GetTargetName(backupFileName, insideDir, Path.GetFileName(file.TargetFilename), compression), file.Size);
+            return new HookPolicy(HookPolicy.EAction.Add, Path.GetFileName(file.SourceFilename), BackupClientUtil.GetTargetName(backupFileName, insideDir, Path.GetFileName(file.TargetFilename), compression), file.Size);
           }
           else
           {
@@ -160,7 +160,7 @@ namespace SyraVo
         }
         else
         {
-          return new HookPolicy(HookPolicy.EAction.MonitoredCopy, Path.GetFileName(file.SourceFilename), BackupClientUtil.GetTargetName(backupFileName, insideDir, Path.GetFileName(file.TargetFilename), compression), file.Size);
+          return new HookPolicy(HookPolicy.EAction.Pass, Path.GetFileName(file.SourceFilename), BackupClientUtil.GetTargetName(backupFileName, insideDir, Path.GetFileName(file.TargetFilename), compression), file.Size);
         }
       }
     }

@@ -47,19 +47,19 @@ namespace SyraVo
             {
                 RollbackFileName = _vrbOIB.FileName;
 
-                _vrbOIB.State = (int)DBManager.CDBObjectInBackup.EState.SavePrevious;
+                _vrbOIB.State = DBManager.CDBObjectInBackup.EState.Initializing;
                 _vrbOIB.DBManager.Save();
 
                 SaveControlledFiles(TargetClient, vbkOIB.FileName, vrbOIB.FileName);
 
-                _vrbOIB.State = (int)DBManager.CDBObjectInBackup.EState.Okay;
+                _vrbOIB.State = DBManager.CDBObjectInBackup.EState.Nothing;
                 _vrbOIB.DBManager.Save();
             }
 
             _summary = new ManagerLib.BackupSummary();
             _summary.Summary.AddSummaryRow(_job.Name, vbkOIB.CreationTime, DateTime.MaxValue, 0, 0, jobSess.Id, dbCurrBackup.Id, _job.Id,
                 BackupFileName, DBManager.CDBBackupFile.EType.Full, RollbackFileName, false, string.Empty);
-            _summary.Object.AddObjectRow(_summary.Summary[0], (int)DBManager.CDBObjectInBackup.EState.Okay, _vm.Name,
+            _summary.Object.AddObjectRow(_summary.Summary[0], (int)DBManager.CDBObjectInBackup.EState.Nothing, _vm.Name,
                                 _vm.Ref, 0, false, "", srcHost.Name, _vm.Name, _vm.ResourcePool, _sourceHost.Id, true);
 
             TargetClient.Text2Tar(_summary.SaveToString(), vbkOIB.FileName, "", "summary.xml");
@@ -134,7 +134,7 @@ namespace SyraVo
                 CommonTools.LogFile.AppendToLog(1, "Upload updated files");
                 foreach (HookPolicy t in _vcbMethodImpl.Policies)
                 {
-                    if (t.Action == HookPolicy.EAction.Rename && SReplicaHelper.IsControlledExt(t.SourceFilename))
+                    if (t.Action == HookPolicy.EAction.Pass && SReplicaHelper.IsControlledExt(t.SourceFilename))
                     {
                         string fullSourceVmPath = fsppath + t.SourceFilename;
                         string fullTargetBackupPath = _targetFileComm.CombinePath(_targetFileComm.GetDir(BackupFileName), Path.GetFileName(t.SourceFilename));

@@ -80,7 +80,7 @@ namespace SyraVo
             CDBBackup backupRow = new CDBBackup(_dbManager, backup);
 
             // check for FileSystem copy job
-            if (backupRow.JobType == CDBJob.EType.FileSystemCopy)
+            if (backupRow.JobType == CDBJob.EType.FileCopy)
             {
                 throw new CommonException("Wrong job type: cannot mount result of FileSystem copy job");
             }
@@ -205,7 +205,7 @@ namespace SyraVo
             CDBBackup backupRow = new CDBBackup(_dbManager, backup);
 
             // check for FileSystem copy job
-            if (backupRow.JobType == CDBJob.EType.FileSystemCopy)
+            if (backupRow.JobType == CDBJob.EType.FileCopy)
             {
                 throw new CommonException("Wrong job type: cannot mount result of FileSystem copy job");
             }

@@ -55,7 +55,7 @@ namespace SyraVo
 				_operationStatusView.SetStatus( msg );
                 // Marks the item as in failover and saves it at once so other operations see it as
                 // busy while the disks are patched.
-                oIB.state = (int)CDBObjectInBackup.EState.InFailover;
+                oIB.state = (int)CDBObjectInBackup.EState.Busy;
 				_dbManager.MainDS.UpdateData();
 				CDBHost hostOfBackup = CDBHost.Get( _dbManager, backupORow.host_id );
                 CDBHost hostOfOIB = CDBHost.Get( _dbManager, oIB.BObjectsRow.host_id );
@@ -173,7 +173,7 @@ namespace SyraVo
 							conn.SetVmCustomConfigOption(vm.Ref, "uuid.action", "keep");
 							conn.PowerOn(vm.Ref, 600000); // 10 minutes
                         }
-                        oobState = CDBObjectInBackup.EState.Started;
+                        oobState = CDBObjectInBackup.EState.Failover;
                     }
                     finally // end off use client
                     {

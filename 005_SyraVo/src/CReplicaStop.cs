@@ -5,7 +5,7 @@ using DBManager;
 using System.IO;
 using AgentProvider;
 using IxreRex;
-using DBManager.MainDs;
+using static DBManager.MainDs;
 using Cyleno.ESX.XmlFramework;
 using ManagerLib;
 
@@ -48,7 +48,7 @@ namespace SyraVo
 			_operationStatusView.EnableCloseButton(false);
 
 			// Only a replica in the Running state can be undone.
-			if (oib.state != (int)CDBObjectInBackup.EState.Running)
+			if (oib.state != (int)CDBObjectInBackup.EState.Failover)
 				throw new CommonException("Selected state ({0}) is not running", oib.id);
 
 			if (CDBObjectInBackup.IsLocked(_dbManager, oib))
@@ -60,7 +60,7 @@ namespace SyraVo
 			{
 				// The interim state is saved at once, so other jobs see the item as busy during
 				// the rollback.
-				oib.state = (int)CDBObjectInBackup.EState.RestorePointsUpdate;
+				oib.state = (int)CDBObjectInBackup.EState.Busy;
 				_dbManager.MainDS.UpdateData();
 
 				CDBHost vmHost = CDBHost.Get(_dbManager, oib.BObjectsRow.host_id);
@@ -208,7 +208,7 @@ namespace SyraVo
 
 				// Normal is set only when every step above has succeeded; on error the catch below
 				// restores the old state.
-				oib.state = (int)CDBObjectInBackup.EState.Normal;
+				oib.state = (int)CDBObjectInBackup.EState.Nothing;
 				_dbManager.MainDS.UpdateData();
 
 				LogFile.AppendToLog(LogFile.LM_INFO, "Replica \"{0}\" ({{{1}}}) has been stopped sucessfully", oib.BObjectsRow.object_name, oib.id);

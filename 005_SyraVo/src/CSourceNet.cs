@@ -39,7 +39,7 @@ namespace SyraVo
             if (host.IsVc())
             {
                 CDBHost esxHost = CDBHost.Get(host.DbManager, vm.Host.Name);
-                if ((esxHost.IsEsx() && esxHost.GetActualProtocol() == CDBHost.EProtocol.Soap))
+                if ((esxHost.IsEsx() && esxHost.GetActualProtocol() == CDBHost.EProtocol.Ssh))
                 {
                     _vmHost = esxHost;
                 }

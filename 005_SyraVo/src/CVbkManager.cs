@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using CommonTools;
 using AgentProvider;
-using AgentProvider.AgentClientProtocol;
+using static AgentProvider.AgentClientProtocol;
 using DBManager;
 using ManagerLib;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using DBManager;
 using CommonTools;
-using DBManager.MainDs;
+using static DBManager.MainDs;
 using IxreRex;
 
 namespace SyraVo
@@ -152,7 +152,7 @@ namespace SyraVo
 			if (System.Text.RegularExpressions.Regex.IsMatch(jobTask.ObjectID, ".{8}-.{4}-.{4}-.{4}-.{12}"))
 			{
 				jobSess.SetOperation("Retrieving host \"{0}\" objects", jobTask.ObjectHost.Name);
-				vmList.AddRange(CHierarchyHelper.SearchByType<CVm>(rootEntity, CEntity.EType.Vm));
+				vmList.AddRange(CHierarchyHelper.SearchByType<CVm>(rootEntity, CEntity.EType.VirtualMachine));
 			}
 			else // managed object (id) specified
 			{
@@ -169,7 +169,7 @@ namespace SyraVo
 				}
 				else if (managedObject is CContainerEntity)
 				{
-					vmList.AddRange(CHierarchyHelper.SearchByType<CVm>(managedObject, CEntity.EType.Vm));
+					vmList.AddRange(CHierarchyHelper.SearchByType<CVm>(managedObject, CEntity.EType.VirtualMachine));
 				}
 				else
 				{

@@ -69,7 +69,7 @@ namespace SyraVo
         {
             LogFile.AppendToLog(1, "VSSFreezer: Validating Cyleno VSS availability for the VM");
 
-            if (guestOs.State != CGuestOs.EState.RUNNING)
+            if (guestOs.State != CGuestOs.EState.Running)
             {
                 throw new CommonException("Failed to perform Cyleno VSS freeze: VM guest OS state is\"{0}\"", guestOs.State.ToString());
             }
@@ -81,16 +81,12 @@ namespace SyraVo
 
             // Only the listed Windows server guest types are accepted; any other guest ID fails
             // the check.
-            if (guestOs.Id != CGuestOs.EId.WIN2K8R2_64
-                && guestOs.Id != CGuestOs.EId.WINNETENTERPRISE_64
-                && guestOs.Id != CGuestOs.EId.WINNETENTERPRISE
-                && guestOs.Id != CGuestOs.EId.WINNETSTANDARD
-                && guestOs.Id != CGuestOs.EId.WINNETSTANDARD_64
-                && guestOs.Id != CGuestOs.EId.WINNETDATACENTER
-                && guestOs.Id != CGuestOs.EId.WINNETDATACENTER_64
-                && guestOs.Id != CGuestOs.EId.WIN2K
-                && guestOs.Id != CGuestOs.EId.WIN2K8
-                && guestOs.Id != CGuestOs.EId.WIN2K8_64
+            if (guestOs.Id != CGuestOs.EId.winNetEnterprise64Guest
+                && guestOs.Id != CGuestOs.EId.winNetEnterpriseGuest
+                && guestOs.Id != CGuestOs.EId.winNetStandardGuest
+                && guestOs.Id != CGuestOs.EId.winNetStandard64Guest
+                && guestOs.Id != CGuestOs.EId.win2000ServGuest
+                && guestOs.Id != CGuestOs.EId.winLonghornGuest
                 )
             {
                 throw new CommonException("Failed to perform Cyleno VSS freeze: guest OS \"{0}\" is not supported", guestOs.Id.ToString());

@@ -39,17 +39,17 @@ namespace SyraVo
       CDBHost.EProtocol hostProtocol = host.GetActualProtocol();
       switch (hostProtocol)
       {
-        case CDBHost.EProtocol.localhost:
+        case CDBHost.EProtocol.Local:
           return new CLocalAgentOptions(GetTransferOptions(host), name);
         // With NFC, both the SOAP connection and the transfer options come from the host returned
         // by GetSoapConnHost, not from the host given.
-        case CDBHost.EProtocol.nfc:
+        case CDBHost.EProtocol.Nfc:
           if(allowNfc == false)
             throw new CommonException("Can't create NfcAgentOptions because NFC protocol is not allowed");
           return new CNfcAgentOptions(SSoapConnection.Create(host.GetSoapConnHost()), GetTransferOptions(host.GetSoapConnHost()), name);
-        case CDBHost.EProtocol.ssh:
+        case CDBHost.EProtocol.Ssh:
           return new CSshAgentOptions(SSshConnection.Create(host), GetTransferOptions(host), name);
-        case CDBHost.EProtocol.windows:
+        case CDBHost.EProtocol.RemoteWin:
           // The Windows agent logs on with the credentials kept in SshCreds.
           return new CWinAgentOptions(host.Name, host.SshCreds.User, host.SshCreds.Password, GetTransferOptions(host), name);
 

@@ -156,10 +156,10 @@ namespace SyraVo
         {
             LogFile.AppendToLog(1, "Reading summary from \"{0}\"", oib.filename);
             string dir = string.Empty;
-            // Only Backup and VMRecovery jobs keep their summary inside the object's inside_dir;
+            // Only Backup and VcbBackup jobs keep their summary inside the object's inside_dir;
             // other job types read it from the archive root.
             if (oib.BackupsRow.job_type == (int)DBManager.CDBJob.EType.Backup ||
-                oib.BackupsRow.job_type == (int)DBManager.CDBJob.EType.VMRecovery)
+                oib.BackupsRow.job_type == (int)DBManager.CDBJob.EType.VcbBackup)
             {
                 dir = oib.inside_dir;
             }

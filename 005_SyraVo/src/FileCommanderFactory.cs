@@ -31,7 +31,7 @@ namespace SyraVo
 
 			switch (proto)
 			{
-				case CDBHost.EProtocol.Win:
+				case CDBHost.EProtocol.Local:
 					return new WinFileCommander();
 					
 				case CDBHost.EProtocol.Nfc:
@@ -45,7 +45,7 @@ namespace SyraVo
 				case CDBHost.EProtocol.Ssh:
 					return new LinFileCommander(SSshConnection.Create(host));
 
-				case CDBHost.EProtocol.WinRemote:
+				case CDBHost.EProtocol.RemoteWin:
 					return new RemoteWinFileCommander(host);
 
 				default:

@@ -120,8 +120,55 @@ namespace SyraVo
 		
 	}
 	//--------------------------------------------------------------------------
+	/// <summary>
+	/// Runs vcbMounter on a remote VCB proxy through the remote console service; its output and
+	/// the closing of the console channel take the place of the local process events.
+	/// </summary>
+	internal class RunVCBRemote : RunVCBBase
+	{
+		private string _server;
+		private AgentProvider.CRemoteStarter.Creds _creds;
+		private AgentProvider.CRemoteAgentConnection _conn;
 
-	//--------------------------------------------------------------------------
+		//---------------------------------------------
+		public RunVCBRemote(string filename, string workDir, string args, int timeout, string server, AgentProvider.CRemoteStarter.Creds creds)
+			: base(filename, workDir, args, timeout)
+		{
+			_server = server;
+			_creds = creds;
+		}
 
+		//---------------------------------------------
+		public override void Start(CSourceVcb.CVcbJob job)
+		{
+			_conn = AgentProvider.CRemoteStarter.StartCompRemotely(_server, _creds, null, _Filename, _Args, string.Empty, _WorkDir);
+
+			_conn.OnProcessOutputEvent += delegate(string source, string output)
+			{
+				foreach (string line in output.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+					FireOnDataEvent(line);
+			};
+			_conn.OnChannelStateChangedEvent += delegate(string source, AgentProvider.EChannelState state, string data)
+			{
+				if (state != AgentProvider.EChannelState.Ready)
+					FireOnExitEvent();
+			};
+
+			//store pid
+			job.PID = _conn.Start(_Args);
+			job.Started.Set();
+		}
+
+		public override void Dispose()
+		{
+			if (_conn != null)
+			{
+				_conn.Dispose();
+				_conn = null;
+			}
+
+			base.Dispose();
+		}
+	}
 	//--------------------------------------------------------------------------
 }

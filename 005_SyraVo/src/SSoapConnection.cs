@@ -31,10 +31,10 @@ namespace SyraVo
 			// Host types other than vCenter, ESX and ESXi are left unchanged.
 			switch (host.Type)
 			{
-				case CDBHost.EType.VirtualCenter:
+				case CDBHost.EType.VC:
 					UpdateVc(host, conn, conn.ViewHost());
 					break;
-				case CDBHost.EType.Esx:
+				case CDBHost.EType.ESX:
 				case CDBHost.EType.ESXi:
 					UpdateEsx(host, conn);
 					break;
@@ -74,12 +74,12 @@ namespace SyraVo
 				CDBHost h = CDBHost.Find(vcHost.DbManager, e.Name);
 
 				if (null == h)
-					h = CDBHost.Create (vcHost.DbManager, e.Name, e.Ref, e.ProductLineId == "esx"? CDBHost.EType.Esx: CDBHost.EType.ESXi);
+					h = CDBHost.Create (vcHost.DbManager, e.Name, e.Ref, e.ProductLineId == "esx"? CDBHost.EType.ESX: CDBHost.EType.ESXi);
 
 				h.SetParent(vcHost);
 				// The type is set again for hosts found by name, since their product line can
 				// change.
-				h.Type = e.ProductLineId == "esx" ? CDBHost.EType.Esx : CDBHost.EType.ESXi;
+				h.Type = e.ProductLineId == "esx" ? CDBHost.EType.ESX : CDBHost.EType.ESXi;
 				h.Info = e.FullName;
 				h.Reference = e.Ref;
 				h.SetApiVersionFromString(e.ApiVersion);
@@ -91,14 +91,14 @@ namespace SyraVo
 			switch (type)
 			{
 				case CSoapConnection.EHostType.Esx:
-					host.Type = CDBHost.EType.Esx;
+					host.Type = CDBHost.EType.ESX;
 					break;
 				case CSoapConnection.EHostType.ESXi:
 				case CSoapConnection.EHostType.ESXiEmbeded:
 					host.Type = CDBHost.EType.ESXi;
 					break;
 				case CSoapConnection.EHostType.Vc:
-					host.Type = CDBHost.EType.VirtualCenter;
+					host.Type = CDBHost.EType.VC;
 					break;
 				default:
 					throw new CommonException("Unknown host type {0}", type.ToString());
@@ -111,7 +111,7 @@ namespace SyraVo
 
 			// Contacts the host only when its API version was never recorded, so usually no
 			// connection is made.
-			if (connHost.IsSoapCompatible() && connHost.ApiVersion == CDBHost.EApiVersion.Undefined)
+			if (connHost.IsSoapCompatible() && connHost.ApiVersion == CDBHost.EApiVersion.Unknown)
 			{
 				using (CSoapConnection conn = Create(connHost))
 				{

@@ -56,6 +56,11 @@ namespace ElviVia
             {
                 throw new PerlSoapException(String.Format("Error stream: {0}", str_StdError));
             }
+
+            if (b_Closed && b_Starting)
+            {
+                throw new PerlSoapException(String.Format("Channel has been closed: {0}", sb_Data));
+            }
         }
 
 		/// <summary>
@@ -239,9 +244,9 @@ namespace ElviVia
             b_Closed = true;
             LogFile.AppendToLog(LogFile.Severity.Debug,"PerlSoap Channel closed");
             Close();
-            // Releases a pending ExecuteRequest, which then sees b_Closed and throws; co_Ready is
-            // not set here, so WaitReady still waits for its timeout.
+            // Releases a pending ExecuteRequest or WaitReady, which then sees b_Closed and throws.
             co_ExecComplete.Set();
+            co_Ready.Set();
         }
 
         public void OnChannelEOF()

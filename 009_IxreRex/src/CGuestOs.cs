@@ -113,7 +113,7 @@ namespace IxreRex
       {
         return new CGuestOs(EId.notSet, "", EFamily.OtherGuestFamily, 0, "", EState.Unknown, "", "", new List<CNicInfo>());
       }
-      XmlDocument doc = CXmlEx.FromString(str);
+      XmlNode doc = CXmlEx.FromString(str).DocumentElement;
 
       // Each missing node falls back to its default name before Enum.Parse runs; a node holding a
       // name that is not a member still makes Enum.Parse throw.
@@ -136,15 +136,16 @@ namespace IxreRex
     public string AsString()
     {
       XmlDocument doc = new XmlDocument();
+      XmlNode root = doc.AppendChild(doc.CreateElement("GuestOs"));
 
-      CXmlEx.GenerateNode(doc, "Id", _id.ToString());
-      CXmlEx.GenerateNode(doc, "Name", _name.ToString());
-      CXmlEx.GenerateNode(doc, "ToolsStatus", _toolsStatus.ToString());
-      CXmlEx.GenerateNode(doc, "ToolsVersion", _toolsVersion.ToString());
-      CXmlEx.GenerateNode(doc, "State", _state.ToString());
-      CXmlEx.GenerateNode(doc, "HostName", _hostName.ToString());
-      CXmlEx.GenerateNode(doc, "IpAddress", _ipAddress);
-      CXmlEx.GenerateNode(doc, "Family", _family.ToString());
+      CXmlEx.GenerateNode(root, "Id", _id.ToString());
+      CXmlEx.GenerateNode(root, "Name", _name.ToString());
+      CXmlEx.GenerateNode(root, "ToolsStatus", _toolsStatus.ToString());
+      CXmlEx.GenerateNode(root, "ToolsVersion", _toolsVersion.ToString());
+      CXmlEx.GenerateNode(root, "State", _state.ToString());
+      CXmlEx.GenerateNode(root, "HostName", _hostName.ToString());
+      CXmlEx.GenerateNode(root, "IpAddress", _ipAddress);
+      CXmlEx.GenerateNode(root, "Family", _family.ToString());
 
       return CXmlEx.ToString(doc);
     }

@@ -362,7 +362,7 @@ namespace IxreRex
 			catch (System.Exception exception)
 			{
 				throw new CommonTools.CommonException(exception,
-					"Invalid SoapPath link: '{}'.", link);
+					"Invalid SoapPath link: '{0}'.", link);
 			}
 		}
 

@@ -1,5 +1,4 @@
 namespace VimApi {
-    [System.Xml.Serialization.XmlSerializerAssemblyAttribute(AssemblyName = "VimService.XmlSerializers, Version=1.0.0.0, Culture=neutral, PublicKeyToken=51dedda70072fa3c")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "2.0.50727.42")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]

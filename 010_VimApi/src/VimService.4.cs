@@ -7,13 +7,6 @@ namespace VimApi {
     using System.ComponentModel;
     
     
-    /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "2.0.50727.42")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Web.Services.WebServiceBindingAttribute(Name="VimBinding", Namespace="urn:vim2")]
-    [System.Xml.Serialization.XmlSerializerAssemblyAttribute(AssemblyName="VimService.XmlSerializers, Version=1.0.0.0, Culture=neutral, PublicKeyToken=51" +
-        "dedda70072fa3c")]
     public partial class VimService : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         public void EndUpdateSnmpConfig(System.IAsyncResult asyncResult) {

@@ -115,7 +115,7 @@ namespace Cyleno.Controls
 
                             // Every kept entry goes into FileSystemItems, but only directories
                             // become child nodes.
-                            if (item.Type == FileSystemType.DirEntry)
+                            if (item.Type == FileSystemType.Folder)
                             {
                                 Nodes.Add(new ESXDirectoryNode((ESXDirectoryInfo)item));
                             }

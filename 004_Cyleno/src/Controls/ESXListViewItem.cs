@@ -65,7 +65,7 @@ namespace Cyleno.Controls
             // The list's columns must follow the same order for the same flags.
             if ((_columnsVisible & ViewESXColumns.Type) == ViewESXColumns.Type)
             {
-                if (_fileSystemItem.Type == FileSystemType.Directory)
+                if (_fileSystemItem.Type == FileSystemType.Folder)
                     SubItems.Add( _fileSystemItem.ToTypeString() );
                 else
                     SubItems.Add( FileInfoRetriever.GetType(_fileSystemItem.Name) );

@@ -1385,7 +1385,7 @@ namespace Cyleno.Controls
             // fixed indexes from FileSystemImageIndex; files get an icon per extension that is
             // fetched once and cached by key.
             int ret = _fileSystemImageIndex.File;
-            if (parFsi.Type == FileSystemType.Dirrectory)
+            if (parFsi.Type == FileSystemType.Folder)
             {
                 ret = _fileSystemImageIndex.Folder;
                 if (parFsi.SymLink)
@@ -2454,7 +2454,7 @@ namespace Cyleno.Controls
                     ESXListViewItem current = listViewFileSystem.SelectedItems[0] as ESXListViewItem;
                     // Properties act on the first selected item only; the menu item is enabled
                     // only for a single selection.
-                    FormRights fr = new FormRights(current.Name, current.FileSystemItem.Type == FileSystemType.Dirrectory, current.FileSystemItem.RightsRaw, current.FileSystemItem.Owner, current.FileSystemItem.Group);
+                    FormRights fr = new FormRights(current.Name, current.FileSystemItem.Type == FileSystemType.Folder, current.FileSystemItem.RightsRaw, current.FileSystemItem.Owner, current.FileSystemItem.Group);
                     if (fr.ShowDialog() == DialogResult.OK)
                     {
                         // Nothing is sent unless a value changed or recursion was requested.
@@ -2467,7 +2467,7 @@ namespace Cyleno.Controls
                             {
                                 // Lets the window repaint after the dialog closes, before a
                                 // possibly long series of remote calls.
-                                Application.DoEvents();
+                                System.Windows.Forms.Application.DoEvents();
                                 SetRights(current.FileSystemItem,
                                                                          fr.Permissions,
                                                                          fr.FileOwner,
@@ -2532,7 +2532,7 @@ namespace Cyleno.Controls
             {
                 if (_parentDirectory != null)
                 {
-                    FormRights fr = new FormRights(_parentDirectoryNode.Name, _parentDirectory.Type == FileSystemType.Dirrectory, _parentDirectoryNode.Directory.RightsRaw, _parentDirectoryNode.Directory.Owner, _parentDirectoryNode.Directory.Group);
+                    FormRights fr = new FormRights(_parentDirectoryNode.Name, _parentDirectory.Type == FileSystemType.Folder, _parentDirectoryNode.Directory.RightsRaw, _parentDirectoryNode.Directory.Owner, _parentDirectoryNode.Directory.Group);
                     if (fr.ShowDialog() == DialogResult.OK)
                     {
                         if (fr.Permissions != _parentDirectoryNode.Directory.RightsRaw
@@ -2543,7 +2543,7 @@ namespace Cyleno.Controls
                             try
                             {
 
-                                Application.DoEvents();
+                                System.Windows.Forms.Application.DoEvents();
                                 SetRights(_parentDirectoryNode.Directory,
                                                                          fr.Permissions,
                                                                          fr.FileOwner,

@@ -736,7 +736,7 @@ namespace Cyleno.Controls
         private int GetIndex(ESXFileSystemInfo parFsi)
         {
             int index = _fileSystemImageIndex.File;
-            if (parFsi.Type == FileSystemType.Directory)
+            if (parFsi.Type == FileSystemType.Folder)
             {
                 index = _fileSystemImageIndex.Folder;
                 if (parFsi.SymLink)
@@ -1687,7 +1687,7 @@ namespace Cyleno.Controls
                 if (this.listViewFileSystem.SelectedItems.Count > 0)
                 {
                     ESXListViewItem item = this.listViewFileSystem.SelectedItems[0] as ESXListViewItem;
-                    FormRights frm = new FormRights(item.Name, item.FileSystemItem.Type == FileSystemType.Directory,
+                    FormRights frm = new FormRights(item.Name, item.FileSystemItem.Type == FileSystemType.Folder,
                         item.FileSystemItem.RightsRaw, item.FileSystemItem.Owner, item.FileSystemItem.Group);
                     if (frm.ShowDialog() == DialogResult.OK)
                     {
@@ -1702,7 +1702,7 @@ namespace Cyleno.Controls
                             {
                                 // Lets the closed dialog repaint before the blocking calls to the
                                 // server start.
-                                Application.DoEvents();
+                                System.Windows.Forms.Application.DoEvents();
                                 SetRights(item.FileSystemItem, frm.Permissions, frm.FileOwner, frm.Group, frm.ApplyRecursively);
                             }
                             catch (Exception ex)
@@ -1765,7 +1765,7 @@ namespace Cyleno.Controls
             {
                 if (_parentDirectory != null)
                 {
-                    FormRights frm = new FormRights(_parentDirectoryNode.Name, _parentDirectory.Type == FileSystemType.Directory,
+                    FormRights frm = new FormRights(_parentDirectoryNode.Name, _parentDirectory.Type == FileSystemType.Folder,
                         ((ESXFileSystemInfo)_parentDirectoryNode.Directory).RightsRaw, ((ESXFileSystemInfo)_parentDirectoryNode.Directory).Owner,
                         ((ESXFileSystemInfo)_parentDirectoryNode.Directory).Group);
                     if (frm.ShowDialog() == DialogResult.OK)
@@ -1777,7 +1777,7 @@ namespace Cyleno.Controls
                         {
                             try
                             {
-                                Application.DoEvents();
+                                System.Windows.Forms.Application.DoEvents();
                                 SetRights(_parentDirectoryNode.Directory, frm.Permissions, frm.FileOwner, frm.Group, frm.ApplyRecursively);
                             }
                             catch (Exception ex)
@@ -2252,7 +2252,7 @@ namespace Cyleno.Controls
                             // by node text.
                             ESXDirectoryInfo dir = (n.Parent as ESXDirectoryNode).Directory;
 
-                            dir.DeleteSubItems(n.Text);
+                            dir.DeleteSubItems(new string[] { n.Text });
                         }
                     }
                     else if (irem is ESXListViewItem)
@@ -2262,12 +2262,12 @@ namespace Cyleno.Controls
                         if (dir != null)
                         {
                             ESXDirectoryInfo parent = dir.GetParent();
-                            parent.DeleteSubItems((irem as ESXListViewItem).Text);
+                            parent.DeleteSubItems(new string[] { (irem as ESXListViewItem).Text });
                         }
                         if (file != null)
                         {
                             ESXDirectoryInfo parent = file.GetDirectory();
-                            parent.DeleteSubItems((irem as ESXListViewItem).Text);
+                            parent.DeleteSubItems(new string[] { (irem as ESXListViewItem).Text });
                         }
                     }
                     else if (irem is ListViewItem)

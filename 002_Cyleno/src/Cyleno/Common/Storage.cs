@@ -60,7 +60,9 @@ namespace Cyleno.Common
         public override void Append(string str)
         {
             // The file is opened and closed on every call, so no handle stays open between writes.
-            using (StreamWriter fileWriter = m_fileInfo.AppendText())
+            // Access is shared, since CommonTools.LogFile writes the same file.
+            using (StreamWriter fileWriter = new StreamWriter(new FileStream(m_fileInfo.FullName, FileMode.Append,
+                       FileAccess.Write, FileShare.ReadWrite | FileShare.Delete)))
             {
                 fileWriter.Write(str);
             }
@@ -117,7 +119,7 @@ namespace Cyleno.Common
             {
                 // The wildcard mask also matches other names that share the prefix. The regex
                 // keeps only name.ext and name_N.ext.
-                if (Regex.IsMatch(logName, "^*\\\\" + fileNamePart + "(_\\d+)?\\" + fileExtensionPart + "$"))
+                if (Regex.IsMatch(logName, "[\\\\/]" + fileNamePart + "(_\\d+)?\\" + fileExtensionPart + "$"))
                 {
                     DateTime fileTime = File.GetLastWriteTime(logName);
 

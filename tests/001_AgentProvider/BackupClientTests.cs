@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using AgentProvider;
+using CommonTools;
+using Xunit;
+
+namespace Cyleno.Tests
+{
+	/// <summary>
+	/// The archive jobs of BackupClient, with both agents (the stand-in agent program) started on
+	/// this machine by CLocalAgentFactory.
+	/// </summary>
+	public class BackupClientTests : IDisposable
+	{
+		private readonly string _dir = Path.Combine(Path.GetTempPath(), "agents-" + Guid.NewGuid().ToString("N"));
+
+		public BackupClientTests()
+		{
+			Directory.CreateDirectory(_dir);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(_dir, true);
+		}
+
+		private string P(string name)
+		{
+			return Path.Combine(_dir, name);
+		}
+
+		internal static IAgentOptions Local()
+		{
+			return new CLocalAgentOptions(new TransferOpts(), "test");
+		}
+
+		[Fact]
+		public void BackupTwiceWithRollbackThenRestoresBothVersions()
+		{
+			string file = P("disk.vmdk"), vbk = P("vm.vbk"), vrb = P("vm1.vrb");
+			File.WriteAllText(file, "first");
+			using (BackupClient client = BackupClient.StartClientServer(Local(), Local(), false))
+			{
+				client.BackupFile(file, vbk, "vm", "disk.vmdk", "");
+				File.WriteAllText(file, "second version");
+				client.BackupFile(file, vbk, "vm", "disk.vmdk", vrb);
+
+				var list = client.GetFileDirectory(vbk);
+				Assert.Equal("vm/disk.vmdk", list.Single().Name.Trim());
+				Assert.Equal(14, list.Single().Size);
+
+				client.Restore(P("latest"), vbk, "vm", "disk.vmdk", null);
+				client.Restore(P("before"), vbk, "vm", "disk.vmdk", new[] { vrb });
+			}
+			Assert.Equal("second version", File.ReadAllText(P("latest")));
+			Assert.Equal("first", File.ReadAllText(P("before")));
+		}
+
+		[Fact]
+		public void TextIntoAndOutOfArchive()
+		{
+			// Longer than the 16 KiB after which CStringToStdioAdapter marks the text.
+			string text = "<summary>" + new string('x', 40000) + "</summary>";
+			using (BackupClient client = BackupClient.StartClient(Local()))
+			{
+				client.Text2Tar(text, P("vm.vbk"), "vm", "summary.xml");
+				Assert.Equal(text, client.Tar2Text(P("vm.vbk"), "vm", "summary.xml"));
+			}
+		}
+
+		[Fact]
+		public void BackupOfMissingFileFailsAndLeavesArchive()
+		{
+			string file = P("disk.vmdk"), vbk = P("vm.vbk");
+			File.WriteAllText(file, "first");
+			using (BackupClient client = BackupClient.StartClientServer(Local(), Local(), false))
+			{
+				client.BackupFile(file, vbk, "vm", "disk.vmdk", "");
+				var e = Assert.Throws<CommonException>(() => client.BackupFile(P("missing"), vbk, "vm", "other", ""));
+				Assert.Equal("Backup failed", e.Message);
+				Assert.StartsWith("Client error:", e.InnerException.Message);
+			}
+			using (BackupClient client = BackupClient.StartClient(Local()))
+			{
+				Assert.Equal("vm/disk.vmdk", client.GetFileDirectory(vbk).Single().Name.Trim());
+			}
+		}
+
+		[Fact]
+		public void RcmdBrowsesAndWritesFiles()
+		{
+			Directory.CreateDirectory(P("sub"));
+			File.WriteAllText(P("a.txt"), "12345");
+			WinRcmdProtocol rcmd = ((IWinRcmdFactory)new CLocalAgentFactory((CLocalAgentOptions)Local())).StartRcmd("svc");
+			using (rcmd)
+			{
+				var items = rcmd.BrowseDirectory(_dir);
+				Assert.Contains(items, i => i.IsDir && i.Name == "sub" && !i.HasSubDirs);
+				Assert.Contains(items, i => !i.IsDir && i.Name == "a.txt" && i.FileSize == 5);
+				rcmd.WriteTextFile(P("b.txt"), "one\ntwo");
+				Assert.Equal("one\ntwo", rcmd.ReadTextFile(P("b.txt")));
+				Assert.True(rcmd.IsFileExists(P("b.txt")));
+				Assert.False(rcmd.IsDirExists(P("none")));
+			}
+		}
+	}
+}

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using DBManager;
+
+namespace Cyleno.Tests.Engine
+{
+    /// <summary>
+    /// The catalogue in its default XML storage, where MainDs keeps it (under Mono in /usr/share).
+    /// A file already there is moved aside and put back at the end, so the engine's tests start
+    /// from a new database.
+    /// </summary>
+    public class EngineDatabase : IDisposable
+    {
+        public static readonly string DbFile = String.Format("{0}\\Cyleno\\FastSCP and Backup\\database.xml",
+            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
+
+        readonly string _saved = DbFile + ".before-engine-tests";
+
+        public EngineDatabase()
+        {
+            if (File.Exists(DbFile))
+            {
+                File.Delete(_saved);
+                File.Move(DbFile, _saved);
+            }
+        }
+
+        public CDBManager New()
+        {
+            File.Delete(DbFile);
+            return new CDBManager();
+        }
+
+        public static CDBJob NewJob(CDBManager man, string name, CDBJob.EType type, CDBHost target, string targetDir)
+        {
+            CDBJob job = CDBJob.Create(man, name, type, target);
+            job.TargetDir = targetDir;
+            job.TargetFile = "%JOBNAME%";
+            job.SetOptions(new BackupJobOptions());
+            job.SetScheduleOptions(new ScheduleOptions());
+            job.Save();
+            return job;
+        }
+
+        public void Dispose()
+        {
+            File.Delete(DbFile);
+            if (File.Exists(_saved))
+            {
+                File.Move(_saved, DbFile);
+            }
+        }
+    }
+}
+
+namespace Cyleno.Tests.Engine
+{
+    /// <summary>
+    /// The engine's tests share the database file, so they run one after another; they reach the
+    /// loopback SSH host and the stand-in VI host.
+    /// </summary>
+    [Xunit.CollectionDefinition("engine")]
+    public class EngineCollection : Xunit.ICollectionFixture<SshHost>
+    {
+    }
+}
