@@ -175,8 +175,6 @@ namespace AgentProvider
         protected void WaitUntilWorking(int timeout)
         {
             int reasonData = 0;
-            // Reset before waiting so a prompt from an earlier command cannot end this wait.
-            _workingEvent.Reset();
             // wait until service connected and server_ready
             CompletionReason res = WaitForCompletion(out reasonData, timeout, _workingEvent);
 
@@ -211,6 +209,9 @@ namespace AgentProvider
             _gatheredText = string.Empty;
             _gettingText = true;
             
+            // Reset before writing so a prompt from an earlier command cannot end the wait, while
+            // this command's prompt, however soon it comes, still does.
+            _workingEvent.Reset();
             Write(command);
             WaitUntilWorking(CMD_TIMEOUT);
 

@@ -94,8 +94,7 @@ namespace DBManager
 
 
 		/// <summary>
-		/// The values are stored as numbers in the row, and 4 is not used, so the existing numbers
-		/// must not change.
+		/// The values are stored as numbers in the row, so the existing numbers must not change.
 		/// </summary>
 		public enum EType
 		{
@@ -103,6 +102,7 @@ namespace DBManager
 			VC,
 			Linux,
 			Local,
+			ESXDirect,
 			Windows = 5,
             ESXi = 6
 		}

@@ -12,14 +12,12 @@ namespace DBManager {
             private FoldersDataTable tableFolders;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             internal FoldersRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableFolders = ((FoldersDataTable)(this.Table));
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid id {
                 get {
                     return ((global::System.Guid)(this[this.tableFolders.idColumn]));
@@ -34,7 +32,6 @@ namespace DBManager {
         public partial class Ssh_credsRow : global::System.Data.DataRow {
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string user {
                 get {
                     return ((string)(this[this.tableSsh_creds.userColumn]));
@@ -45,7 +42,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string rootpassword {
                 get {
                     if (this.IsrootpasswordNull()) {
@@ -61,7 +57,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool elevatetoroot {
                 get {
                     return ((bool)(this[this.tableSsh_creds.elevatetorootColumn]));
@@ -72,7 +67,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool savepassword {
                 get {
                     return ((bool)(this[this.tableSsh_creds.savepasswordColumn]));
@@ -83,7 +77,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public int timeout {
                 get {
                     try {
@@ -99,7 +92,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool adjust_firewall {
                 get {
                     return ((bool)(this[this.tableSsh_creds.adjust_firewallColumn]));
@@ -110,7 +102,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool auto_sudo {
                 get {
                     return ((bool)(this[this.tableSsh_creds.auto_sudoColumn]));
@@ -121,7 +112,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool enabled {
                 get {
                     return ((bool)(this[this.tableSsh_creds.enabledColumn]));
@@ -132,7 +122,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public HostsRow HostsRow {
                 get {
                     return ((HostsRow)(this.GetParentRow(this.Table.ParentRelations["Hosts_Ssh_creds"])));
@@ -143,85 +132,71 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool IspasswordNull() {
                 return this.IsNull(this.tableSsh_creds.passwordColumn);
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public void SetpasswordNull() {
                 this[this.tableSsh_creds.passwordColumn] = global::System.Convert.DBNull;
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool IsrootpasswordNull() {
                 return this.IsNull(this.tableSsh_creds.rootpasswordColumn);
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public void SetrootpasswordNull() {
                 this[this.tableSsh_creds.rootpasswordColumn] = global::System.Convert.DBNull;
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool IsportNull() {
                 return this.IsNull(this.tableSsh_creds.portColumn);
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public void SetportNull() {
                 this[this.tableSsh_creds.portColumn] = global::System.Convert.DBNull;
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool IsstartftportNull() {
                 return this.IsNull(this.tableSsh_creds.startftportColumn);
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public void SetstartftportNull() {
                 this[this.tableSsh_creds.startftportColumn] = global::System.Convert.DBNull;
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool IsendftportNull() {
                 return this.IsNull(this.tableSsh_creds.endftportColumn);
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public void SetendftportNull() {
                 this[this.tableSsh_creds.endftportColumn] = global::System.Convert.DBNull;
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool IstimeoutNull() {
                 return this.IsNull(this.tableSsh_creds.timeoutColumn);
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public void SettimeoutNull() {
                 this[this.tableSsh_creds.timeoutColumn] = global::System.Convert.DBNull;
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool IsbuffersizeNull() {
                 return this.IsNull(this.tableSsh_creds.buffersizeColumn);
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public void SetbuffersizeNull() {
                 this[this.tableSsh_creds.buffersizeColumn] = global::System.Convert.DBNull;
             }
@@ -295,14 +270,12 @@ namespace DBManager {
             private Folder_HostDataTable tableFolder_Host;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             internal Folder_HostRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableFolder_Host = ((Folder_HostDataTable)(this.Table));
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid id {
                 get {
                     return ((global::System.Guid)(this[this.tableFolder_Host.idColumn]));
@@ -313,7 +286,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid folder_id {
                 get {
                     return ((global::System.Guid)(this[this.tableFolder_Host.folder_idColumn]));
@@ -324,7 +296,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid host_id {
                 get {
                     return ((global::System.Guid)(this[this.tableFolder_Host.host_idColumn]));
@@ -335,7 +306,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public FoldersRow FoldersRow {
                 get {
                     return ((FoldersRow)(this.GetParentRow(this.Table.ParentRelations["Folders_Folder_Host"])));
@@ -346,7 +316,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public HostsRow HostsRow {
                 get {
                     return ((HostsRow)(this.GetParentRow(this.Table.ParentRelations["Hosts_Folder_Host"])));
@@ -367,14 +336,12 @@ namespace DBManager {
             private BObjectsDataTable tableBObjects;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             internal BObjectsRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableBObjects = ((BObjectsDataTable)(this.Table));
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid id {
                 get {
                     return ((global::System.Guid)(this[this.tableBObjects.idColumn]));
@@ -385,7 +352,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public int type {
                 get {
                     return ((int)(this[this.tableBObjects.typeColumn]));
@@ -396,7 +362,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid host_id {
                 get {
                     return ((global::System.Guid)(this[this.tableBObjects.host_idColumn]));
@@ -407,7 +372,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string object_name {
                 get {
                     return ((string)(this[this.tableBObjects.object_nameColumn]));
@@ -418,7 +382,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string object_id {
                 get {
                     return ((string)(this[this.tableBObjects.object_idColumn]));
@@ -429,7 +392,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string viobject_type {
                 get {
                     return ((string)(this[this.tableBObjects.viobject_typeColumn]));
@@ -440,7 +402,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string guest_os {
                 get {
                     return ((string)(this[this.tableBObjects.guest_osColumn]));
@@ -451,7 +412,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public HostsRow HostsRow {
                 get {
                     return ((HostsRow)(this.GetParentRow(this.Table.ParentRelations["Hosts_BObjects"])));
@@ -462,7 +422,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public ObjectsInBackupsRow[] GetObjectsInBackupsRows() {
                 if ((this.Table.ChildRelations["BObjects_ObjectsInBackups"] == null)) {
                     return new ObjectsInBackupsRow[0];
@@ -473,7 +432,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public ObjectsInJobsRow[] GetObjectsInJobsRows() {
                 if ((this.Table.ChildRelations["FK_BObjects_ObjectsInJobs"] == null)) {
                     return new ObjectsInJobsRow[0];
@@ -484,7 +442,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public BSessionInfoRow[] GetBSessionInfoRows() {
                 if ((this.Table.ChildRelations["BObjects_BSessionInfo"] == null)) {
                     return new BSessionInfoRow[0];
@@ -529,14 +486,12 @@ namespace DBManager {
             private ObjectsInJobsDataTable tableObjectsInJobs;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             internal ObjectsInJobsRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableObjectsInJobs = ((ObjectsInJobsDataTable)(this.Table));
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid id {
                 get {
                     return ((global::System.Guid)(this[this.tableObjectsInJobs.idColumn]));
@@ -547,7 +502,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid job_id {
                 get {
                     return ((global::System.Guid)(this[this.tableObjectsInJobs.job_idColumn]));
@@ -558,7 +512,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid object_id {
                 get {
                     try {
@@ -574,7 +527,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid folder_id {
                 get {
                     try {
@@ -590,7 +542,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string location {
                 get {
                     return ((string)(this[this.tableObjectsInJobs.locationColumn]));
@@ -601,7 +552,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public long approx_size {
                 get {
                     return ((long)(this[this.tableObjectsInJobs.approx_sizeColumn]));
@@ -612,7 +562,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string vss_options {
                 get {
                     return ((string)(this[this.tableObjectsInJobs.vss_optionsColumn]));
@@ -623,7 +572,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public BJobsRow BJobsRow {
                 get {
                     return ((BJobsRow)(this.GetParentRow(this.Table.ParentRelations["FK_BJobs_ObjectsInJobs"])));
@@ -634,7 +582,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public BObjectsRow BObjectsRow {
                 get {
                     return ((BObjectsRow)(this.GetParentRow(this.Table.ParentRelations["FK_BObjects_ObjectsInJobs"])));
@@ -645,7 +592,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public FoldersRow FoldersRow {
                 get {
                     return ((FoldersRow)(this.GetParentRow(this.Table.ParentRelations["FK_Folders_ObjectsInJobs"])));
@@ -656,25 +602,21 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool Isobject_idNull() {
                 return this.IsNull(this.tableObjectsInJobs.object_idColumn);
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public void Setobject_idNull() {
                 this[this.tableObjectsInJobs.object_idColumn] = global::System.Convert.DBNull;
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool Isfolder_idNull() {
                 return this.IsNull(this.tableObjectsInJobs.folder_idColumn);
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public void Setfolder_idNull() {
                 this[this.tableObjectsInJobs.folder_idColumn] = global::System.Convert.DBNull;
             }
@@ -686,14 +628,12 @@ namespace DBManager {
             private BackupsDataTable tableBackups;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             internal BackupsRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableBackups = ((BackupsDataTable)(this.Table));
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid id {
                 get {
                     return ((global::System.Guid)(this[this.tableBackups.idColumn]));
@@ -704,7 +644,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid linked_rollback {
                 get {
                     try {
@@ -720,7 +659,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.DateTime creation_time {
                 get {
                     return ((global::System.DateTime)(this[this.tableBackups.creation_timeColumn]));
@@ -731,7 +669,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool is_rollback {
                 get {
                     return ((bool)(this[this.tableBackups.is_rollbackColumn]));
@@ -742,7 +679,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid job_id {
                 get {
                     try {
@@ -758,7 +694,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string job_name {
                 get {
                     return ((string)(this[this.tableBackups.job_nameColumn]));
@@ -769,7 +704,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public int job_type {
                 get {
                     try {
@@ -785,7 +719,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid host_id {
                 get {
                     return ((global::System.Guid)(this[this.tableBackups.host_idColumn]));
@@ -796,7 +729,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string host_name {
                 get {
                     if (this.Ishost_nameNull()) {
@@ -812,7 +744,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string file_name {
                 get {
                     try {
@@ -828,7 +759,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public int version {
                 get {
                     return ((int)(this[this.tableBackups.versionColumn]));
@@ -839,7 +769,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public bool is_retry {
                 get {
                     return ((bool)(this[this.tableBackups.is_retryColumn]));
@@ -850,7 +779,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string stats {
                 get {
                     try {
@@ -866,7 +794,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public BackupsRow BackupsRowParent {
                 get {
                     return ((BackupsRow)(this.GetParentRow(this.Table.ParentRelations["FK_Backups_Backups"])));
@@ -877,7 +804,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public HostsRow HostsRow {
                 get {
                     return ((HostsRow)(this.GetParentRow(this.Table.ParentRelations["Hosts_Backups"])));
@@ -892,14 +818,12 @@ namespace DBManager {
         public partial class LicensedHostsRow : global::System.Data.DataRow {
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             internal LicensedHostsRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableLicensedHosts = ((LicensedHostsDataTable)(this.Table));
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid id {
                 get {
                     return ((global::System.Guid)(this[this.tableLicensedHosts.idColumn]));
@@ -910,7 +834,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string uuid {
                 get {
                     return ((string)(this[this.tableLicensedHosts.uuidColumn]));
@@ -921,7 +844,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string name {
                 get {
                     return ((string)(this[this.tableLicensedHosts.nameColumn]));
@@ -932,7 +854,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public short cpu {
                 get {
                     return ((short)(this[this.tableLicensedHosts.cpuColumn]));
@@ -943,7 +864,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public int type {
                 get {
                     return ((int)(this[this.tableLicensedHosts.typeColumn]));
@@ -964,14 +884,12 @@ namespace DBManager {
             private OptionsDataTable tableOptions;
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             internal OptionsRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableOptions = ((OptionsDataTable)(this.Table));
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public global::System.Guid id {
                 get {
                     return ((global::System.Guid)(this[this.tableOptions.idColumn]));
@@ -982,7 +900,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string name {
                 get {
                     return ((string)(this[this.tableOptions.nameColumn]));
@@ -993,7 +910,6 @@ namespace DBManager {
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
             public string value {
                 get {
                     return ((string)(this[this.tableOptions.valueColumn]));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using AgentProvider;
 using CommonTools;
+using IxreRex;
 
 namespace SyraVo
 {

@@ -131,7 +131,7 @@ namespace SyraVo
 
                     // A rollback left in SavePrevious state was interrupted while being filled, so
                     // its contents are not replayed; it is only deleted.
-                    if (vrbOIB.state != CDBObjectInBackup.EState.Initializing)
+                    if (vrbOIB.state != (int)CDBObjectInBackup.EState.Initializing)
                     {
                         BackupSummary summ = BackupSummary.LoadFromText(summText);
 

@@ -94,7 +94,7 @@ namespace SyraVo
                 // still expanded.
                 try
                 {
-                    CContainerEntity rootEntity = hierarchies.Get(jobTask.ObjectHost).RawDatacenterTree();
+                    CContainerEntity rootEntity = (CContainerEntity)hierarchies.Get(jobTask.ObjectHost).RawDatacenterTree();
                     List<CVmTask> vmTasks = BuildVmTasks(jobTask, rootEntity, job, jobSess);
                     foreach (CVmTask vmTask in vmTasks)
                     {

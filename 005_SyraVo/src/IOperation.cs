@@ -24,4 +24,7 @@ namespace SyraVo
     }
 
     public delegate void ProgressHandler(CProgressInfo info);
+    public delegate void CompleteHandler(CCompleteInfo info);
+    public delegate EConfirmFileReplace ConfirmationHandler(CConfirmationInfo info);
+    public delegate string CheckParentHandler(CCheckParentInfo info);
 }

@@ -27,7 +27,7 @@ namespace SyraVo
 
 				// Set and saved before the checks below, so a rejected restore also passes through
 				// the reset in finally.
-				objInBak.state	=	(int) OIB_STATE.OIB_STATE_RESTORE_NOW;
+				objInBak.state	=	(int) CDBObjectInBackup.EState.Restore;
 				dbManager.MainDS.UpdateData ();
 
 				IOperationProgressView opv = restoreItem.OperationProgress;
@@ -74,7 +74,7 @@ namespace SyraVo
 				// state to reset.
 				if (null != objInBak)
 				{
-					objInBak.state	=	(int) OIB_STATE.OIB_STATE_READY_TO_RESTORE;
+					objInBak.state	=	(int) CDBObjectInBackup.EState.Nothing;
 					dbManager.MainDS.UpdateData ();
 				}
 			}

@@ -46,14 +46,14 @@ namespace Cyleno.Backup
                         foreach (CDBSession storedJobSession in reRunningJobs)
                             if (storedJobSession.JobId == failedJobID)
                             {
-                                storedJobSession.SetResult(CDBSession.EResultType.Failed, "Job has failed unexpectedly");
+                                storedJobSession.SetResult(CDBSession.EResultType.Error, "Job has failed unexpectedly");
                                 storedJobSession.Complete();
                                 CDBSessionInfos taskSessions = storedJobSession.GetTaskSessions();
                                 foreach (CDBSessionInfo taskSession in taskSessions)
                                 {
                                     // Only pending tasks are closed; finished tasks keep their own
                                     // result.
-                                    if (taskSession.Status == CDBSessionInfo.EStatus.Pending)
+                                    if (taskSession.Status == CDBSessionInfo.EStatus.InProgress)
                                     {
                                         taskSession.Complete(CDBSessionInfo.EStatus.Failed);
                                     }

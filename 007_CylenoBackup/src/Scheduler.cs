@@ -116,7 +116,7 @@ namespace Cyleno.Backup
                 // Jobs are not run against a database that needs an upgrade.
                 CDBUpdateVersion30.Results needsUpdate = CDBUpdateVersion30.Get(m_dbManager);
 
-                if (needsUpdate != CDBUpdateVersion30.Results.UpToDate)
+                if (needsUpdate != CDBUpdateVersion30.Results.Complete)
                 {
                     if (printJobs)
                     {
@@ -206,9 +206,9 @@ namespace Cyleno.Backup
                     // the next cycle does not treat it as due again.
                     lock (dbManager.MainDS.LOCK_DB)
                     {
-                        job.Control = CDBJob.EControl.On;
+                        job.Control = CDBJob.EControl.Start;
                         // Preset the latest status
-                        job.LatestStatus = CDBSession.EStatus.Unknown;
+                        job.LatestStatus = CDBSession.EStatus.Empty;
                         ScheduleOptions optSchedule = job.GetScheduleOptions();
                         optSchedule.LatestRun = now;
                         job.SetScheduleOptions(optSchedule);

@@ -15,7 +15,8 @@ namespace IxreRex
 
     public static ManagedObjectReference CreateMor(VimApi.ManagedObjectReference mor)
     {
-      return CreateMor(mor.Value, mor.type);
+      // A null reference (an optional argument such as the host) stays null.
+      return mor == null ? null : CreateMor(mor.Value, mor.type);
     }
 
     public static ManagedObjectReference CreateMor(VimApi25.ManagedObjectReference mor)

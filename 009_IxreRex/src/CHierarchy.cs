@@ -234,6 +234,7 @@ namespace IxreRex
 			_snapshotFiles = vm.SnapshotFiles;
 			_GuestOs = vm.GuestOs;
 			_vmFolder = vm.VmFolder;
+			_datastores = vm.Datastores;
 		}
 
 		//--------------------------------------------------

@@ -146,15 +146,22 @@ namespace IxreRex
         }
 
         /// <summary>
-        /// The free ESXi edition is the embedded host whose API refuses changes (RestrictedVersion).
+        /// The free ESXi edition refuses every change made through the public API with the
+        /// RestrictedVersion fault; an empty update of the host's advanced options changes nothing
+        /// on any other host.
         /// </summary>
         public ELicenseEdition GetLicenseEdition()
         {
-            if (HostType == EHostType.ESXi || HostType == EHostType.ESXiEmbeded)
+            ManagedObjectReference options = (ManagedObjectReference)ReadProperty(MorFactory.Create(HostRef(), "HostSystem"), "HostSystem", "configManager.advancedOption");
+            try
             {
-                object edition = ReadProperty(MorFactory.Create(HostRef(), "HostSystem"), "HostSystem", "summary.config.product.licenseProductName");
-                if (edition is string && ((string)edition).IndexOf("free", StringComparison.OrdinalIgnoreCase) >= 0)
+                _service.UpdateOptions(options, new OptionValue[0]);
+            }
+            catch (Exception e)
+            {
+                if (!CServiceConnState.IsRetryableException(e))
                     return ELicenseEdition.LicenseEditionCylenoESXiFree;
+                throw;
             }
             return ELicenseEdition.LicenseEditionCylenoStandard;
         }
@@ -173,7 +180,7 @@ namespace IxreRex
         /// </summary>
         public EntityCollection ViewHost()
         {
-            EntityCollection ec = new EntityCollection();
+            List<SoapEntity> entities = new List<SoapEntity>();
             foreach (ObjectContent oc in LoadInventory(true, new string[] { "summary.config.product" }))
             {
                 SoapEntity e = new SoapEntity(null, oc.obj.Value, oc.obj.type, null, null);
@@ -201,7 +208,18 @@ namespace IxreRex
                             break;
                     }
                 }
-                ec.Add(e);
+                entities.Add(e);
+            }
+            // Parents before children: CollectionFilter moves children only to earlier entries.
+            EntityCollection ec = new EntityCollection();
+            while (entities.Count > 0)
+            {
+                List<SoapEntity> ready = entities.FindAll(delegate(SoapEntity e) { return e.ParentRef == null || ec.Contains(e.ParentRef) || !entities.Exists(delegate(SoapEntity p) { return p.Ref == e.ParentRef; }); });
+                foreach (SoapEntity e in ready)
+                {
+                    ec.Add(e);
+                    entities.Remove(e);
+                }
             }
             return ec;
         }

@@ -617,19 +617,7 @@ namespace VimApi {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vim2")]
     public partial class VirtualMachineSnapshotInfo : DynamicData {
         
-        private ManagedObjectReference currentSnapshotField;
-        
         private VirtualMachineSnapshotTree[] rootSnapshotListField;
-        
-        /// <remarks/>
-        public ManagedObjectReference currentSnapshot {
-            get {
-                return this.currentSnapshotField;
-            }
-            set {
-                this.currentSnapshotField = value;
-            }
-        }
         
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute("rootSnapshotList")]
@@ -653,17 +641,9 @@ namespace VimApi {
         
         private ManagedObjectReference snapshotField;
         
-        private ManagedObjectReference vmField;
-        
         private string nameField;
         
         private string descriptionField;
-        
-        private System.DateTime createTimeField;
-        
-        private VirtualMachinePowerState stateField;
-        
-        private bool quiescedField;
         
         private VirtualMachineSnapshotTree[] childSnapshotListField;
         
@@ -674,16 +654,6 @@ namespace VimApi {
             }
             set {
                 this.snapshotField = value;
-            }
-        }
-        
-        /// <remarks/>
-        public ManagedObjectReference vm {
-            get {
-                return this.vmField;
-            }
-            set {
-                this.vmField = value;
             }
         }
         
@@ -704,36 +674,6 @@ namespace VimApi {
             }
             set {
                 this.descriptionField = value;
-            }
-        }
-        
-        /// <remarks/>
-        public System.DateTime createTime {
-            get {
-                return this.createTimeField;
-            }
-            set {
-                this.createTimeField = value;
-            }
-        }
-        
-        /// <remarks/>
-        public VirtualMachinePowerState state {
-            get {
-                return this.stateField;
-            }
-            set {
-                this.stateField = value;
-            }
-        }
-        
-        /// <remarks/>
-        public bool quiesced {
-            get {
-                return this.quiescedField;
-            }
-            set {
-                this.quiescedField = value;
             }
         }
         

@@ -198,7 +198,7 @@ namespace CylenoAgent
 						if (!Serve(r, w, stream))
 							return;
 					}
-					catch (EndOfStreamException)
+					catch (IOException)
 					{
 						// The client agent went away without a word: its session is over.
 						return;
@@ -582,9 +582,10 @@ namespace CylenoAgent
 				case "freeSpace": FreeSpace(Program.ReadArg()); break;
 				case "version": using (Archive.Open(Program.ReadArg(), false)) _out.WriteLine(Archive.VERSION); break;
 				case "viSoapCreds": for (int i = 0; i < 5; i++) Program.ReadArg(); break;
+				case "mount": Mount(Program.ReadArg(), Program.ReadList(), Program.ReadList()); break;
 				default:
-					// backupDisk (VI datastore reads), mount and the VCB hook commands need a VI host,
-					// VCB and a file system driver, none of which this stand-in has.
+					// backupDisk (VI datastore reads) and the VCB hook commands need a VI host and VCB,
+					// which this stand-in has not.
 					throw new AgentException("Command \"{0}\" is not supported by this agent", cmd);
 			}
 			return true;
@@ -792,6 +793,34 @@ namespace CylenoAgent
 			using (Archive a = Archive.Open(archive, false))
 			using (Stream s = a.OpenRead(t.Name, out len))
 				WriteRemote(toFile, s, len);
+		}
+
+		/// <summary>
+		/// Mount (added for 005's CMountVm): with no file system driver here, each disk of the
+		/// archive, as it stood before the rollbacks (plain archive paths, applied in order), is
+		/// written to a local file, and its path is printed; the files go when the agent ends.
+		/// </summary>
+		void Mount(string vbk, List<string> rollbacks, List<string> vmdks)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "CylenoMount", Process.GetCurrentProcess().Id.ToString());
+			Directory.CreateDirectory(dir);
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (Directory.Exists(dir)) Directory.Delete(dir, true); };
+			foreach (string vmdk in vmdks)
+			{
+				string p = vmdk.Replace('\\', '/');
+				int slash = p.LastIndexOf('/');
+				var t = new Target { Compression = "", Dir = slash < 0 ? "" : p.Substring(0, slash), File = p.Substring(slash + 1), Archive = vbk };
+				string archive = FindState(t, rollbacks.Select(r => "fs::@" + r).ToList());
+				if (archive == null)
+					throw new AgentException("Disk \"{0}\" did not exist at that point", p);
+				string file = Path.Combine(dir, t.File);
+				long len;
+				using (Archive a = Archive.Open(archive, false))
+				using (Stream s = a.OpenRead(t.Name, out len))
+				using (FileStream f = File.Create(file))
+					Program.Copy(s, f, len, null);
+				_out.WriteLine(file);
+			}
 		}
 
 		/// <summary>

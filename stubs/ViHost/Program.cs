@@ -7,7 +7,8 @@
 // It answers the urn:vim2, urn:vim25 and urn:internalvim25 dialects alike.
 //
 // Usage: ViHost.exe --port N --datastore DIR --cert FILE.pfx [--cert-password P] [--user U] [--password P]
-//                   [--ds-name ds1] [--ds-uuid UUID] [--api 2.0.0] [--product esx|embeddedEsx|gsx]
+//                   [--ds-name ds1] [--ds-uuid UUID] [--api 2.0.0] [--product esx|embeddedEsx|gsx] [--restricted true]
+// --restricted true acts as the free edition: every change through urn:vim2 fails with RestrictedVersion.
 // It listens on 127.0.0.1 only and prints "ViHost listening on https://127.0.0.1:N/sdk" when ready;
 // every call is logged to stdout (user events as "LogUserEvent <ref> <message>").
 using System;
@@ -73,6 +74,8 @@ namespace ViHost
     {
         public string DsDir, DsName = "ds1", DsUuid, User = "root", Password = "", Api = "2.0.0", Product = "esx";
         public string HostName = "localhost", HostUuid = "44454c4c-0000-1000-8000-000000000001";
+        /// <summary>Free edition: changes through the public dialect (urn:vim2) fail with RestrictedVersion.</summary>
+        public bool Restricted;
         readonly object _lock = new object();
         readonly List<Vm> _vms = new List<Vm>();
         readonly Dictionary<string, TaskRec> _tasks = new Dictionary<string, TaskRec>();
@@ -255,6 +258,7 @@ namespace ViHost
                         case "hardware.cpuInfo.numCpuPackages": return new Val("xsd:short", null, "1");
                         case "hardware.systemInfo.uuid": return S(HostUuid);
                         case "summary.config.product": case "config.product": return new Val("AboutInfo", null, AboutXml());
+                        case "configManager.advancedOption": return M("OptionManager", "ha-adv-options");
                     }
                     break;
                 case "Datastore":
@@ -523,6 +527,8 @@ namespace ViHost
             return AllSnaps(owner).First(s => s.Id == id);
         }
 
+        static readonly string[] ReadOnly = { "RetrieveServiceContent", "RetrieveInternalContent", "Login", "Logout", "CurrentTime", "RetrieveProperties", "SearchDatastore_Task", "CancelTask" };
+
         static string PowerText(string p) { return p == "poweredOn" ? "Powered on" : p == "suspended" ? "Suspended" : "Powered off"; }
 
         /// <summary>Runs one SOAP method and returns the inner XML of its response element.</summary>
@@ -530,6 +536,8 @@ namespace ViHost
         {
             lock (_lock)
             {
+                if (Restricted && req.NamespaceURI == "urn:vim2" && Array.IndexOf(ReadOnly, method) < 0)
+                    throw new VimFault("RestrictedVersion", "fault.RestrictedVersion.summary");
                 if (method != "RetrieveServiceContent" && method != "RetrieveInternalContent" && method != "Login" && method != "CurrentTime"
                     && (session == null || !_sessions.Contains(session)))
                     throw new VimFault("NotAuthenticated", "The session is not authenticated.");
@@ -814,6 +822,7 @@ namespace ViHost
             _host.DsUuid = a.TryGetValue("ds-uuid", out v) ? v : "4a5b6c7d-00000000-0000-" + _host.DsName.GetHashCode().ToString("x8") + "0000";
             if (a.TryGetValue("api", out v)) _host.Api = v;
             if (a.TryGetValue("product", out v)) _host.Product = v;
+            if (a.TryGetValue("restricted", out v)) _host.Restricted = v == "true";
             _host.Scan();
             _cert = new X509Certificate2(a["cert"], a.TryGetValue("cert-password", out v) ? v : "", X509KeyStorageFlags.Exportable);
 

@@ -58,6 +58,33 @@ namespace Cyleno.Tests
 		}
 
 		[Fact]
+		public void PatchUndirAndDeleteKeepWhatTheyUndo()
+		{
+			string file = P("disk.vmdk"), vbk = P("vm.vbk"), vrb = P("vm1.vrb"), running = P("running.rbk");
+			File.WriteAllText(file, "first");
+			using (BackupClient client = BackupClient.StartClient(Local()))
+			{
+				client.BackupFile(file, vbk, "vm", "disk.vmdk", "");
+				File.WriteAllText(file, "second");
+				client.BackupFile(file, vbk, "vm", "disk.vmdk", vrb);
+
+				// back to the first state, keeping the second in the running rollback; then undone
+				client.Patch(vbk, "vm", "disk.vmdk", new[] { vrb }, running);
+				client.Restore(P("patched"), vbk, "vm", "disk.vmdk", null);
+				client.Undir(vbk, "vm", running);
+				client.Restore(P("undone"), vbk, "vm", "disk.vmdk", null);
+
+				// a file deleted with a rollback comes back from it
+				client.DeleteFromBackup(vbk, "vm", "disk.vmdk", P("del.rbk"));
+				Assert.Empty(client.GetFileDirectory(vbk));
+				client.Undir(vbk, "vm", P("del.rbk"));
+				Assert.Single(client.GetFileDirectory(vbk));
+			}
+			Assert.Equal("first", File.ReadAllText(P("patched")));
+			Assert.Equal("second", File.ReadAllText(P("undone")));
+		}
+
+		[Fact]
 		public void TextIntoAndOutOfArchive()
 		{
 			// Longer than the 16 KiB after which CStringToStdioAdapter marks the text.

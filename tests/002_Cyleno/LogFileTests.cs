@@ -132,8 +132,8 @@ namespace Cyleno.Tests
             Assert.Contains("disk gone", text);
 
             Log.Storage.Shift(2);
-            Assert.True(File.Exists(Path.Combine(_dir, "ValdeVio_1.log")));
-            Assert.Equal(0, new FileInfo(path).Length);
+            Assert.Contains("worker 3 line 49", File.ReadAllText(Path.Combine(_dir, "ValdeVio_1.log")));
+            Assert.DoesNotContain("worker 3 line 49", File.ReadAllText(path));
         }
     }
 }

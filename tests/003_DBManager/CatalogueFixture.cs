@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-namespace Cyleno.Tests.DBManager
+namespace Cyleno.Tests.Catalogue
 {
     /// <summary>
     /// The catalogue in its default XML storage lives where MainDs puts it: database.xml under the
@@ -19,9 +19,9 @@ namespace Cyleno.Tests.DBManager
 
         public CatalogueFixture()
         {
-            if (File.Exists(DbFile))
+            // A saved file left by an interrupted run is the one to keep
+            if (File.Exists(DbFile) && !File.Exists(_saved))
             {
-                File.Delete(_saved);
                 File.Move(DbFile, _saved);
             }
         }

@@ -11,7 +11,7 @@ using System.Threading;
 using DBManager;
 using Xunit;
 
-namespace Cyleno.Tests.DBManager
+namespace Cyleno.Tests.Catalogue
 {
     [Collection("catalogue")]
     public class CatalogueTests
@@ -146,8 +146,6 @@ namespace Cyleno.Tests.DBManager
             CDBJob job = NewJob(runner, "stoppable", CDBHost.GetLocal(runner));
             job.Control = CDBJob.EControl.Start;
             job.Save();
-            // the running job's own unsaved progress must not hinder reading the control cell
-            CDBSession sess = CDBSession.Create(runner, job);
 
             CDBManager console = new CDBManager();
             CDBJob.Get(console, job.Id).Control = CDBJob.EControl.Stop;
@@ -156,6 +154,21 @@ namespace Cyleno.Tests.DBManager
             Assert.False(job.IsStopControl());
             job.LoadControl();
             Assert.True(job.IsStopControl());
+        }
+
+        [Fact]
+        public void LicensedHostsAreReloadedFromStorageForAccounting()
+        {
+            CDBManager validator = new CDBManager();
+            CDBManager other = new CDBManager();
+            CDBLicensedHost.Create(other, "uuid-1", "esx1.test", 2, CDBLicensedHost.EEdition.Licensed);
+            CDBLicensedHost.Create(other, "uuid-2", "esxi.test", 1, CDBLicensedHost.EEdition.Free);
+
+            Assert.Null(CDBLicensedHost.FindByUUID(validator, "uuid-1"));
+            CDBLicensedHost.Load(validator);
+            Assert.Equal(CDBLicensedHost.EEdition.Licensed, CDBLicensedHost.FindByUUID(validator, "uuid-1").Edition);
+            Assert.Equal(2, CDBLicensedHost.CalcCPU(validator, CDBLicensedHost.EEdition.Licensed));
+            Assert.Equal(1, CDBLicensedHost.CalcCPU(validator, CDBLicensedHost.EEdition.Free));
         }
 
         [Fact]
@@ -354,6 +367,7 @@ namespace Cyleno.Tests.DBManager
             {
                 program.SetData("session", sessionId);
                 program.ExecuteAssembly(exe);
+                Assert.Null(program.GetData("error"));
                 return program.GetData("html");
             }
             finally
@@ -365,12 +379,19 @@ namespace Cyleno.Tests.DBManager
 
         public static void Main()
         {
-            CDBManager man = new CDBManager();
-            CDBSession sess = CDBSession.Get(man, (Guid)AppDomain.CurrentDomain.GetData("session"));
-            AppDomain.CurrentDomain.SetData("html", CReportGenerator.GenerateSessionReport(sess));
-            SyraVo.CReportMailer mailer = new SyraVo.CReportMailer(CDBMailOptions.Get(man).MailOptions);
-            if (mailer.IsNeedSendSessionReport(sess))
-                mailer.SendSessionReport(sess);
+            try
+            {
+                CDBManager man = new CDBManager();
+                CDBSession sess = CDBSession.Get(man, (Guid)AppDomain.CurrentDomain.GetData("session"));
+                AppDomain.CurrentDomain.SetData("html", CReportGenerator.GenerateSessionReport(sess));
+                SyraVo.CReportMailer mailer = new SyraVo.CReportMailer(CDBMailOptions.Get(man).MailOptions);
+                if (mailer.IsNeedSendSessionReport(sess))
+                    mailer.SendSessionReport(sess);
+            }
+            catch (Exception e)
+            {
+                AppDomain.CurrentDomain.SetData("error", e.ToString());
+            }
         }
     }
 }

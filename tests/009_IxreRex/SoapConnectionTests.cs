@@ -6,7 +6,7 @@ using CommonTools;
 using IxreRex;
 using Xunit;
 
-namespace Cyleno.Tests.IxreRex
+namespace Cyleno.Tests.SoapLayer
 {
     /// <summary>
     /// The VI SOAP layer's jobs through CSoapConnection, against the stand-in VI host (one host per test).
@@ -43,6 +43,7 @@ namespace Cyleno.Tests.IxreRex
                 SoapEntity host = conn.ViewHost().Cast<SoapEntity>().Single(e => e.Type == "HostSystem");
                 Assert.Equal("esx", host.ProductLineId);
                 Assert.Equal(vm.Host.Uuid, conn.GetHardwareInfo().Single().Uuid);
+                Assert.Equal(CSoapConnection.ELicenseEdition.LicenseEditionCylenoStandard, conn.GetLicenseEdition());
             }
         }
 
@@ -209,6 +210,27 @@ namespace Cyleno.Tests.IxreRex
 
                 // a failed copy (the target exists) is reported by the file manager
                 Assert.Throws<CommonException>(() => ds.Copy(vmx, copies, "renamed.vmx", out opId, out cancelable));
+            }
+        }
+
+        [Fact]
+        public void FreeEsxiIsDetectedAndStillServesVmTasks()
+        {
+            using (ViHost vi = new ViHost(dir => ViHost.CreateVm(dir, "vm1"), "2.5.0", true))
+            using (CSoapConnection conn = Connect(vi))
+            {
+                Assert.Equal(CSoapConnection.EHostType.ESXi, conn.HostType);
+                Assert.Equal(CSoapConnection.ELicenseEdition.LicenseEditionCylenoESXiFree, conn.GetLicenseEdition());
+
+                // the public API refuses changes; the operations go through the internal dialect
+                CVm vm = FindVm(conn, "vm1");
+                string snapshot = conn.CreateSnapshot(vm.Ref, 60000, "s", "d", false, false);
+                conn.PowerOn(vm.Ref, 60000);
+                vm.UpdateInfo(conn);
+                Assert.Equal(VimApi.VirtualMachinePowerState.poweredOn, vm.PowerState);
+                conn.RevertSnapshot(snapshot, 60000);
+                conn.RemoveSnapshot(snapshot, 60000);
+                Assert.Null(conn.GetRootSnapshot(vm.Ref));
             }
         }
     }

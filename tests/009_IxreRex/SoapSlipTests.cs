@@ -3,7 +3,7 @@ using CommonTools;
 using IxreRex;
 using Xunit;
 
-namespace Cyleno.Tests.IxreRex
+namespace Cyleno.Tests.SoapLayer
 {
     /// <summary>
     /// The guest OS string kept in the database and the datastore path links of the reports.

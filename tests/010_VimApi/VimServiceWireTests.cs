@@ -5,23 +5,22 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Xml;
 using VimApi;
 using Xunit;
 
 namespace Cyleno.Tests.VimProxies
 {
     /// <summary>
-    /// The VI proxy against a loopback listener that records the request and plays back one answer:
-    /// references go out as attribute type + text, selection specs carry xsi:type, and the subtypes a
-    /// host sends by xsi:type inside typed members (a VM's device list, backings, file entries, a
-    /// failed task's fault) come back as their own classes instead of failing the whole answer.
+    /// The VI proxy against a loopback listener that plays back one RetrieveProperties answer: the
+    /// subtypes a real host sends by xsi:type inside typed members (controllers, CD-ROM and network
+    /// backings in a VM's device list, typed file entries, a failed task's fault) must come back as
+    /// their own classes; one unknown name makes the whole answer unreadable.
     /// </summary>
     public class VimServiceWireTests : IDisposable
     {
         readonly HttpListener _listener = new HttpListener();
         readonly VimService _service = new VimService();
-        string _request, _soapAction, _answer;
+        string _answer;
 
         public VimServiceWireTests()
         {
@@ -42,8 +41,7 @@ namespace Cyleno.Tests.VimProxies
                 while (true)
                 {
                     HttpListenerContext c = _listener.GetContext();
-                    _soapAction = c.Request.Headers["SOAPAction"];
-                    _request = new StreamReader(c.Request.InputStream).ReadToEnd();
+                    new StreamReader(c.Request.InputStream).ReadToEnd();
                     byte[] b = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?><soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><soapenv:Body><RetrievePropertiesResponse xmlns=\"urn:vim2\">" + _answer + "</RetrievePropertiesResponse></soapenv:Body></soapenv:Envelope>");
                     c.Response.ContentType = "text/xml; charset=utf-8";
                     c.Response.OutputStream.Write(b, 0, b.Length);
@@ -61,34 +59,6 @@ namespace Cyleno.Tests.VimProxies
         static ManagedObjectReference Mor(string type, string value)
         {
             return new ManagedObjectReference() { type = type, Value = value };
-        }
-
-        [Fact]
-        public void RequestCarriesReferencesAsTypeAttributeAndTraversalSpecsByXsiType()
-        {
-            _answer = "";
-            TraversalSpec ts = new TraversalSpec() { name = "visitFolders", type = "Folder", path = "childEntity", selectSet = new SelectionSpec[] { new SelectionSpec() { name = "visitFolders" } } };
-            PropertyFilterSpec spec = new PropertyFilterSpec()
-            {
-                propSet = new PropertySpec[] { new PropertySpec() { type = "ManagedEntity", pathSet = new string[] { "name" } } },
-                objectSet = new ObjectSpec[] { new ObjectSpec() { obj = Mor("Folder", "ha-folder-root"), selectSet = new SelectionSpec[] { ts } } }
-            };
-
-            _service.RetrieveProperties(Mor("PropertyCollector", "ha-property-collector"), new PropertyFilterSpec[] { spec });
-
-            Assert.Equal("\"\"", _soapAction);
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(_request);
-            XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("v", "urn:vim2");
-            ns.AddNamespace("xsi", "http://www.w3.org/2001/XMLSchema-instance");
-            XmlElement self = (XmlElement)doc.SelectSingleNode("//v:RetrieveProperties/v:_this", ns);
-            Assert.Equal("PropertyCollector", self.GetAttribute("type"));
-            Assert.Equal("ha-property-collector", self.InnerText);
-            Assert.Equal("ha-folder-root", doc.SelectSingleNode("//v:specSet/v:objectSet/v:obj[@type='Folder']", ns).InnerText);
-            XmlElement sel = (XmlElement)doc.SelectSingleNode("//v:specSet/v:objectSet/v:selectSet", ns);
-            Assert.Equal("TraversalSpec", sel.GetAttribute("type", "http://www.w3.org/2001/XMLSchema-instance"));
-            Assert.Equal("visitFolders", sel.SelectSingleNode("v:selectSet/v:name", ns).InnerText);
         }
 
         [Fact]

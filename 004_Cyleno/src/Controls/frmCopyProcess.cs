@@ -68,6 +68,7 @@ namespace Cyleno.Controls
         private DateTime _startCurrentCopyFileTime;
         private IFileInfo _currentCopyFile;
         private IDirectoryInfo _currentTargetDir;
+        private string _currentNewFileName;
         private bool _greateHandle;
         private string _lblBytesTransferredText, _lblTimeElapsedText, _lblTransferRateText, _lblTimeRemainingText, _lblSourceFileNameText, _lblTargetFileNameText;
         private System.Windows.Forms.Panel panel1;
@@ -128,6 +129,7 @@ namespace Cyleno.Controls
                     break;
             }
             copyForm.Show();
+            copyForm._callBack = parCallBack;
 
             Thread t = new Thread(copyForm.Copy);
             t.Start();
@@ -154,8 +156,6 @@ namespace Cyleno.Controls
             {
                 _parentForm.Cursor = Cursors.Default;
             }
-
-            copyForm._callBack = parCallBack;
         }
         #endregion
 
@@ -206,11 +206,11 @@ namespace Cyleno.Controls
                             // an ESX directory and deleted through its SOAP protocol.
                             if (_currentTargetDir is WinDirectory)
                             {
-                                System.IO.File.Delete(_currentTargetDir.FullName + _currentCopyFile.Name);
+                                System.IO.File.Delete(_currentTargetDir.FullName + _currentNewFileName);
                             }
                             else
                             {
-                                FileManager.Delete(((ESXFileSystemInfo)((EsxDirectory)_currentTargetDir).RefESXDirectoryInfo).BaseSoapProtocol, _currentTargetDir.FullName + _currentCopyFile.Name);
+                                FileManager.Delete(((ESXFileSystemInfo)((EsxDirectory)_currentTargetDir).RefESXDirectoryInfo).BaseSoapProtocol, _currentTargetDir.FullName + _currentNewFileName);
                             }
                         }
                         catch
@@ -318,6 +318,7 @@ namespace Cyleno.Controls
                 _currentCopyFileName = e.CurrentCopyFile.FullName;
                 _currentCopyFile = e.CurrentCopyFile;
                 _currentTargetDir = e.CurrentTargetDir;
+                _currentNewFileName = e.NewFileName;
                 _startCurrentCopyFileTime = DateTime.Now;
                 _totalSize = e.TotalSize;
             }

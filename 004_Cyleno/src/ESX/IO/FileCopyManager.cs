@@ -188,6 +188,19 @@ namespace Cyleno.ESX.IO
         /// </summary>
         /// <param name="parSourceFileSystems">Contains a list of copied file system objects</param>
         /// <param name="parTargetDirectory">Specifies the target folder</param>
+        /// <summary>
+        /// Asks the OnGetHostCredential subscribers for one host's credentials; null when none
+        /// gives them.
+        /// </summary>
+        internal static HostCredential GetHostCredential(object sender, string parHostName)
+        {
+            if (_onGetHostCredential == null)
+                return null;
+            GetHostCredentialEventArgs e = new GetHostCredentialEventArgs(parHostName);
+            _onGetHostCredential(sender, e);
+            return e._hostCredential;
+        }
+
         public FileCopyManager(IFileSystemInfo[] parSourceFileSystems, IDirectoryInfo parTargetDirectory)
         {
             // Credentials come from the static handlers. If none is subscribed, or none calls
@@ -708,15 +721,15 @@ namespace Cyleno.ESX.IO
                     }
                     else
                     {
-                        // In "Get" mode the target path is passed first and the source path
-                        // second.
+                        // In "Get" mode the source host is the server, so the source path is
+                        // the remote one and goes first.
                         if (_copyClient.SidesChanged)
                         {
-                            _copyClient.Put(_currentTargetDir.FullName + fileName, _currentCopyFile.FullName);
+                            _copyClient.Put(_currentCopyFile.FullName, _currentTargetDir.FullName + fileName);
                         }
                         else
                         {
-                            _copyClient.Get(_currentTargetDir.FullName + fileName, _currentCopyFile.FullName);
+                            _copyClient.Get(_currentCopyFile.FullName, _currentTargetDir.FullName + fileName);
                         }
                     }
                     // Set by a progress handler. The completion log and events are skipped, and
