@@ -20,7 +20,6 @@ namespace SyraVo
 			try
 			{
 				restoreFilesInfo.Init (dbManager, restoreItem);
-				dbManager.MainDS.UpdateAll();
 				
 				MainDs.BackupsRow backup = null;
 				objInBak	=	dbManager.FindOIB (restoreItem.BackupID, restoreItem.ObjectID, out backup);

@@ -10,7 +10,8 @@ namespace Cyleno.Backup
     /// enabled, otherwise periodic options when present and enabled, otherwise the start time with
     /// its optional repeat interval. The latest occurrence at or before now is due when the job has
     /// not run since it, it lies between the start and the end (if specified), and it was missed by
-    /// no more than the service's timeout for that kind.
+    /// no more than the service's timeout for that kind. Periods count from the later of the start
+    /// and the latest run, as CDBJob.GetNextRun shows the next run.
     /// </summary>
     public static class JobScheduleHelper
     {
@@ -50,7 +51,7 @@ namespace Cyleno.Backup
             else if (periodically != null && periodically.Enabled)
             {
                 // FullPeriod is in minutes whatever the kind shown.
-                if (!GetLatestOccurrence(optSchedule.StartDateTime, TimeSpan.FromMinutes(periodically.FullPeriod), now, out occurrence) ||
+                if (!GetLatestOccurrence(optSchedule, TimeSpan.FromMinutes(periodically.FullPeriod), now, out occurrence) ||
                     !ScheduleInfo.Deserialize(periodically.Schedule).CheckOccurrence(occurrence, PermittedCellId))
                 {
                     return false;
@@ -62,7 +63,7 @@ namespace Cyleno.Backup
                 TimeSpan repeat = optSchedule.RepeatSpecified
                     ? TimeSpan.FromMilliseconds((double)optSchedule.RepeatNumber * optSchedule.RepeatTimeUnitMs)
                     : TimeSpan.Zero;
-                if (!GetLatestOccurrence(optSchedule.StartDateTime, repeat, now, out occurrence))
+                if (!GetLatestOccurrence(optSchedule, repeat, now, out occurrence))
                 {
                     return false;
                 }
@@ -89,11 +90,13 @@ namespace Cyleno.Backup
         }
 
         /// <summary>
-        /// The last of start, start + period, start + 2 × period... at or before now; with no
-        /// period only the start itself. False when the start is still ahead.
+        /// The last of base, base + period, base + 2 × period... at or before now, the base being the
+        /// later of the start and the latest run; with no period only the start itself. False when
+        /// the start is still ahead.
         /// </summary>
-        private static bool GetLatestOccurrence(DateTime start, TimeSpan period, DateTime now, out DateTime occurrence)
+        private static bool GetLatestOccurrence(ScheduleOptions optSchedule, TimeSpan period, DateTime now, out DateTime occurrence)
         {
+            DateTime start = optSchedule.StartDateTime;
             occurrence = start;
             if (start > now)
             {
@@ -101,6 +104,10 @@ namespace Cyleno.Backup
             }
             if (period > TimeSpan.Zero)
             {
+                if (optSchedule.LatestRun > start)
+                {
+                    start = optSchedule.LatestRun;
+                }
                 occurrence = start.AddTicks((now - start).Ticks / period.Ticks * period.Ticks);
             }
             return true;

@@ -46,6 +46,8 @@ namespace Cyleno.Examples.FileManager
             creds.Port = port;
             creds.User = user;
             creds.Password = password;
+            creds.StartFtPort = 2500;
+            creds.EndFtPort = 5000;
             creds.AdjustFirewall = false;
             creds.Enabled = true;
 

@@ -91,9 +91,11 @@ namespace Cyleno.Tests.CylenoBackup
             Assert.False(Due(so, Monday10.AddMinutes(29)));
             Assert.True(Due(so, Monday10.AddMinutes(31)));
             Assert.False(Due(so, Monday10.AddHours(2).AddMinutes(1)));
-            Assert.True(Due(so, Monday10.AddHours(3)));
+            // Periods count from the latest run: 10:01, 10:31 ... 12:31 (not permitted), 13:01.
+            Assert.False(Due(so, Monday10.AddHours(3)));
+            Assert.True(Due(so, Monday10.AddHours(3).AddMinutes(1)));
             // A period missed by more than the window waits for the next one.
-            Assert.False(Due(so, Monday10.AddMinutes(30) + MissedPeriod + TimeSpan.FromMinutes(1)));
+            Assert.False(Due(so, Monday10.AddMinutes(31) + MissedPeriod + TimeSpan.FromMinutes(1)));
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace Cyleno.Tests.CylenoBackup
     /// <summary>
     /// The service as installed: build/Debug/CylenoBackup.exe run by the stand-in control manager
     /// (ServiceHost.exe), launching SyraVo.exe from the same folder, on the catalogue in its XML
-    /// file. The log goes under a temporary HOME.
+    /// file. The log goes under a temporary XDG_DATA_HOME.
     /// </summary>
     public class ServiceTests : IDisposable
     {
@@ -64,14 +64,14 @@ namespace Cyleno.Tests.CylenoBackup
             deleted.Row.is_deleted = true;
             man.Save();
 
-            string log = Path.Combine(_dir, "home", ".local", "share", "Cyleno", "Backup", "ValdeVio.log");
+            string log = Path.Combine(_dir, "data", "Cyleno", "Backup", "ValdeVio.log");
             string stop = Path.Combine(_dir, "stop");
             ProcessStartInfo psi = new ProcessStartInfo("mono",
                 String.Format("ServiceHost.exe CylenoBackup.exe \"{0}\"", stop));
             psi.WorkingDirectory = BuildDir();
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
-            psi.EnvironmentVariables["HOME"] = Path.Combine(_dir, "home");
+            psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(_dir, "data");
             using (Process host = Process.Start(psi))
             {
                 // Each of the two job workers logs this once when it is done.
@@ -81,10 +81,12 @@ namespace Cyleno.Tests.CylenoBackup
                     Thread.Sleep(500);
                 }
                 File.WriteAllText(stop, "");
-                Assert.True(host.WaitForExit(60000), "the service did not stop");
+                bool stopped = host.WaitForExit(60000);
+                if (!stopped)
+                    host.Kill();
+                Assert.True(stopped, "the service did not stop");
                 Assert.Contains("service ValdeVio stopped", host.StandardOutput.ReadToEnd());
             }
-            File.Copy(log, "/tmp/team/dev-service/last.log", true); //TMP
             Assert.Equal(1, CountLines(log, "Work completing"));
 
             CDBManager after = new CDBManager();

@@ -2595,6 +2595,9 @@ namespace Cyleno.Controls
         {
             List<IFileSystemInfo> ret = null;
             IDataObject dataz = Clipboard.GetDataObject();
+            // Mono gives no data object for an empty clipboard.
+            if (dataz == null)
+                return null;
             // Internal copies are recognised by the data type. A copy of the shared list is
             // returned, so a later Clear by a Copy command does not empty a list already handed
             // out.

@@ -1167,6 +1167,14 @@ namespace Cyleno.Controls
             try
             {
                 bool confirm = false;
+                // The names are read before asking: under Mono the modal question disables the
+                // form, which calls Refresh and reloads the list, dropping the selection.
+                List<string> deletList = new List<string>();
+                foreach (ListViewItem Item in listViewFileSystem.SelectedItems)
+                {
+                    // Names are taken from the item text and deleted under the folder shown.
+                    deletList.Add(Item.Text);
+                }
                 // A single item is confirmed by its Name key, several items by their count.
                 if (listViewFileSystem.SelectedItems.Count == 1)
                 {
@@ -1177,13 +1185,6 @@ namespace Cyleno.Controls
                     confirm = CConfirmer.ConfirmMultipleDelete(listViewFileSystem.SelectedItems.Count);
                 }
                 if (confirm == false) return;
-
-                List<string> deletList = new List<string>();
-                foreach (ListViewItem Item in listViewFileSystem.SelectedItems)
-                {
-                    // Names are taken from the item text and deleted under the folder shown.
-                    deletList.Add(Item.Text);
-                }
 
 
                 if (deletList.Count > 0 && _parentDirectory != null)
@@ -1198,7 +1199,6 @@ namespace Cyleno.Controls
                     }
                     // Server failures are reported but do not stop the reload, so the list shows
                     // whatever remains.
-                    int oldIndex = listViewFileSystem.SelectedItems[0].Index;
                     if (_parentDirectoryNode == null)
                     {
                         _parentDirectory.Refresh();
@@ -1813,6 +1813,9 @@ namespace Cyleno.Controls
         {
             List<IFileSystemInfo> _clipFileArray = null;
             IDataObject iData = Clipboard.GetDataObject();
+            // Mono gives no data object for an empty clipboard.
+            if (iData == null)
+                return null;
             // When the clipboard reports the List<IFileSystemInfo> format, the data comes from the
             // static _clipFileArray field, not from the clipboard object. A copy of that list is
             // returned, so callers can change it without touching the shared field.

@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using CommonTools;
+using DBManager;
+using IxreRex;
+using SyraVo;
+using Xunit;
+
+namespace Cyleno.Tests.Engine
+{
+    /// <summary>
+    /// RESTORE of a whole VM (RestoreFullVM, as Program runs it) from a backup of the stand-in VI
+    /// host's vm1 kept on this machine, back onto the VI host's datastore over SSH.
+    /// </summary>
+    [Collection("engine")]
+    public class RestoreTests : IDisposable
+    {
+        readonly SshHost _ssh;
+        readonly ViHost _vi = new ViHost();
+        readonly EngineDatabase _db = new EngineDatabase();
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "engine-restore-" + Guid.NewGuid().ToString("N"));
+
+        public RestoreTests(SshHost ssh)
+        {
+            _ssh = ssh;
+        }
+
+        /// <summary>
+        /// Two backup runs of vm1, its nvram changed in between; returns the first point's entry.
+        /// </summary>
+        CDBObjectInBackup TwoPoints(CDBManager man, out CDBHost esx, out CDBJob job)
+        {
+            esx = EngineBackups.EsxHost(man, _vi, _ssh);
+            job = EngineBackups.VmJob(man, esx, CDBJob.EType.Backup, CDBHost.GetLocal(man), Path.Combine(_dir, "backups"));
+            CDBBackup first = CDBBackup.Create(man, job.GetTargetHost().Id, job.Id, false);
+            CDBObjectInBackup oib = EngineBackups.BackupVm(man, job, first, null, null);
+            File.WriteAllText(Path.Combine(_vi.DatastoreDir, "vm1", "vm1.nvram"), "nvram of the second point");
+            CDBBackup second = CDBBackup.Create(man, job.GetTargetHost().Id, job.Id, false);
+            first.TransformToRollback(second);
+            EngineBackups.BackupVm(man, job, second, first, man.MainDS.ObjectsInBackups.FindByid(oib.Id));
+            return oib;
+        }
+
+        static void Restore(CDBObjectInBackup point, CDBHost host, string name, bool powerOn)
+        {
+            // the command line gives the datastore and the pool by name
+            using (RestoreFactory.RestoreItem item = new RestoreFactory.RestoreItem(0, RestoreFactory.RestoreAction.Restore,
+                point.ObjectId, point.Backup.Id, NullOperationProgressView.Instance, NullOperationStatusView.Instance,
+                name, host.Id, "ds1", "Resources", powerOn))
+            {
+                RestoreVMFilesOnly r = new RestoreFullVM();
+                r.Do(new CDBManager(), item);
+            }
+        }
+
+        [Fact]
+        public void FullVmRestoreOfOlderPointPutsItsFilesOnDatastoreAndRegistersVmPoweredOn()
+        {
+            CDBHost esx;
+            CDBJob job;
+            CDBObjectInBackup point = TwoPoints(_db.New(), out esx, out job);
+
+            Restore(point, esx, "vm1-restored", true);
+
+            string dir = Path.Combine(_vi.DatastoreDir, "vm1-restored");
+            Assert.Equal("nvram", File.ReadAllText(Path.Combine(dir, "vm1.nvram")));
+            Assert.Equal(1024 * 1024, new FileInfo(Path.Combine(dir, "vm1-flat.vmdk")).Length);
+            Assert.Contains("vm1.vmdk", File.ReadAllText(Path.Combine(dir, "vm1.vmx")));
+            using (CSoapConnection conn = new CSoapConnection(_vi.Host, _vi.Port, _vi.User, _vi.Password, false, null, 0))
+            {
+                CVm vm = CHierarchyHelper.FindVmByVmxScPath(conn.GetHierarchy().HostsAndVms(), "/vmfs/volumes/" + _vi.DatastoreUuid + "/vm1-restored/vm1.vmx");
+                Assert.Equal("vm1-restored", vm.Name);
+                Assert.Equal(VimApi.VirtualMachinePowerState.poweredOn, vm.PowerState);
+            }
+            Assert.Equal((int)CDBObjectInBackup.EState.Nothing, new CDBManager().MainDS.ObjectsInBackups.FindByid(point.Id).state);
+        }
+
+        [Fact]
+        public void RestoreIsRefusedWhileJobOfTheBackupRuns()
+        {
+            CDBManager man = _db.New();
+            CDBHost esx;
+            CDBJob job;
+            CDBObjectInBackup point = TwoPoints(man, out esx, out job);
+            CDBSession.Create(man, job, false);
+            man.MainDS.UpdateData();
+
+            CommonException e = Assert.Throws<CommonException>(() => Restore(point, esx, "vm1-restored", false));
+
+            Assert.Equal("Cannot restore VM - it is being backuped now in vm job job", e.Message);
+            Assert.False(Directory.Exists(Path.Combine(_vi.DatastoreDir, "vm1-restored")));
+            Assert.Equal((int)CDBObjectInBackup.EState.Nothing, new CDBManager().MainDS.ObjectsInBackups.FindByid(point.Id).state);
+        }
+
+        public void Dispose()
+        {
+            _vi.Dispose();
+            _db.Dispose();
+            if (Directory.Exists(_dir))
+                Directory.Delete(_dir, true);
+        }
+    }
+}

@@ -1,0 +1,188 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Resources;
+using System.Runtime.CompilerServices;
+using DBManager;
+using IxreRex;
+using SyraVo;
+using Cyleno.Tests.Engine;
+using Xunit;
+
+namespace Cyleno.Tests.Program
+{
+    /// <summary>
+    /// Each command of SyraVo.exe from the program's start: build/Debug/SyraVo.exe run under mono
+    /// (MONO_IOMAP=all; its WinForms start-up needs the X display of the test run, xvfb-run) on a
+    /// catalogue made here, the stand-in VI host and the loopback SSH host. Its logs go under a
+    /// temporary XDG_DATA_HOME (LocalApplicationData under Mono).
+    /// </summary>
+    [Collection("engine")]
+    public class ProgramTests : IDisposable
+    {
+        readonly SshHost _ssh;
+        readonly EngineDatabase _db = new EngineDatabase();
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "syravo-" + Guid.NewGuid().ToString("N"));
+        ViHost _vi;
+
+        public ProgramTests(SshHost ssh)
+        {
+            _ssh = ssh;
+        }
+
+        static string Exe([CallerFilePath] string source = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "build", "Debug", "SyraVo.exe"));
+        }
+
+        void Run(params string[] args)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Exe() + "\" " + String.Join(" ", args));
+            psi.UseShellExecute = false;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(_dir, "data");
+            using (Process p = Process.Start(psi))
+            {
+                bool done = p.WaitForExit(300000);
+                if (!done)
+                    p.Kill();
+                Assert.True(done, "SyraVo.exe did not end");
+            }
+        }
+
+        string Log(string name)
+        {
+            string file = Path.Combine(_dir, "data", "Cyleno", "Backup", name);
+            return File.Exists(file) ? File.ReadAllText(file) : "";
+        }
+
+        ViHost Vi()
+        {
+            return _vi ?? (_vi = new ViHost());
+        }
+
+        [Fact]
+        public void BackupOfFileCopyJobCopiesFilesAndRecordsSuccess()
+        {
+            string src = Path.Combine(_dir, "src");
+            Directory.CreateDirectory(src);
+            File.WriteAllText(Path.Combine(src, "a.txt"), "to copy");
+            string dst = Path.Combine(_dir, "copy");
+            CDBManager man = _db.New();
+            CDBHost linux = CDBHost.Create(man, _ssh.Host, "", CDBHost.EType.Linux);
+            CDBSshCreds creds = CDBSshCreds.Create(linux);
+            creds.Port = _ssh.Port;
+            creds.User = _ssh.User;
+            creds.SavePassword = true;
+            creds.Password = _ssh.Password;
+            creds.Enabled = true;
+            linux.Save();
+            CDBJob job = EngineDatabase.NewJob(man, "copy job", CDBJob.EType.FileCopy, CDBHost.GetLocal(man), dst);
+            CDBObjectInJob.Create(man, job, CDBObject.Create(man, linux.Id, "src", src, CDBObject.EType.Directory, ""), src);
+            man.MainDS.UpdateData();
+
+            Run("BACKUP", job.Id.ToString());
+
+            Assert.Equal("to copy", File.ReadAllText(Path.Combine(dst, "src", "a.txt")));
+            Assert.Equal(CDBSession.EStatus.Success, CDBSessions.FindLastJobSession(new CDBManager(), job.Id).Status);
+            Assert.Contains("Job has been stopped", Log("Job_copy_job.log"));
+        }
+
+        [Theory]
+        [InlineData("BACKUP", false)]
+        [InlineData("RETRY", true)]
+        public void VmJobStopsAtLicenceWithItsMessageAndFailedSession(string command, bool retry)
+        {
+            CDBManager man = _db.New();
+            CDBHost esx = EngineBackups.EsxHost(man, Vi(), _ssh);
+            CDBJob job = EngineBackups.VmJob(man, esx, CDBJob.EType.Backup, CDBHost.GetLocal(man), Path.Combine(_dir, "backups"));
+
+            Run(command, job.Id.ToString());
+
+            CDBSession session = CDBSessions.FindLastJobSession(new CDBManager(), job.Id);
+            Assert.Equal(CDBSession.EStatus.Failed, session.Status);
+            Assert.Equal(retry, session.IsRetryMode);
+            string message = String.Format(new ResourceManager("ManagerLib.Properties.Resources", typeof(CJobStarter).Assembly).GetString("LicenseEmpty"), Environment.NewLine).Trim();
+            Assert.Contains(message, session.Description);
+            Assert.Contains(message.Split('\n')[0].Trim(), Log("Job_vm_job.log"));
+            Assert.False(Directory.Exists(Path.Combine(_dir, "backups")));
+        }
+
+        /// <summary>
+        /// A restore point of the VI host's vm1 made by the job's backup (or replica) run, its
+        /// session ended.
+        /// </summary>
+        static CDBObjectInBackup Point(CDBManager man, CDBJob job)
+        {
+            CDBObjectInBackup point = EngineBackups.BackupVm(man, job, CDBBackup.Create(man, job.GetTargetHost().Id, job.Id, false), null, null);
+            CDBSessions.FindLastJobSession(man, job.Id).Complete();
+            man.MainDS.UpdateData();
+            return point;
+        }
+
+        [Fact]
+        public void RestoreRestoresAndRegistersVm()
+        {
+            CDBManager man = _db.New();
+            CDBHost esx = EngineBackups.EsxHost(man, Vi(), _ssh);
+            CDBJob job = EngineBackups.VmJob(man, esx, CDBJob.EType.Backup, CDBHost.GetLocal(man), Path.Combine(_dir, "backups"));
+            CDBObjectInBackup point = Point(man, job);
+
+            Run("RESTORE", point.Backup.Id.ToString(), point.ObjectId.ToString(), "vm1-restored", esx.Id.ToString(), "ds1", "Resources", "true");
+
+            string dir = Path.Combine(_vi.DatastoreDir, "vm1-restored");
+            Assert.Equal(1024 * 1024, new FileInfo(Path.Combine(dir, "vm1-flat.vmdk")).Length);
+            using (CSoapConnection conn = new CSoapConnection(_vi.Host, _vi.Port, _vi.User, _vi.Password, false, null, 0))
+            {
+                CVm vm = CHierarchyHelper.FindVmByVmxScPath(conn.GetHierarchy().HostsAndVms(), "/vmfs/volumes/" + _vi.DatastoreUuid + "/vm1-restored/vm1.vmx");
+                Assert.Equal("vm1-restored", vm.Name);
+                Assert.Equal(VimApi.VirtualMachinePowerState.poweredOn, vm.PowerState);
+            }
+        }
+
+        [Fact]
+        public void StartAndStopFailReplicaOverAndBack()
+        {
+            CDBManager man = _db.New();
+            CDBHost esx = EngineBackups.EsxHost(man, Vi(), _ssh);
+            CDBJob job = EngineBackups.VmJob(man, esx, CDBJob.EType.Replica, esx, "");
+            CDBObjectInBackup point = Point(man, job);
+            string replicaVmx = "/vmfs/volumes/" + _vi.DatastoreUuid + "/CylenoBackup/vm1(16)/vm1.vmx";
+
+            Run("START", point.Backup.Id.ToString(), point.ObjectId.ToString());
+
+            Assert.Equal((int)CDBObjectInBackup.EState.Failover, new CDBManager().MainDS.ObjectsInBackups.FindByid(point.Id).state);
+            Assert.Equal(VimApi.VirtualMachinePowerState.poweredOn, ReplicaPowerState(replicaVmx));
+
+            Run("STOP", point.Backup.Id.ToString(), point.ObjectId.ToString());
+
+            Assert.Equal((int)CDBObjectInBackup.EState.Nothing, new CDBManager().MainDS.ObjectsInBackups.FindByid(point.Id).state);
+            Assert.Equal(VimApi.VirtualMachinePowerState.poweredOff, ReplicaPowerState(replicaVmx));
+        }
+
+        VimApi.VirtualMachinePowerState ReplicaPowerState(string vmx)
+        {
+            using (CSoapConnection conn = new CSoapConnection(_vi.Host, _vi.Port, _vi.User, _vi.Password, false, null, 0))
+            {
+                return CHierarchyHelper.FindVmByVmxScPath(conn.GetHierarchy().HostsAndVms(), vmx).PowerState;
+            }
+        }
+
+        [Fact]
+        public void MalformedArgumentIsLogged()
+        {
+            Run("RESTORE", Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), "vm1", "not-a-host-id", "ds1", "Resources");
+
+            Assert.Contains("Wrong format of target host: ", Log("CylenoShell.log"));
+        }
+
+        public void Dispose()
+        {
+            if (_vi != null)
+                _vi.Dispose();
+            _db.Dispose();
+            if (Directory.Exists(_dir) && Environment.GetEnvironmentVariable("KEEP") == null)
+                Directory.Delete(_dir, true);
+        }
+    }
+}
