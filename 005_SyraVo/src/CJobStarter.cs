@@ -122,21 +122,26 @@ namespace SyraVo
         /// </summary>
         public static void UpdateWithoutSQL(CDBSession session, CDBJob dbJob)
         {
-            CDBManager dbManager = new CDBManager();
-            System.Data.DataSet changes = session.DBManager.MainDS.GetChanges();
-            if (changes != null)
+            // Two jobs ending together would each read the file and write it back whole, and the
+            // later write would drop the other's rows: reading and writing are one step here.
+            using (MachineMutex mutex = new MachineMutex("nosql", "merge", true, 60))
             {
-                dbManager.MainDS.Merge(changes);
+                CDBManager dbManager = new CDBManager();
+                System.Data.DataSet changes = session.DBManager.MainDS.GetChanges();
+                if (changes != null)
+                {
+                    dbManager.MainDS.Merge(changes);
+                }
+                CDBSession.CopyFrom(dbManager, session);
+
+                foreach (CDBSessionInfo taskSess in session.GetTaskSessions())
+                {
+                    CDBSessionInfo.CopyFrom(dbManager, taskSess);
+                }
+                CDBJob.UpdateFrom(dbManager, dbJob);
+
+                dbManager.MainDS.UpdateData();
             }
-            CDBSession.CopyFrom(dbManager, session);
-            
-            foreach (CDBSessionInfo taskSess in session.GetTaskSessions())
-            {
-                CDBSessionInfo.CopyFrom(dbManager, taskSess);
-            }
-            CDBJob.UpdateFrom(dbManager, dbJob);
-            
-            dbManager.MainDS.UpdateData();
         }
 
         private void RunSession(CDBJob job, CDBSession session)

@@ -235,7 +235,7 @@ namespace SyraVo
             _summary = new BackupSummary();
             // The end time stays at MaxValue until the run completes.
             _summary.Summary.AddSummaryRow(_job.Name, vbkOIB.CreationTime, DateTime.MaxValue, 0, 0, jobSess.Id, dbCurrBackup.Id, _job.Id, BackupFileName, CDBBackupFile.EType.Full, RollbackFileName, false, string.Empty);
-            _summary.Object.AddObjectRow(_summary.Summary[0], (int)CDBObjectInBackup.EState.Nothing, _vm.Name, _vm.Ref, 0, false, "", sourceHost.Name, _vm.Name, _vm.ResourcePool, _sourceHost.Id, true);
+            _summary.Object.AddObjectRow(_summary.Summary[0], _vm.IsTemplate ? 4 : 1, _vm.Name, _vm.Ref, 0, false, "", sourceHost.Name, _vm.Name, _vm.ResourcePool, _sourceHost.Id, true);
 
             TargetClient.Text2Tar(_summary.SaveToString(), vbkOIB.FileName, "", "summary.xml");
         }

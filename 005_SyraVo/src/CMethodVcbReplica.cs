@@ -59,7 +59,7 @@ namespace SyraVo
             _summary = new ManagerLib.BackupSummary();
             _summary.Summary.AddSummaryRow(_job.Name, vbkOIB.CreationTime, DateTime.MaxValue, 0, 0, jobSess.Id, dbCurrBackup.Id, _job.Id,
                 BackupFileName, DBManager.CDBBackupFile.EType.Full, RollbackFileName, false, string.Empty);
-            _summary.Object.AddObjectRow(_summary.Summary[0], (int)DBManager.CDBObjectInBackup.EState.Nothing, _vm.Name,
+            _summary.Object.AddObjectRow(_summary.Summary[0], _vm.IsTemplate ? 4 : 1, _vm.Name,
                                 _vm.Ref, 0, false, "", srcHost.Name, _vm.Name, _vm.ResourcePool, _sourceHost.Id, true);
 
             TargetClient.Text2Tar(_summary.SaveToString(), vbkOIB.FileName, "", "summary.xml");

@@ -113,6 +113,9 @@ namespace SyraVo
       _jobOptions = dbJob.GetOptions();
       _vcbHost = dbJob.GetVcbHost();
       _vcbHelper = CVcbHelper.Create(_vcbHost);
+      // The source serves every VM of the job: the previous VM's vcbMounter run is not this one's.
+      _vcbJob = null;
+      _hookStarted = false;
     }
 
     public override void InitSession()

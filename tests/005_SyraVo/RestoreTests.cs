@@ -38,6 +38,8 @@ namespace Cyleno.Tests.Engine
             CDBBackup second = CDBBackup.Create(man, job.GetTargetHost().Id, job.Id, false);
             first.TransformToRollback(second);
             EngineBackups.BackupVm(man, job, second, first, man.MainDS.ObjectsInBackups.FindByid(oib.Id));
+            CDBSessions.FindLastJobSession(man, job.Id).Complete(); // TEMP until BackupVm completes its session
+            man.MainDS.UpdateData();
             return oib;
         }
 

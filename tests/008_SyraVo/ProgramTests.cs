@@ -37,7 +37,7 @@ namespace Cyleno.Tests.Program
 
         void Run(params string[] args)
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Exe() + "\" " + String.Join(" ", args));
+            Directory.CreateDirectory(_dir); ProcessStartInfo psi = new ProcessStartInfo("/bin/sh", "-c 'mono \"" + Exe() + "\" " + String.Join(" ", args) + " >>" + _dir + "/out.txt 2>&1'");
             psi.UseShellExecute = false;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(_dir, "data");
