@@ -42,11 +42,6 @@ namespace SyraVo
 			get { return _object.ViType; }
 		}
 
-		public CDBObject.EType ObjectType
-		{
-			get { return _object.Type; }
-		}
-
 		public CVssOptions VssOptions
 		{
 			get { return _objectInJob.GetEffectiveVssOptions(); }

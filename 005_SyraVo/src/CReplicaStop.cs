@@ -111,7 +111,10 @@ namespace SyraVo
 							}
 
 							string runningRollbackPath = commander.CombinePath(fullBackupFolder, "running.rbk");
-							if (!commander.IsExists(runningRollbackPath))
+							// Started at the newest point, the replica was not patched and has no
+							// running rollback.
+							bool patched = oib.id != oibToRestore.id;
+							if (patched && !commander.IsExists(runningRollbackPath))
 								throw new CommonException("Cannot find running rollback file {0})", runningRollbackPath );
 
 							LogFile.AppendToLog(LogFile.LM_INFO, "Revert VM to snapshoted state");
@@ -160,10 +163,13 @@ namespace SyraVo
 							LogFile.AppendToLog(LogFile.LM_INFO, "Restoration from \"{0}\" to latest state \"{1}\"", runningRollbackPath, oibToRestore.filename);
 							// The rollback file is applied to the latest restore point and only
 							// then deleted.
-							client.Undir(oibToRestore.filename, "", runningRollbackPath);
+							if (patched)
+							{
+								client.Undir(oibToRestore.filename, "", runningRollbackPath);
 
-							LogFile.AppendToLog(LogFile.LM_INFO, "Deleting running rollback");
-							commander.DeleteFile(runningRollbackPath);
+								LogFile.AppendToLog(LogFile.LM_INFO, "Deleting running rollback");
+								commander.DeleteFile(runningRollbackPath);
+							}
 
 							SReplicaHelper.RestoreAllControlled(commander, fullVrbSummary, oibToRestore.filename, fullBackupFolder, client);
 

@@ -12,13 +12,6 @@ namespace IxreRex
 	{
 		private const long SECTOR_SIZE = 512;
 
-		public enum EAccess
-		{
-			RW,
-			RDONLY,
-			NOACCESS
-		}
-
 		public enum EType
 		{
 			Undefined,
@@ -31,12 +24,10 @@ namespace IxreRex
 			VMFSRAW
 		}
 
-		private EAccess _access;
 		private long _size;
 		private EType _type;
 		private string _fileName;
 
-		public EAccess Access { get { return _access; } }
 		/// <summary>
 		/// Size in bytes.
 		/// </summary>
@@ -44,9 +35,8 @@ namespace IxreRex
 		public EType Type { get { return _type; } }
 		public string FileName { get { return _fileName; } }
 
-		public CVmdkFileExtent(EAccess access, long size, EType type, string fileName)
+		public CVmdkFileExtent(long size, EType type, string fileName)
 		{
-			_access = access;
 			_size = size;
 			_type = type;
 			_fileName = fileName;
@@ -58,13 +48,12 @@ namespace IxreRex
 			if (!m.Success)
 				throw new CommonException("Wrong extent description \"{0}\"", line);
 
-			EAccess access = (EAccess)Enum.Parse(typeof(EAccess), m.Groups[1].Value, true);
 			long sectors = m.Groups[2].Value.Length == 0 ? 0 : long.Parse(m.Groups[2].Value);
 			EType type = EType.Undefined;
 			if (Enum.IsDefined(typeof(EType), m.Groups[3].Value.ToUpper()))
 				type = (EType)Enum.Parse(typeof(EType), m.Groups[3].Value, true);
 
-			return new CVmdkFileExtent(access, sectors * SECTOR_SIZE, type, m.Groups[4].Value);
+			return new CVmdkFileExtent(sectors * SECTOR_SIZE, type, m.Groups[4].Value);
 		}
 	}
 }

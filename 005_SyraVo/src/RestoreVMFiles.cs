@@ -221,8 +221,8 @@ namespace SyraVo
 				restoreHost = CDBHost.Get(dbManager, restoreHostGuid);
 
                 {
-				    //The folder inside backup file name is in the oib.inside_dir field
-				    folderInsideBackup = oib.inside_dir;
+				    //The folder inside backup file name is in the oib.inside_dir field; a replica keeps its files at the root
+				    folderInsideBackup = CDBJob.IsReplica((CDBJob.EType)bkpsrow.job_type) ? "" : oib.inside_dir;
 				    rollbackList = dbManager.GetRollbackList(oib, oib.object_id);
 
                     LogFile.AppendToLog(1, "Find {0} rollbacks for this state", rollbackList.Count);

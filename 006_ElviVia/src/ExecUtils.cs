@@ -28,8 +28,10 @@ namespace ElviVia
 
 			using (ShellStream shell = conn.Connection.Client.CreateShellStream("dumb", 200, 24, 800, 600, 4096))
 			{
-				// The quotes in the marker keep the terminal's echo of the line from matching it.
-				shell.WriteLine("LC_ALL=C su root -c " + Quote(cmd + "; echo __SU\"\"_END_$?") + "; exit");
+				// The quotes in the marker keep the terminal's echo of the line from matching it. The
+				// shell is left open for Dispose to close: a shell that exits closes the channel from
+				// the host's side while Dispose closes it from ours, and the two can deadlock.
+				shell.WriteLine("LC_ALL=C su root -c " + Quote(cmd + "; echo __SU\"\"_END_$?"));
 
 				Regex prompt = new Regex(@"[Pp]assword:\s*$|__SU_END_(\d+)");
 				string text = shell.Expect(prompt, SU_TIMEOUT);

@@ -10,7 +10,9 @@
 //  - an archive (the file named after '@' in a target "<name>fs:<compression>:<dir>/<file>@<archive>")
 //    is a zip file with one entry per "<dir>/<file>"; a rollback archive also holds the entry
 //    "$absent" listing files that did not exist before the change it undoes; a replica's files
-//    (compression "*") are plain files in the archive's folder, listed in the entry "$mirror".
+//    (compression "*") are plain files in the archive's folder, listed in the entry "$mirror";
+//  - the VCB hook commands work on the folder that vcbMounter exports into on the server agent's
+//    machine; with no write redirection here, the policy takes the exported files from there.
 // A failing command prints its error on stderr and ends the agent, which AgentClientProtocol reports
 // as a closed agent.
 using System;
@@ -117,6 +119,18 @@ namespace CylenoAgent
 			for (string line = ReadArg(); line != "."; line = ReadArg())
 				list.Add(line);
 			return list;
+		}
+
+		public static bool IsRunning(int pid)
+		{
+			try
+			{
+				return !Process.GetProcessById(pid).HasExited;
+			}
+			catch (ArgumentException)
+			{
+				return false;
+			}
 		}
 
 		/// <summary>
@@ -272,6 +286,9 @@ namespace CylenoAgent
 							}
 							break;
 						}
+					case "alive":
+						w.Write(Program.IsRunning(r.ReadInt32()));
+						break;
 					case "bye":
 						return true;
 					case "quit":
@@ -531,6 +548,11 @@ namespace CylenoAgent
 		TcpClient _tcp;
 		BinaryReader _r;
 		BinaryWriter _w;
+		/// <summary>
+		/// The folder of the server agent's machine that vcbMounter exports into, between hookBegin
+		/// and hookEnd.
+		/// </summary>
+		string _hookDir;
 
 		public Client(TextWriter output)
 		{
@@ -583,9 +605,12 @@ namespace CylenoAgent
 				case "version": using (Archive.Open(Program.ReadArg(), false)) _out.WriteLine(Archive.VERSION); break;
 				case "viSoapCreds": for (int i = 0; i < 5; i++) Program.ReadArg(); break;
 				case "mount": Mount(Program.ReadArg(), Program.ReadList(), Program.ReadList()); break;
+				case "hookBegin": _hookDir = Program.ReadArg(); break;
+				case "queryCatalog": WriteText(QueryCatalog(int.Parse(Program.ReadArg()))); break;
+				case "policy": Policy(Program.ReadArg(), Program.ReadList()); break;
+				case "hookEnd": _hookDir = null; break;
 				default:
-					// backupDisk (VI datastore reads) and the VCB hook commands need a VI host and VCB,
-					// which this stand-in has not.
+					// backupDisk (VI datastore reads) needs a VI host, which this stand-in has not.
 					throw new AgentException("Command \"{0}\" is not supported by this agent", cmd);
 			}
 			return true;
@@ -651,6 +676,15 @@ namespace CylenoAgent
 			_w.Write(len);
 			Program.Copy(from, _tcp.GetStream(), len, _out);
 			Check(_r.ReadString());
+		}
+
+		bool IsRemoteRunning(int pid)
+		{
+			if (_tcp == null)
+				return Program.IsRunning(pid);
+			_w.Write("alive");
+			_w.Write(pid);
+			return _r.ReadBoolean();
 		}
 
 		void DeleteRemote(string path)
@@ -907,6 +941,88 @@ namespace CylenoAgent
 				}
 			}
 		}
+
+		#region VCB hook
+
+		/// <summary>
+		/// A file of the hook's folder; the name may come with the folder, Windows style.
+		/// </summary>
+		string HookFile(string name)
+		{
+			if (_hookDir == null)
+				throw new AgentException("No hook started");
+			return Path.Combine(_hookDir, name.Substring(name.Replace('\\', '/').LastIndexOf('/') + 1));
+		}
+
+		/// <summary>
+		/// The text of the catalog vcbMounter (process pid) writes into the hook's folder, once it
+		/// is whole (its last line ended); an error when vcbMounter ended without one.
+		/// </summary>
+		string QueryCatalog(int pid)
+		{
+			string catalog = HookFile("catalog");
+			while (true)
+			{
+				bool running = IsRemoteRunning(pid);
+				long len;
+				Stream from = null;
+				try
+				{
+					from = OpenRemoteRead(catalog, out len);
+				}
+				catch (Exception e)
+				{
+					if (!(e is AgentException || e is FileNotFoundException || e is DirectoryNotFoundException))
+						throw;
+					len = 0;
+				}
+				if (from != null)
+				{
+					var text = new MemoryStream();
+					try
+					{
+						Program.Copy(from, text, len, null);
+					}
+					finally
+					{
+						if (_tcp == null)
+							from.Dispose();
+					}
+					string result = Encoding.UTF8.GetString(text.ToArray());
+					if (result.EndsWith("\n") || !running)
+						return result;
+				}
+				else if (!running)
+				{
+					throw new AgentException("vcbMounter (pid {0}) ended without a catalog in \"{1}\"", pid, _hookDir);
+				}
+				Thread.Sleep(200);
+			}
+		}
+
+		/// <summary>
+		/// What becomes of each file vcbMounter wrote into the hook's folder: "add size|src|target"
+		/// puts it into the archive (its former state into the rollback), "pass size|src" leaves it
+		/// in the folder, "skip src" drops its data.
+		/// </summary>
+		void Policy(string rollback, List<string> items)
+		{
+			foreach (string item in items)
+			{
+				int space = item.IndexOf(' ');
+				string action = space < 0 ? item : item.Substring(0, space);
+				string[] args = space < 0 ? new string[0] : item.Substring(space + 1).Split('|');
+				switch (action)
+				{
+					case "add": BackupFile(args[2], rollback, HookFile(args[1])); break;
+					case "pass": break;
+					case "skip": DeleteRemote(HookFile(args[0])); break;
+					default: throw new AgentException("Wrong policy \"{0}\"", item);
+				}
+			}
+		}
+
+		#endregion
 
 		void Dir(string archive)
 		{

@@ -8,6 +8,7 @@ using ElviVia;
 using IxreRex;
 using SyraVo;
 using Xunit;
+using EConfirmFileReplace = SyraVo.EConfirmFileReplace;
 
 namespace Cyleno.Tests.Engine
 {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using CommonTools;
 using DBManager;
 using IxreRex;
@@ -16,7 +17,7 @@ namespace Cyleno.Tests.Engine
     public class RestoreTests : IDisposable
     {
         readonly SshHost _ssh;
-        readonly ViHost _vi = new ViHost();
+        readonly ViHost _vi = OpenDatastore();
         readonly EngineDatabase _db = new EngineDatabase();
         readonly string _dir = Path.Combine(Path.GetTempPath(), "engine-restore-" + Guid.NewGuid().ToString("N"));
 
@@ -26,11 +27,35 @@ namespace Cyleno.Tests.Engine
         }
 
         /// <summary>
+        /// The VI host with vm1, its datastore folder open to the SSH test account, which logs on
+        /// to the service console as itself (as root would on ESX).
+        /// </summary>
+        internal static ViHost OpenDatastore()
+        {
+            return new ViHost(dir =>
+            {
+                ViHost.CreateVm(dir, "vm1");
+                System.Diagnostics.Process.Start("chmod", "a+rwx \"" + dir + "\"").WaitForExit();
+            });
+        }
+
+        /// <summary>
+        /// The engine's ESX host without su to root, which the open datastore folder makes
+        /// unneeded.
+        /// </summary>
+        internal static CDBHost EsxHost(CDBManager man, ViHost vi, SshHost ssh)
+        {
+            CDBHost esx = EngineBackups.EsxHost(man, vi, ssh);
+            esx.SshCreds.ElevateRoot = false;
+            return esx;
+        }
+
+        /// <summary>
         /// Two backup runs of vm1, its nvram changed in between; returns the first point's entry.
         /// </summary>
         CDBObjectInBackup TwoPoints(CDBManager man, out CDBHost esx, out CDBJob job)
         {
-            esx = EngineBackups.EsxHost(man, _vi, _ssh);
+            esx = EsxHost(man, _vi, _ssh);
             job = EngineBackups.VmJob(man, esx, CDBJob.EType.Backup, CDBHost.GetLocal(man), Path.Combine(_dir, "backups"));
             CDBBackup first = CDBBackup.Create(man, job.GetTargetHost().Id, job.Id, false);
             CDBObjectInBackup oib = EngineBackups.BackupVm(man, job, first, null, null);
@@ -38,12 +63,12 @@ namespace Cyleno.Tests.Engine
             CDBBackup second = CDBBackup.Create(man, job.GetTargetHost().Id, job.Id, false);
             first.TransformToRollback(second);
             EngineBackups.BackupVm(man, job, second, first, man.MainDS.ObjectsInBackups.FindByid(oib.Id));
-            CDBSessions.FindLastJobSession(man, job.Id).Complete(); // TEMP until BackupVm completes its session
+            CDBSessions.FindLastJobSession(man, job.Id).Complete(); // the job's run is over
             man.MainDS.UpdateData();
             return oib;
         }
 
-        static void Restore(CDBObjectInBackup point, CDBHost host, string name, bool powerOn)
+        internal static void Restore(CDBObjectInBackup point, CDBHost host, string name, bool powerOn)
         {
             // the command line gives the datastore and the pool by name
             using (RestoreFactory.RestoreItem item = new RestoreFactory.RestoreItem(0, RestoreFactory.RestoreAction.Restore,
@@ -92,6 +117,32 @@ namespace Cyleno.Tests.Engine
             Assert.Equal("Cannot restore VM - it is being backuped now in vm job job", e.Message);
             Assert.False(Directory.Exists(Path.Combine(_vi.DatastoreDir, "vm1-restored")));
             Assert.Equal((int)CDBObjectInBackup.EState.Nothing, new CDBManager().MainDS.ObjectsInBackups.FindByid(point.Id).state);
+        }
+
+        [Fact]
+        public void QueuedRestoreTakesDatastoreAndPoolReferencesAndReportsCompletion()
+        {
+            CDBHost esx;
+            CDBJob job;
+            CDBObjectInBackup point = TwoPoints(_db.New(), out esx, out job);
+            string error = null;
+
+            using (RestoreFactory factory = new RestoreFactory(new CDBManager()))
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                RestoreFactory.RestoreItem item = factory.RestoreVm(point.Backup.Id, point.ObjectId, "vm1-queued", esx.Id,
+                    _vi.DatastoreUuid, "ha-root-pool", false, NullOperationProgressView.Instance, null, null);
+                item.OnCompleteEvent += (sender, e) => { error = e.Item.ErrorMessage; done.Set(); };
+                Assert.True(done.WaitOne(120000));
+            }
+
+            Assert.Equal("", error);
+            Assert.Equal("nvram", File.ReadAllText(Path.Combine(_vi.DatastoreDir, "vm1-queued", "vm1.nvram")));
+            using (CSoapConnection conn = new CSoapConnection(_vi.Host, _vi.Port, _vi.User, _vi.Password, false, null, 0))
+            {
+                CVm vm = CHierarchyHelper.FindVmByVmxScPath(conn.GetHierarchy().HostsAndVms(), "/vmfs/volumes/" + _vi.DatastoreUuid + "/vm1-queued/vm1.vmx");
+                Assert.Equal(VimApi.VirtualMachinePowerState.poweredOff, vm.PowerState);
+            }
         }
 
         public void Dispose()

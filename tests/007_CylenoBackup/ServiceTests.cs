@@ -64,14 +64,14 @@ namespace Cyleno.Tests.CylenoBackup
             deleted.Row.is_deleted = true;
             man.Save();
 
-            string log = Path.Combine(_dir, "data", "Cyleno", "Backup", "ValdeVio.log");
+            string log = Path.Combine(_dir, "xdg", "Cyleno", "Backup", "ValdeVio.log");
             string stop = Path.Combine(_dir, "stop");
             ProcessStartInfo psi = new ProcessStartInfo("mono",
                 String.Format("ServiceHost.exe CylenoBackup.exe \"{0}\"", stop));
             psi.WorkingDirectory = BuildDir();
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
-            psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(_dir, "data");
+            psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(_dir, "xdg");
             using (Process host = Process.Start(psi))
             {
                 // Each of the two job workers logs this once when it is done.

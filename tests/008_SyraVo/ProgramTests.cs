@@ -37,13 +37,13 @@ namespace Cyleno.Tests.Program
 
         void Run(params string[] args)
         {
-            Directory.CreateDirectory(_dir); ProcessStartInfo psi = new ProcessStartInfo("/bin/sh", "-c 'mono \"" + Exe() + "\" " + String.Join(" ", args) + " >>" + _dir + "/out.txt 2>&1'");
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Exe() + "\" " + String.Join(" ", args));
             psi.UseShellExecute = false;
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(_dir, "data");
             using (Process p = Process.Start(psi))
             {
-                bool done = p.WaitForExit(300000);
+                bool done = p.WaitForExit(180000);
                 if (!done)
                     p.Kill();
                 Assert.True(done, "SyraVo.exe did not end");
@@ -61,6 +61,22 @@ namespace Cyleno.Tests.Program
             return _vi ?? (_vi = new ViHost());
         }
 
+        /// <summary>
+        /// The loopback SSH host as a Linux host reached with its user's stored credentials.
+        /// </summary>
+        internal static CDBHost LinuxHost(CDBManager man, SshHost ssh)
+        {
+            CDBHost host = CDBHost.Create(man, ssh.Host, "", CDBHost.EType.Linux);
+            CDBSshCreds creds = CDBSshCreds.Create(host);
+            creds.Port = ssh.Port;
+            creds.User = ssh.User;
+            creds.SavePassword = true;
+            creds.Password = ssh.Password;
+            creds.Enabled = true;
+            host.Save();
+            return host;
+        }
+
         [Fact]
         public void BackupOfFileCopyJobCopiesFilesAndRecordsSuccess()
         {
@@ -69,14 +85,7 @@ namespace Cyleno.Tests.Program
             File.WriteAllText(Path.Combine(src, "a.txt"), "to copy");
             string dst = Path.Combine(_dir, "copy");
             CDBManager man = _db.New();
-            CDBHost linux = CDBHost.Create(man, _ssh.Host, "", CDBHost.EType.Linux);
-            CDBSshCreds creds = CDBSshCreds.Create(linux);
-            creds.Port = _ssh.Port;
-            creds.User = _ssh.User;
-            creds.SavePassword = true;
-            creds.Password = _ssh.Password;
-            creds.Enabled = true;
-            linux.Save();
+            CDBHost linux = LinuxHost(man, _ssh);
             CDBJob job = EngineDatabase.NewJob(man, "copy job", CDBJob.EType.FileCopy, CDBHost.GetLocal(man), dst);
             CDBObjectInJob.Create(man, job, CDBObject.Create(man, linux.Id, "src", src, CDBObject.EType.Directory, ""), src);
             man.MainDS.UpdateData();
@@ -146,7 +155,13 @@ namespace Cyleno.Tests.Program
             CDBManager man = _db.New();
             CDBHost esx = EngineBackups.EsxHost(man, Vi(), _ssh);
             CDBJob job = EngineBackups.VmJob(man, esx, CDBJob.EType.Replica, esx, "");
+            // two replica runs; the failover goes to the older point
             CDBObjectInBackup point = Point(man, job);
+            CDBBackup second = CDBBackup.Create(man, job.GetTargetHost().Id, job.Id, false);
+            point.Backup.TransformToRollback(second);
+            EngineBackups.BackupVm(man, job, second, point.Backup, man.MainDS.ObjectsInBackups.FindByid(point.Id));
+            CDBSessions.FindLastJobSession(man, job.Id).Complete();
+            man.MainDS.UpdateData();
             string replicaVmx = "/vmfs/volumes/" + _vi.DatastoreUuid + "/CylenoBackup/vm1(16)/vm1.vmx";
 
             Run("START", point.Backup.Id.ToString(), point.ObjectId.ToString());
@@ -181,7 +196,7 @@ namespace Cyleno.Tests.Program
             if (_vi != null)
                 _vi.Dispose();
             _db.Dispose();
-            if (Directory.Exists(_dir) && Environment.GetEnvironmentVariable("KEEP") == null)
+            if (Directory.Exists(_dir))
                 Directory.Delete(_dir, true);
         }
     }

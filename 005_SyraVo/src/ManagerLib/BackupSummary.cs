@@ -246,11 +246,8 @@ namespace ManagerLib
 			public int id { get { return (int)this[tableSummary.idColumn]; } }
 			public string job_name { get { return (string)this[tableSummary.job_nameColumn]; } set { this[tableSummary.job_nameColumn] = value; } }
 			public DateTime datestart { get { return (DateTime)this[tableSummary.datestartColumn]; } set { this[tableSummary.datestartColumn] = value; } }
-			public DateTime dateend { get { return (DateTime)this[tableSummary.dateendColumn]; } set { this[tableSummary.dateendColumn] = value; } }
-			public Guid session_id { get { return (Guid)this[tableSummary.session_idColumn]; } set { this[tableSummary.session_idColumn] = value; } }
 			public Guid db_backup_id { get { return (Guid)this[tableSummary.db_backup_idColumn]; } set { this[tableSummary.db_backup_idColumn] = value; } }
 			public Guid db_job_id { get { return (Guid)this[tableSummary.db_job_idColumn]; } set { this[tableSummary.db_job_idColumn] = value; } }
-			public string filename { get { return (string)this[tableSummary.filenameColumn]; } set { this[tableSummary.filenameColumn] = value; } }
 			public string previous_filename { get { return (string)this[tableSummary.previous_filenameColumn]; } set { this[tableSummary.previous_filenameColumn] = value; } }
 		}
 

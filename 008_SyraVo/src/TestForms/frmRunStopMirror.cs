@@ -50,13 +50,12 @@ namespace SyraVo.TestForms
             if (item == null)
                 return;
 
-            RestoreFactory.RestoreItem restore = start
-                ? _factory.RunMirrorVM(item.BackupId, item.ObjectId, this)
-                : _factory.StopMirrorVM(item.BackupId, item.ObjectId, this);
-            restore.OnCompleteEvent += delegate(object sender, RestoreFactory.ActionCompleteEventArgs ev)
-            {
-                SetStatus(ev.Item.HasError ? ev.Item.ErrorMessage : "Done");
-            };
+            // The factory runs it on its own thread and ends with "Completed" or the error in
+            // the status.
+            if (start)
+                _factory.RunMirrorVM(item.BackupId, item.ObjectId, this);
+            else
+                _factory.StopMirrorVM(item.BackupId, item.ObjectId, this);
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
