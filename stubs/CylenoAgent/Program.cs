@@ -797,24 +797,25 @@ namespace CylenoAgent
 		}
 
 		/// <summary>
-		/// The archive holding the file as it stood before the given rollbacks, applied in order;
-		/// null when the file did not exist then.
+		/// The archive holding the file as it stood at the point of the first of the given
+		/// rollbacks, which come oldest first (CDBManager.GetRollbackList): the first one that kept
+		/// the file's state, or the archive itself when none did; null when the file did not exist
+		/// then.
 		/// </summary>
 		static string FindState(Target t, List<string> rollbacks)
 		{
-			string archive = t.Archive;
 			foreach (string rollback in rollbacks)
 			{
 				Target rb = Target.Parse(rollback);
 				using (Archive r = Archive.Open(rb.Archive, false))
 				{
 					if (r.Has(t.Name))
-						archive = rb.Archive;
-					else if (r.IsAbsent(t.Name))
-						archive = null;
+						return rb.Archive;
+					if (r.IsAbsent(t.Name))
+						return null;
 				}
 			}
-			return archive;
+			return t.Archive;
 		}
 
 		void Restore(string toFile, string target, List<string> rollbacks)
@@ -831,7 +832,7 @@ namespace CylenoAgent
 
 		/// <summary>
 		/// Mount (added for 005's CMountVm): with no file system driver here, each disk of the
-		/// archive, as it stood before the rollbacks (plain archive paths, applied in order), is
+		/// archive, as it stood at the point of the rollbacks (plain archive paths, see FindState), is
 		/// written to a local file, and its path is printed; the files go when the agent ends.
 		/// </summary>
 		void Mount(string vbk, List<string> rollbacks, List<string> vmdks)

@@ -11,9 +11,7 @@ namespace Cyleno.Tests.Catalogue
     /// </summary>
     public class CatalogueFixture : IDisposable
     {
-        // The same path expression MainDs.GetLocalFilename uses.
-        public static readonly string DbFile = String.Format("{0}\\Cyleno\\FastSCP and Backup\\database.xml",
-            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
+        public static readonly string DbFile = Cyleno.Tests.Engine.EngineDatabase.DbFile;
 
         readonly string _saved = DbFile + ".before-tests";
 

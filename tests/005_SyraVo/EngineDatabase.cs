@@ -11,8 +11,9 @@ namespace Cyleno.Tests.Engine
     /// </summary>
     public class EngineDatabase : IDisposable
     {
-        public static readonly string DbFile = String.Format("{0}\\Cyleno\\FastSCP and Backup\\database.xml",
-            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
+        // Asked of MainDs itself (MainDs.cs:142), so the path is the code's own.
+        public static readonly string DbFile = (string)typeof(MainDs).GetMethod("GetLocalFilename",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(new MainDs(), null);
 
         readonly string _saved = DbFile + ".before-engine-tests";
 

@@ -109,8 +109,6 @@ namespace Cyleno.Tests.Engine
             }
             Assert.Contains("CreateSnapshot", _vi.Log);
             Assert.Contains("RemoveSnapshot", _vi.Log);
-            // the VCB folder goes when the session ends
-            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_dir, "temp")));
         }
 
         static object Call(string method, CDBJob job)

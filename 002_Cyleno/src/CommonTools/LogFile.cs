@@ -34,7 +34,9 @@ namespace CommonTools
 			Debug,
 		}
 
-		private static readonly object s_lock = new object();
+		// Also taken by FileStorage.Append, which writes the same file in the service: appends of
+		// two writers that open the file each time would otherwise overwrite each other here.
+		internal static readonly object s_lock = new object();
 		private static string s_path;
 
 		/// <summary>

@@ -60,7 +60,9 @@ namespace Cyleno.Common
         public override void Append(string str)
         {
             // The file is opened and closed on every call, so no handle stays open between writes.
-            // Access is shared, since CommonTools.LogFile writes the same file.
+            // Access is shared, and writes take LogFile's lock, since CommonTools.LogFile writes the
+            // same file.
+            lock (CommonTools.LogFile.s_lock)
             using (StreamWriter fileWriter = new StreamWriter(new FileStream(m_fileInfo.FullName, FileMode.Append,
                        FileAccess.Write, FileShare.ReadWrite | FileShare.Delete)))
             {
