@@ -50,7 +50,11 @@ namespace SyraVo
                 // stopped before this one is rolled forward or back.
                 MainDs.ObjectsInBackupsRow startedReplica = oIB.GetStartedReplicaInList();
                 if( startedReplica != null )
+                {
                     new CReplicaStop( _dbManager ).Run( startedReplica.backup_id, startedReplica.object_id, _operationStatusView );
+                    // The stop reloads the data set, so the rows of this point are read again.
+                    oIB = _dbManager.FindOIB( backupID, objID, out backupORow );
+                }
 				_operationStatusView.SetCaption( String.Format( "{0} Failover", oIB.BObjectsRow.object_name ) );
 				_operationStatusView.SetStatus( msg );
                 // Marks the item as in failover and saves it at once so other operations see it as

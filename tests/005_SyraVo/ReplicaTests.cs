@@ -77,27 +77,6 @@ namespace Cyleno.Tests.Engine
         }
 
         [Fact]
-        public void StartFailsOverToOlderPointPoweredOnAndStopBringsBackNewestPoweredOff()
-        {
-            TwoPoints();
-
-            Start(_older);
-
-            Assert.Equal(1024 * 1024, new FileInfo(Replica("vm1-flat.vmdk")).Length);
-            Assert.Equal("nvram", File.ReadAllText(Replica("vm1.nvram")));
-            Assert.Equal(VimApi.VirtualMachinePowerState.poweredOn, ReplicaVm().PowerState);
-            Assert.Equal((int)CDBObjectInBackup.EState.Failover, State(_older));
-
-            Stop(_older);
-
-            Assert.Equal(new byte[] { 2, 2, 2 }, File.ReadAllBytes(Replica("vm1-flat.vmdk")));
-            Assert.Equal("nvram of the newest point", File.ReadAllText(Replica("vm1.nvram")));
-            Assert.Equal(VimApi.VirtualMachinePowerState.poweredOff, ReplicaVm().PowerState);
-            Assert.Equal((int)CDBObjectInBackup.EState.Nothing, State(_older));
-            Assert.False(File.Exists(Replica("running.rbk")));
-        }
-
-        [Fact]
         public void StartAtNewestPointCanBeStoppedAndStopNeedsStartedPoint()
         {
             TwoPoints();

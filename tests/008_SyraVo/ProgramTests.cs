@@ -83,6 +83,8 @@ namespace Cyleno.Tests.Program
             string src = Path.Combine(_dir, "src");
             Directory.CreateDirectory(src);
             File.WriteAllText(Path.Combine(src, "a.txt"), "to copy");
+            Directory.CreateDirectory(Path.Combine(src, "sub"));
+            File.WriteAllBytes(Path.Combine(src, "sub", "b.bin"), new byte[70000]);
             string dst = Path.Combine(_dir, "copy");
             CDBManager man = _db.New();
             CDBHost linux = LinuxHost(man, _ssh);
@@ -93,7 +95,10 @@ namespace Cyleno.Tests.Program
             Run("BACKUP", job.Id.ToString());
 
             Assert.Equal("to copy", File.ReadAllText(Path.Combine(dst, "src", "a.txt")));
-            Assert.Equal(CDBSession.EStatus.Success, CDBSessions.FindLastJobSession(new CDBManager(), job.Id).Status);
+            Assert.Equal(70000, new FileInfo(Path.Combine(dst, "src", "sub", "b.bin")).Length);
+            CDBSession session = CDBSessions.FindLastJobSession(new CDBManager(), job.Id);
+            Assert.Equal(CDBSession.EStatus.Success, session.Status);
+            Assert.Equal(1, session.GetTaskSessions().CountByStatus(CDBSessionInfo.EStatus.Success));
             Assert.Contains("Job has been stopped", Log("Job_copy_job.log"));
         }
 
@@ -140,7 +145,10 @@ namespace Cyleno.Tests.Program
             Run("RESTORE", point.Backup.Id.ToString(), point.ObjectId.ToString(), "vm1-restored", esx.Id.ToString(), "ds1", "Resources", "true");
 
             string dir = Path.Combine(_vi.DatastoreDir, "vm1-restored");
+            Assert.Equal("nvram", File.ReadAllText(Path.Combine(dir, "vm1.nvram")));
             Assert.Equal(1024 * 1024, new FileInfo(Path.Combine(dir, "vm1-flat.vmdk")).Length);
+            Assert.Contains("vm1.vmdk", File.ReadAllText(Path.Combine(dir, "vm1.vmx")));
+            Assert.Equal((int)CDBObjectInBackup.EState.Nothing, new CDBManager().MainDS.ObjectsInBackups.FindByid(point.Id).state);
             using (CSoapConnection conn = new CSoapConnection(_vi.Host, _vi.Port, _vi.User, _vi.Password, false, null, 0))
             {
                 CVm vm = CHierarchyHelper.FindVmByVmxScPath(conn.GetHierarchy().HostsAndVms(), "/vmfs/volumes/" + _vi.DatastoreUuid + "/vm1-restored/vm1.vmx");
@@ -150,28 +158,38 @@ namespace Cyleno.Tests.Program
         }
 
         [Fact]
-        public void StartAndStopFailReplicaOverAndBack()
+        public void StartAtOlderPointWhileNewestRunsAndStopFailReplicaOverAndBack()
         {
             CDBManager man = _db.New();
             CDBHost esx = EngineBackups.EsxHost(man, Vi(), _ssh);
             CDBJob job = EngineBackups.VmJob(man, esx, CDBJob.EType.Replica, esx, "");
-            // two replica runs; the failover goes to the older point
+            // two replica runs, vm1's disk and nvram changed in between
             CDBObjectInBackup point = Point(man, job);
+            File.WriteAllBytes(Path.Combine(_vi.DatastoreDir, "vm1", "vm1-flat.vmdk"), new byte[] { 2, 2, 2 });
+            File.WriteAllText(Path.Combine(_vi.DatastoreDir, "vm1", "vm1.nvram"), "nvram of the newest point");
             CDBBackup second = CDBBackup.Create(man, job.GetTargetHost().Id, job.Id, false);
             point.Backup.TransformToRollback(second);
-            EngineBackups.BackupVm(man, job, second, point.Backup, man.MainDS.ObjectsInBackups.FindByid(point.Id));
+            CDBObjectInBackup newest = EngineBackups.BackupVm(man, job, second, point.Backup, man.MainDS.ObjectsInBackups.FindByid(point.Id));
             CDBSessions.FindLastJobSession(man, job.Id).Complete();
             man.MainDS.UpdateData();
+            string replica = Path.Combine(_vi.DatastoreDir, "CylenoBackup", "vm1(16)");
             string replicaVmx = "/vmfs/volumes/" + _vi.DatastoreUuid + "/CylenoBackup/vm1(16)/vm1.vmx";
 
+            Run("START", newest.Backup.Id.ToString(), newest.ObjectId.ToString());
             Run("START", point.Backup.Id.ToString(), point.ObjectId.ToString());
 
             Assert.Equal((int)CDBObjectInBackup.EState.Failover, new CDBManager().MainDS.ObjectsInBackups.FindByid(point.Id).state);
+            Assert.Equal((int)CDBObjectInBackup.EState.Nothing, new CDBManager().MainDS.ObjectsInBackups.FindByid(newest.Id).state);
+            Assert.Equal(1024 * 1024, new FileInfo(Path.Combine(replica, "vm1-flat.vmdk")).Length);
+            Assert.Equal("nvram", File.ReadAllText(Path.Combine(replica, "vm1.nvram")));
             Assert.Equal(VimApi.VirtualMachinePowerState.poweredOn, ReplicaPowerState(replicaVmx));
 
             Run("STOP", point.Backup.Id.ToString(), point.ObjectId.ToString());
 
             Assert.Equal((int)CDBObjectInBackup.EState.Nothing, new CDBManager().MainDS.ObjectsInBackups.FindByid(point.Id).state);
+            Assert.Equal(new byte[] { 2, 2, 2 }, File.ReadAllBytes(Path.Combine(replica, "vm1-flat.vmdk")));
+            Assert.Equal("nvram of the newest point", File.ReadAllText(Path.Combine(replica, "vm1.nvram")));
+            Assert.False(File.Exists(Path.Combine(replica, "running.rbk")));
             Assert.Equal(VimApi.VirtualMachinePowerState.poweredOff, ReplicaPowerState(replicaVmx));
         }
 
