@@ -935,7 +935,7 @@ namespace SyraVo
 			for (MainDs.ObjectsInBackupsRow row = lastOIB; row != null; row = row.PrevObjectInBackups)
 			{
 				if (row.state != (int)CDBObjectInBackup.EState.Nothing && 
-					row.state != (int)CDBObjectInBackup.EState.Nothing)
+					row.state != (int)CDBObjectInBackup.EState.Initializing)
 				{
 					throw new CommonTools.CommonException("Cannot process the VM because the target VM state is \"{0}\".", (CDBObjectInBackup.EState)row.state);
 				}

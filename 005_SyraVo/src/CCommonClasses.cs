@@ -358,7 +358,7 @@ namespace SyraVo
                 var backupFileName = oibRow.filename;
                 // A separate client is started here, not TargetClient, because _targetHost and
                 // _compressionLevel are only set during a backup run.
-                using (var dbSCC = ClientFactoryEx.StartClient(_job.GetTargetHost(), !_job.IsReplica(), GetAgentLogName()))
+                using (var dbSCC = ClientFactoryEx.StartClient(_job.GetTargetHost(), false, GetAgentLogName()))
                 {
                     dbSCC.CompressionLevel = _job.GetOptions().CompressionLevel;
 
@@ -391,7 +391,7 @@ namespace SyraVo
                         vbkOIB.filename,
                         vrbOIB.backup_id.ToString(), vrbOIB.object_id.ToString(), vrbOIB.id.ToString());
                 
-                using (var dbSCC = ClientFactoryEx.StartClient(_job.GetTargetHost(), !_job.IsReplica(), GetAgentLogName()))
+                using (var dbSCC = ClientFactoryEx.StartClient(_job.GetTargetHost(), false, GetAgentLogName()))
                 {
                     dbSCC.CompressionLevel = _job.GetOptions().CompressionLevel;
 

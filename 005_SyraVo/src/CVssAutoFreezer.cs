@@ -86,6 +86,7 @@ namespace SyraVo
                 && guestOs.Id != CGuestOs.EId.winNetStandardGuest
                 && guestOs.Id != CGuestOs.EId.winNetStandard64Guest
                 && guestOs.Id != CGuestOs.EId.win2000ServGuest
+                && guestOs.Id != CGuestOs.EId.win2000AdvServGuest
                 && guestOs.Id != CGuestOs.EId.winLonghornGuest
                 )
             {

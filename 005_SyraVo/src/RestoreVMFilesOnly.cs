@@ -69,7 +69,7 @@ namespace SyraVo
 				if (restoreItem.IsCanceled)
 					Undo (restoreFilesInfo);
 
-				// objInBak is still null if Init, UpdateAll or FindOIB threw, and then there is no
+				// objInBak is still null if Init or FindOIB threw, and then there is no
 				// state to reset.
 				if (null != objInBak)
 				{

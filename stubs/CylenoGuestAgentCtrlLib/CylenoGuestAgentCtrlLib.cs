@@ -1,8 +1,9 @@
 // Stand-in for the COM library CylenoGuestAgentCtrlLib, which installs and drives a service on a
 // remote Windows host (remote console) and freezes a Windows guest with VSS. Neither remote Windows
 // hosts nor guests nor COM can be had here, so this plain stand-in carries only the members that
-// 001_AgentProvider calls: connecting fails the way the library fails for a host it cannot reach,
-// and the code's own error paths take it from there.
+// 001_AgentProvider calls: connecting (for the remote console, already creating the connection)
+// fails the way the library fails for a host it cannot reach, and the code's own error paths take
+// it from there.
 using System;
 using System.Runtime.InteropServices;
 
@@ -116,6 +117,13 @@ namespace CylenoGuestAgentCtrlLib
 
 	public class CylenoRemoteConsoleConnectionClass : CylenoRemoteConsoleConnection
 	{
+		// Fails already here: the caller hands any connection it got to Marshal.ReleaseComObject,
+		// which refuses an object that is not COM and would hide this error.
+		public CylenoRemoteConsoleConnectionClass()
+		{
+			throw CylenoRemoteConsoleEvtClass.Unreachable();
+		}
+
 		public void InitLogging(ECylenoGuestAgentLogLevel level, string path)
 		{
 		}

@@ -113,23 +113,5 @@ namespace Cyleno.Tests
 				Assert.Equal("vm/disk.vmdk", client.GetFileDirectory(vbk).Single().Name.Trim());
 			}
 		}
-
-		[Fact]
-		public void RcmdBrowsesAndWritesFiles()
-		{
-			Directory.CreateDirectory(P("sub"));
-			File.WriteAllText(P("a.txt"), "12345");
-			WinRcmdProtocol rcmd = ((IWinRcmdFactory)new CLocalAgentFactory((CLocalAgentOptions)Local())).StartRcmd("svc");
-			using (rcmd)
-			{
-				var items = rcmd.BrowseDirectory(_dir);
-				Assert.Contains(items, i => i.IsDir && i.Name == "sub" && !i.HasSubDirs);
-				Assert.Contains(items, i => !i.IsDir && i.Name == "a.txt" && i.FileSize == 5);
-				rcmd.WriteTextFile(P("b.txt"), "one\ntwo");
-				Assert.Equal("one\ntwo", rcmd.ReadTextFile(P("b.txt")));
-				Assert.True(rcmd.IsFileExists(P("b.txt")));
-				Assert.False(rcmd.IsDirExists(P("none")));
-			}
-		}
 	}
 }

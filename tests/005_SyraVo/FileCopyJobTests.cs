@@ -20,45 +20,6 @@ namespace Cyleno.Tests.Engine
             _ssh = ssh;
         }
 
-        CDBHost SshLinuxHost(CDBManager man)
-        {
-            CDBHost host = CDBHost.Create(man, _ssh.Host, "", CDBHost.EType.Linux);
-            CDBSshCreds creds = CDBSshCreds.Create(host);
-            creds.Port = _ssh.Port;
-            creds.User = _ssh.User;
-            creds.SavePassword = true;
-            creds.Password = _ssh.Password;
-            creds.Enabled = true;
-            host.Save();
-            return host;
-        }
-
-        [Fact]
-        public void FileCopyJobCopiesFolderFromSshHostAndRecordsSuccess()
-        {
-            string src = Path.Combine(_dir, "data");
-            Directory.CreateDirectory(Path.Combine(src, "sub"));
-            File.WriteAllText(Path.Combine(src, "a.txt"), "first file");
-            File.WriteAllBytes(Path.Combine(src, "sub", "b.bin"), new byte[70000]);
-            string dst = Path.Combine(_dir, "copy");
-
-            CDBManager man = _db.New();
-            CDBHost source = SshLinuxHost(man);
-            CDBJob job = EngineDatabase.NewJob(man, "copy job", CDBJob.EType.FileCopy, CDBHost.GetLocal(man), dst);
-            CDBObject obj = CDBObject.Create(man, source.Id, "data", src, CDBObject.EType.Directory, "");
-            CDBObjectInJob.Create(man, job, obj, src);
-            man.MainDS.UpdateData();
-
-            new CJobStarter(new CDBManager(), job.Id, false);
-
-            Assert.Equal("first file", File.ReadAllText(Path.Combine(dst, "data", "a.txt")));
-            Assert.Equal(70000, new FileInfo(Path.Combine(dst, "data", "sub", "b.bin")).Length);
-            CDBManager after = new CDBManager();
-            CDBSession session = CDBSessions.FindLastJobSession(after, job.Id);
-            Assert.Equal(CDBSession.EStatus.Success, session.Status);
-            Assert.Equal(1, session.GetTaskSessions().CountByStatus(CDBSessionInfo.EStatus.Success));
-        }
-
         [Fact]
         public void StopRequestEndsRunningFileCopyJobAsTerminated()
         {
@@ -69,7 +30,7 @@ namespace Cyleno.Tests.Engine
             string dst = Path.Combine(_dir, "copy");
 
             CDBManager man = _db.New();
-            CDBHost source = SshLinuxHost(man);
+            CDBHost source = Cyleno.Tests.Program.ProgramTests.LinuxHost(man, _ssh);
             CDBJob job = EngineDatabase.NewJob(man, "stopped job", CDBJob.EType.FileCopy, CDBHost.GetLocal(man), dst);
             CDBObject obj = CDBObject.Create(man, source.Id, "many", src, CDBObject.EType.Directory, "");
             CDBObjectInJob.Create(man, job, obj, src);

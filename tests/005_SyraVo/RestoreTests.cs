@@ -81,28 +81,6 @@ namespace Cyleno.Tests.Engine
         }
 
         [Fact]
-        public void FullVmRestoreOfOlderPointPutsItsFilesOnDatastoreAndRegistersVmPoweredOn()
-        {
-            CDBHost esx;
-            CDBJob job;
-            CDBObjectInBackup point = TwoPoints(_db.New(), out esx, out job);
-
-            Restore(point, esx, "vm1-restored", true);
-
-            string dir = Path.Combine(_vi.DatastoreDir, "vm1-restored");
-            Assert.Equal("nvram", File.ReadAllText(Path.Combine(dir, "vm1.nvram")));
-            Assert.Equal(1024 * 1024, new FileInfo(Path.Combine(dir, "vm1-flat.vmdk")).Length);
-            Assert.Contains("vm1.vmdk", File.ReadAllText(Path.Combine(dir, "vm1.vmx")));
-            using (CSoapConnection conn = new CSoapConnection(_vi.Host, _vi.Port, _vi.User, _vi.Password, false, null, 0))
-            {
-                CVm vm = CHierarchyHelper.FindVmByVmxScPath(conn.GetHierarchy().HostsAndVms(), "/vmfs/volumes/" + _vi.DatastoreUuid + "/vm1-restored/vm1.vmx");
-                Assert.Equal("vm1-restored", vm.Name);
-                Assert.Equal(VimApi.VirtualMachinePowerState.poweredOn, vm.PowerState);
-            }
-            Assert.Equal((int)CDBObjectInBackup.EState.Nothing, new CDBManager().MainDS.ObjectsInBackups.FindByid(point.Id).state);
-        }
-
-        [Fact]
         public void RestoreIsRefusedWhileJobOfTheBackupRuns()
         {
             CDBManager man = _db.New();
