@@ -1899,14 +1899,19 @@ namespace Cyleno.Controls
                 isCopying = true;
 
                 List<IFileSystemInfo> _clipFileArray = GetCliboardData();
-                // If the clipboard holds nothing usable, the item buffered in DDBuffer is used. A
-                // MainTreeNode must carry a local directory path in Tag. ListViewItem[] entries
-                // must carry a System.IO.FileSystemInfo in Tag.
+                // If the clipboard holds nothing usable, the item buffered in DDBuffer is used: the
+                // list of this control's Copy, the folder of an ESXDirectoryNode (the tree's Copy),
+                // a MainTreeNode carrying a local directory path in Tag, or ListViewItem[] entries
+                // carrying a System.IO.FileSystemInfo in Tag.
                 if (DDBuffer.CopyItem != null && _clipFileArray == null)
                 {
                     _clipFileArray = new List<IFileSystemInfo>();
                     IFileSystemInfo fsi = null;
-                    if (DDBuffer.CopyItem is MainTreeNode)
+                    if (DDBuffer.CopyItem is List<IFileSystemInfo>)
+                        _clipFileArray.AddRange(DDBuffer.CopyItem as List<IFileSystemInfo>);
+                    else if (DDBuffer.CopyItem is ESXDirectoryNode)
+                        _clipFileArray.Add(new EsxDirectory((DDBuffer.CopyItem as ESXDirectoryNode).Directory));
+                    else if (DDBuffer.CopyItem is MainTreeNode)
                     {
                         MainTreeNode mtn = DDBuffer.CopyItem as MainTreeNode;
                         fsi = new WinDirectory(new System.IO.DirectoryInfo(mtn.Tag.ToString()));
