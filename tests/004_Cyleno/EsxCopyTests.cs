@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Cyleno.Controls;
 using Cyleno.ESX.IO;
 using ElviVia;
 using Xunit;
@@ -10,7 +14,7 @@ namespace Cyleno.Tests
     /// FileCopyManager between this machine and the loopback SSH host, with the logins given
     /// through OnGetHostCredential: up, back down, and host to host in "Get" mode (the source
     /// host is the transfer server). The host is reached as "127.0.0.1" and as "localhost", so
-    /// the two names can get different logins.
+    /// the two names can get different logins. The file list's own Copy and Paste copy on the host.
     /// </summary>
     [Collection("ssh")]
     public class EsxCopyTests : IDisposable
@@ -83,6 +87,41 @@ namespace Cyleno.Tests
             Directory.CreateDirectory(Path.Combine(_local, "back"));
             Copy(new EsxFile(down), new WinDirectory(Path.Combine(_local, "back")), TypeCopyOperation.EsxToWin);
             Assert.Equal("from this machine", File.ReadAllText(Path.Combine(_local, "back", "up.txt")));
+        }
+
+        /// <summary>Selects the list's item named <paramref name="item"/> and runs the control's handler.</summary>
+        private static void Click(FileSystemListView list, string item, string handler)
+        {
+            ListView view = (ListView)typeof(FileSystemListView).GetField("listViewFileSystem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
+            foreach (ListViewItem i in view.Items)
+                i.Selected = i.Text == item;
+            typeof(FileSystemListView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { null, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void ListCopyPastesIntoSelectedFolder()
+        {
+            ESXDirectoryInfo a = FileManager.CreateDirectory(_conn, _soap, _remote);
+            a.CreateSubdirectory("b");
+            File.WriteAllText(_remote + "/x.txt", "pasted");
+            using (Form form = new Form())
+            {
+                FileSystemListView list = new FileSystemListView();
+                form.Controls.Add(list);
+                form.Show();
+                list.DDBuffer = new PublicBuffer();
+                list.ParentDirectoryNode = new ESXDirectoryNode(a);
+                list.Refresh(true);
+                Click(list, "x.txt", "toolStripMenuItemContextCopy_Click");
+                Click(list, "b", "toolStripMenuItemContextPaste_Click");
+                // Paste returns once the copy has started; its progress window closes at the end
+                for (int i = 0; i < 600 && Application.OpenForms.Count > 1; i++)
+                {
+                    Thread.Sleep(100);
+                    Application.DoEvents();
+                }
+            }
+            Assert.Equal("pasted", File.ReadAllText(_remote + "/b/x.txt"));
         }
     }
 }
