@@ -136,7 +136,8 @@ namespace AgentProvider
                 // Created already signalled because no server thread exists to set it; otherwise
                 // ConstructException would block for its full wait on every error.
                 _serverClosedEvent = new ManualResetEvent(true);
-
+                // An NFC client gets its SOAP credentials here too.
+                _clientFactory.Init(_client);
             }
             catch (Exception )
             {
