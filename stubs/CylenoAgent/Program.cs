@@ -12,7 +12,11 @@
 //    "$absent" listing files that did not exist before the change it undoes; a replica's files
 //    (compression "*") are plain files in the archive's folder, listed in the entry "$mirror";
 //  - the VCB hook commands work on the folder that vcbMounter exports into on the server agent's
-//    machine; with no write redirection here, the policy takes the exported files from there.
+//    machine; with no write redirection here, the policy takes the exported files from there;
+//  - a path "nfc://conn:<conn>,[nfchost:<host ref>,]stg:<datastore ref>@<path>", on either side, is
+//    a file of a VI host's datastore, read and written through the host's HTTPS file access
+//    with the SOAP credentials that viSoapCreds gave for the connection; backupDisk backs up the
+//    flat extent that such a disk descriptor names.
 // A failing command prints its error on stderr and ends the agent, which AgentClientProtocol reports
 // as a closed agent.
 using System;
@@ -25,6 +29,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace CylenoAgent
@@ -66,7 +71,7 @@ namespace CylenoAgent
 			}
 			catch (Exception e)
 			{
-				Console.Error.WriteLine(e is AgentException || e is IOException || e is UnauthorizedAccessException || e is SocketException
+				Console.Error.WriteLine(e is AgentException || e is IOException || e is UnauthorizedAccessException || e is SocketException || e is WebException
 					? e.Message : e.ToString());
 				return 1;
 			}
@@ -538,6 +543,61 @@ namespace CylenoAgent
 	}
 
 	/// <summary>
+	/// Files of a VI host's datastore, "nfc://conn:&lt;conn&gt;,[nfchost:&lt;host ref&gt;,]stg:&lt;datastore
+	/// ref&gt;@&lt;path&gt;", through the host's HTTPS file access (GET and PUT of
+	/// /folder/&lt;path&gt;?dsName=&lt;datastore&gt;), logged on with the connection's SOAP credentials.
+	/// </summary>
+	static class Nfc
+	{
+		/// <summary>
+		/// Host, port, user and password of each connection name.
+		/// </summary>
+		static readonly Dictionary<string, string[]> _creds = new Dictionary<string, string[]>();
+
+		public static bool Is(string path)
+		{
+			return path.StartsWith("nfc://");
+		}
+
+		public static void SetCreds(string conn, string host, string port, string user, string password)
+		{
+			_creds[conn] = new[] { host, port, user, password };
+		}
+
+		static HttpWebRequest Request(string path, string method)
+		{
+			Match m = Regex.Match(path, "^nfc://conn:([^,@]*),(?:nfchost:[^,@]*,)?stg:([^,@]*)@(.*)$");
+			if (!m.Success)
+				throw new AgentException("Wrong NFC path \"{0}\"", path);
+			string[] c;
+			if (!_creds.TryGetValue(m.Groups[1].Value, out c))
+				throw new AgentException("No SOAP credentials for the connection \"{0}\"", m.Groups[1].Value);
+			string file = string.Join("/", m.Groups[3].Value.Trim('/').Split('/').Select(Uri.EscapeDataString));
+			var r = (HttpWebRequest)WebRequest.Create(string.Format("https://{0}:{1}/folder/{2}?dsName={3}", c[0], c[1], file, Uri.EscapeDataString(m.Groups[2].Value)));
+			r.Method = method;
+			r.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(c[2] + ":" + c[3]));
+			return r;
+		}
+
+		public static Stream OpenRead(string path, out long len)
+		{
+			WebResponse response = Request(path, "GET").GetResponse();
+			len = response.ContentLength;
+			return response.GetResponseStream();
+		}
+
+		public static void Write(string path, Stream from, long len, TextWriter progress)
+		{
+			HttpWebRequest r = Request(path, "PUT");
+			r.ContentLength = len;
+			r.AllowWriteStreamBuffering = false;
+			using (Stream to = r.GetRequestStream())
+				Program.Copy(from, to, len, progress);
+			r.GetResponse().Close();
+		}
+	}
+
+	/// <summary>
 	/// The client agent: reads commands, each ended by a "&gt;" prompt line.
 	/// </summary>
 	class Client
@@ -587,6 +647,7 @@ namespace CylenoAgent
 				case "delLocalFile": File.Delete(Program.ReadArg()); break;
 				case "delRemoteFile": DeleteRemote(Program.ReadArg()); break;
 				case "backupFile": BackupFile(Program.ReadArg(), Program.ReadArg(), Program.ReadArg()); break;
+				case "backupDisk": BackupDisk(Program.ReadArg(), Program.ReadArg(), Program.ReadArg()); break;
 				case "backupText": BackupText(Program.ReadArg(), Program.ReadArg(), Program.ReadList()); break;
 				case "putLocalFile": PutLocalFile(Program.ReadArg(), Program.ReadArg()); break;
 				case "copyLocal": CopyLocal(Program.ReadArg(), Program.ReadArg()); break;
@@ -603,14 +664,13 @@ namespace CylenoAgent
 				case "stat": Stat(Program.ReadArg()); break;
 				case "freeSpace": FreeSpace(Program.ReadArg()); break;
 				case "version": using (Archive.Open(Program.ReadArg(), false)) _out.WriteLine(Archive.VERSION); break;
-				case "viSoapCreds": for (int i = 0; i < 5; i++) Program.ReadArg(); break;
+				case "viSoapCreds": Nfc.SetCreds(Program.ReadArg(), Program.ReadArg(), Program.ReadArg(), Program.ReadArg(), Program.ReadArg()); break;
 				case "mount": Mount(Program.ReadArg(), Program.ReadList(), Program.ReadList()); break;
 				case "hookBegin": _hookDir = Program.ReadArg(); break;
 				case "queryCatalog": WriteText(QueryCatalog(int.Parse(Program.ReadArg()))); break;
 				case "policy": Policy(Program.ReadArg(), Program.ReadList()); break;
 				case "hookEnd": _hookDir = null; break;
 				default:
-					// backupDisk (VI datastore reads) needs a VI host, which this stand-in has not.
 					throw new AgentException("Command \"{0}\" is not supported by this agent", cmd);
 			}
 			return true;
@@ -650,6 +710,8 @@ namespace CylenoAgent
 		/// </summary>
 		Stream OpenRemoteRead(string path, out long len)
 		{
+			if (Nfc.Is(path))
+				return Nfc.OpenRead(path, out len);
 			if (_tcp == null)
 			{
 				FileStream f = File.OpenRead(path);
@@ -665,10 +727,9 @@ namespace CylenoAgent
 
 		void WriteRemote(string path, Stream from, long len)
 		{
-			if (_tcp == null)
+			if (_tcp == null || Nfc.Is(path))
 			{
-				using (FileStream f = File.Create(path))
-					Program.Copy(from, f, len, _out);
+				WriteLocal(path, from, len);
 				return;
 			}
 			_w.Write("write");
@@ -699,12 +760,45 @@ namespace CylenoAgent
 			Check(_r.ReadString());
 		}
 
+		/// <summary>
+		/// False for the link to the server agent, which stays open after a read.
+		/// </summary>
+		bool Owned(Stream s)
+		{
+			return _tcp == null || s != _tcp.GetStream();
+		}
+
+		#endregion
+
+		#region Files of this machine or of a datastore
+
+		Stream OpenLocalRead(string path, out long len)
+		{
+			if (Nfc.Is(path))
+				return Nfc.OpenRead(path, out len);
+			FileStream f = File.OpenRead(path);
+			len = f.Length;
+			return f;
+		}
+
+		void WriteLocal(string path, Stream from, long len)
+		{
+			if (Nfc.Is(path))
+			{
+				Nfc.Write(path, from, len, _out);
+				return;
+			}
+			using (FileStream f = File.Create(path))
+				Program.Copy(from, f, len, _out);
+		}
+
 		#endregion
 
 		void Put(string remote, string local)
 		{
-			using (FileStream f = File.OpenRead(local))
-				WriteRemote(remote, f, f.Length);
+			long len;
+			using (Stream f = OpenLocalRead(local, out len))
+				WriteRemote(remote, f, len);
 		}
 
 		void Get(string remote, string local)
@@ -713,12 +807,11 @@ namespace CylenoAgent
 			Stream from = OpenRemoteRead(remote, out len);
 			try
 			{
-				using (FileStream f = File.Create(local))
-					Program.Copy(from, f, len, _out);
+				WriteLocal(local, from, len);
 			}
 			finally
 			{
-				if (_tcp == null)
+				if (Owned(from))
 					from.Dispose();
 			}
 		}
@@ -749,9 +842,20 @@ namespace CylenoAgent
 			}
 			finally
 			{
-				if (_tcp == null)
+				if (Owned(from))
 					from.Dispose();
 			}
+		}
+
+		/// <summary>
+		/// Backs up the disk of a datastore's descriptor: the flat extent it names, in its folder.
+		/// </summary>
+		void BackupDisk(string target, string rollback, string descriptor)
+		{
+			Match m = Regex.Match(ReadText(descriptor, -1), "^\\s*RW\\s+\\d+\\s+\\w+\\s+\"([^\"]+)\"", RegexOptions.Multiline);
+			if (!m.Success)
+				throw new AgentException("No extent in the disk descriptor \"{0}\"", descriptor);
+			BackupFile(target, rollback, descriptor.Substring(0, descriptor.LastIndexOfAny(new[] { '/', '@' }) + 1) + m.Groups[1].Value);
 		}
 
 		void BackupText(string target, string rollback, List<string> lines)
@@ -1051,9 +1155,19 @@ namespace CylenoAgent
 
 		void File2Text(string file, string size)
 		{
-			byte[] data = File.ReadAllBytes(file);
-			int len = size == "." ? data.Length : (int)Math.Min(data.Length, long.Parse(size));
-			WriteText(Encoding.UTF8.GetString(data, 0, len));
+			WriteText(ReadText(file, size == "." ? -1 : long.Parse(size)));
+		}
+
+		/// <summary>
+		/// The text of a file, or of its first max bytes when max is not negative.
+		/// </summary>
+		string ReadText(string file, long max)
+		{
+			long len;
+			var data = new MemoryStream();
+			using (Stream s = OpenLocalRead(file, out len))
+				Program.Copy(s, data, max < 0 ? len : Math.Min(len, max), null);
+			return Encoding.UTF8.GetString(data.ToArray());
 		}
 
 		void WriteText(string text)

@@ -4,7 +4,9 @@
 // are a folder on this machine, and the VMs found there (folders holding a .vmx). The methods the program
 // calls change and report this state and the folder: snapshots (.vmsn files), power state, registration,
 // rename/reload (displayName in the .vmx), reconfigure (.vmx keys), datastore search and delete, events.
-// It answers the urn:vim2, urn:vim25 and urn:internalvim25 dialects alike.
+// It answers the urn:vim2, urn:vim25 and urn:internalvim25 dialects alike. The datastore's files are
+// also served as ESX hosts serve them over HTTPS: GET and PUT of /folder/<path>?dsName=<datastore>
+// (its name or its reference), with the host's user and password as basic authentication.
 //
 // Usage: ViHost.exe --port N --datastore DIR --cert FILE.pfx [--cert-password P] [--user U] [--password P]
 //                   [--ds-name ds1] [--ds-uuid UUID] [--api 2.0.0] [--product esx|embeddedEsx|gsx] [--restricted true]
@@ -154,6 +156,31 @@ namespace ViHost
             if (!m.Success || m.Groups[1].Value != DsName || m.Groups[2].Value.Contains(".."))
                 throw new VimFault("FileNotFound", "A file was not found: " + dsPath);
             return m.Groups[2].Value.Trim().Trim('/');
+        }
+
+        /// <summary>GET or PUT of /folder/&lt;path&gt;?dsName=&lt;datastore name or reference&gt;; the file's data for GET.</summary>
+        public byte[] Folder(string method, string url, string auth, byte[] body, out int status)
+        {
+            Match m = Regex.Match(url, @"^/folder/([^?]*)\?dsName=([^&]*)$");
+            string rel = m.Success ? Uri.UnescapeDataString(m.Groups[1].Value) : "";
+            string ds = m.Success ? Uri.UnescapeDataString(m.Groups[2].Value) : "";
+            status = auth != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(User + ":" + Password)) ? 401 :
+                (ds != DsName && ds != DsUuid) || rel.Contains("..") ? 404 : 200;
+            Console.WriteLine("{0} {1}", method, url);
+            if (status != 200)
+                return new byte[0];
+            try
+            {
+                if (method != "PUT")
+                    return File.ReadAllBytes(Local(rel));
+                File.WriteAllBytes(Local(rel), body);
+            }
+            catch (Exception e)
+            {
+                if (!(e is FileNotFoundException || e is DirectoryNotFoundException)) throw;
+                status = 404;
+            }
+            return new byte[0];
         }
 
         // ------------------------------------------------------------------ managed objects
@@ -867,9 +894,11 @@ namespace ViHost
                         }
                         string before = session;
                         int status;
-                        string response = Handle(line, body, ref session, out status);
-                        byte[] bytes = Encoding.UTF8.GetBytes(response);
-                        string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Internal Server Error") + "\r\nContent-Type: text/xml; charset=utf-8\r\nContent-Length: " + bytes.Length + "\r\n" +
+                        string[] request = line.Split(' ');
+                        bool folder = request.Length > 1 && request[1].StartsWith("/folder/");
+                        byte[] bytes = folder ? _host.Folder(request[0], request[1], headers.TryGetValue("Authorization", out value) ? value : "", body, out status)
+                            : Encoding.UTF8.GetBytes(Handle(line, body, ref session, out status));
+                        string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Internal Server Error") + "\r\nContent-Type: " + (folder ? "application/octet-stream" : "text/xml; charset=utf-8") + "\r\nContent-Length: " + bytes.Length + "\r\n" +
                             (session != null && session != before ? "Set-Cookie: vihost_session=\"" + session + "\"; Path=/; HttpOnly\r\n" : "") + "\r\n";
                         Write(ssl, Encoding.ASCII.GetBytes(head));
                         Write(ssl, bytes);
