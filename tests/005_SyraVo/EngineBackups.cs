@@ -20,13 +20,7 @@ namespace Cyleno.Tests.Engine
         /// </summary>
         public static CDBHost EsxHost(CDBManager man, ViHost vi, SshHost ssh)
         {
-            CDBHost host = CDBHost.Create(man, vi.Host, "ha-host", CDBHost.EType.ESX);
-            CDBSoapCreds soap = CDBSoapCreds.Create(host);
-            soap.Port = vi.Port;
-            soap.User = vi.User;
-            soap.SavePassword = true;
-            soap.Password = vi.Password;
-            soap.Enabled = true;
+            CDBHost host = SoapHost(man, vi, CDBHost.EType.ESX);
             CDBSshCreds sshCreds = CDBSshCreds.Create(host);
             sshCreds.Port = ssh.Port;
             sshCreds.User = ssh.User;
@@ -40,6 +34,22 @@ namespace Cyleno.Tests.Engine
             // the loopback host has no ESX firewall to open ports in
             sshCreds.AdjustFirewall = false;
             host.Protocol = CDBHost.EProtocol.Ssh;
+            host.Save();
+            return host;
+        }
+
+        /// <summary>
+        /// The stand-in VI host with its SOAP credentials only (an ESXi host: its files go through NFC).
+        /// </summary>
+        public static CDBHost SoapHost(CDBManager man, ViHost vi, CDBHost.EType type)
+        {
+            CDBHost host = CDBHost.Create(man, vi.Host, "ha-host", type);
+            CDBSoapCreds soap = CDBSoapCreds.Create(host);
+            soap.Port = vi.Port;
+            soap.User = vi.User;
+            soap.SavePassword = true;
+            soap.Password = vi.Password;
+            soap.Enabled = true;
             host.Save();
             return host;
         }

@@ -134,11 +134,17 @@ namespace Cyleno.Tests.Program
             return point;
         }
 
-        [Fact]
-        public void RestoreRestoresAndRegistersVm()
+        /// <summary>
+        /// On an ESXi host (no service console), the backup and the restore move the files through NFC.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RestoreRestoresAndRegistersVm(bool esxi)
         {
             CDBManager man = _db.New();
-            CDBHost esx = EngineBackups.EsxHost(man, Vi(), _ssh);
+            CDBHost esx = esxi ? EngineBackups.SoapHost(man, _vi = new ViHost(d => ViHost.CreateVm(d, "vm1"), "2.5.0", true, false), CDBHost.EType.ESXi)
+                : EngineBackups.EsxHost(man, Vi(), _ssh);
             CDBJob job = EngineBackups.VmJob(man, esx, CDBJob.EType.Backup, CDBHost.GetLocal(man), Path.Combine(_dir, "backups"));
             CDBObjectInBackup point = Point(man, job);
 

@@ -46,10 +46,13 @@ namespace Cyleno.Tests
 
         public ViHost(Action<string> seed, string apiVersion) : this(seed, apiVersion, false) { }
 
+        public ViHost(Action<string> seed, string apiVersion, bool freeEsxi) : this(seed, apiVersion, freeEsxi, freeEsxi) { }
+
         /// <param name="seed">fills the datastore folder before the host starts</param>
         /// <param name="apiVersion">the API version the host reports: "2.0.0" (ESX 3.0) or "2.5.0" (ESX 3.5, datastore file operations)</param>
+        /// <param name="esxi">an ESXi host (product embeddedEsx), whose files the program reaches through NFC</param>
         /// <param name="freeEsxi">an ESXi host of the free edition: changes through the public API fail with RestrictedVersion</param>
-        public ViHost(Action<string> seed, string apiVersion, bool freeEsxi)
+        public ViHost(Action<string> seed, string apiVersion, bool esxi, bool freeEsxi)
         {
             string exe = FindExe();
             string cert = EnsureCertificate();
@@ -68,7 +71,7 @@ namespace Cyleno.Tests
 
             Port = FreePort();
             string args = "--port " + Port + " --datastore \"" + DatastoreDir + "\" --cert \"" + cert + "\" --cert-password vihost" +
-                " --user " + TestUser + " --password " + TestPassword + " --ds-name " + DatastoreName + " --ds-uuid " + DatastoreUuid + " --api " + apiVersion + (freeEsxi ? " --product embeddedEsx --restricted true" : "");
+                " --user " + TestUser + " --password " + TestPassword + " --ds-name " + DatastoreName + " --ds-uuid " + DatastoreUuid + " --api " + apiVersion + (esxi ? " --product embeddedEsx" : "") + (freeEsxi ? " --restricted true" : "");
             bool mono = Type.GetType("Mono.Runtime") != null;
             ProcessStartInfo psi = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\" " + args : args)
             {
