@@ -51,14 +51,7 @@ namespace Cyleno.Tests.Engine
         public void VcbBackupPutsExportedVmIntoArchiveWithDescriptorsForBackup()
         {
             CDBManager man = _db.New();
-            CDBHost esxi = CDBHost.Create(man, _vi.Host, "ha-host", CDBHost.EType.ESXi);
-            CDBSoapCreds soap = CDBSoapCreds.Create(esxi);
-            soap.Port = _vi.Port;
-            soap.User = _vi.User;
-            soap.SavePassword = true;
-            soap.Password = _vi.Password;
-            soap.Enabled = true;
-            esxi.Save();
+            CDBHost esxi = EngineBackups.SoapHost(man, _vi, CDBHost.EType.ESXi);
             CDBJob job = EngineBackups.VmJob(man, esxi, CDBJob.EType.VcbBackup, CDBHost.GetLocal(man), Path.Combine(_dir, "backups"));
             CDBBackup backup = CDBBackup.Create(man, job.GetTargetHost().Id, job.Id, false);
 
