@@ -710,14 +710,8 @@ namespace CylenoAgent
 		/// </summary>
 		Stream OpenRemoteRead(string path, out long len)
 		{
-			if (Nfc.Is(path))
-				return Nfc.OpenRead(path, out len);
-			if (_tcp == null)
-			{
-				FileStream f = File.OpenRead(path);
-				len = f.Length;
-				return f;
-			}
+			if (_tcp == null || Nfc.Is(path))
+				return OpenLocalRead(path, out len);
 			_w.Write("read");
 			_w.Write(path);
 			Check(_r.ReadString());
