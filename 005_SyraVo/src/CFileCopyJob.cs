@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using AgentProvider;
 using CommonTools;
 using DBManager;
+using IxreRex;
 
 namespace SyraVo
 {
@@ -57,7 +58,7 @@ namespace SyraVo
 			{
 				string source = task.ObjectID;
 				string sourceDir = fcSource.GetDir(source);
-				string name = source.Substring(sourceDir.Length).Trim('/', '\\');
+				string name = CSoapPath.IsLink(source) ? CSoapPath.CreateFromLink(source).Name : source.Substring(sourceDir.Length).Trim('/', '\\');
 				FSItem item = FindItem(fcSource, sourceDir, name);
 				if (item == null)
 				{

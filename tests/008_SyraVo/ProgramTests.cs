@@ -77,19 +77,28 @@ namespace Cyleno.Tests.Program
             return host;
         }
 
-        [Fact]
-        public void BackupOfFileCopyJobCopiesFilesAndRecordsSuccess()
+        /// <summary>
+        /// From the SSH host, or from an ESXi datastore (the object is the NFC commander's link).
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void BackupOfFileCopyJobCopiesFilesAndRecordsSuccess(bool esxi)
         {
-            string src = Path.Combine(_dir, "src");
+            CDBManager man = _db.New();
+            string src = Path.Combine(esxi ? (_vi = new ViHost(d => { }, "2.5.0", true, false)).DatastoreDir : _dir, "src");
             Directory.CreateDirectory(src);
             File.WriteAllText(Path.Combine(src, "a.txt"), "to copy");
             Directory.CreateDirectory(Path.Combine(src, "sub"));
             File.WriteAllBytes(Path.Combine(src, "sub", "b.bin"), new byte[70000]);
+            CDBHost host = esxi ? EngineBackups.SoapHost(man, _vi, CDBHost.EType.ESXi) : LinuxHost(man, _ssh);
+            string id = src;
+            if (esxi)
+                using (CSoapConnection conn = new CSoapConnection(_vi.Host, _vi.Port, _vi.User, _vi.Password, false, null, 0))
+                    id = CSoapPath.CreateOnDatastore("ha-host", CSoapDatastore.Create(conn, _vi.DatastoreUuid, "ha-datacenter"), "[ds1] src").Link;
             string dst = Path.Combine(_dir, "copy");
-            CDBManager man = _db.New();
-            CDBHost linux = LinuxHost(man, _ssh);
             CDBJob job = EngineDatabase.NewJob(man, "copy job", CDBJob.EType.FileCopy, CDBHost.GetLocal(man), dst);
-            CDBObjectInJob.Create(man, job, CDBObject.Create(man, linux.Id, "src", src, CDBObject.EType.Directory, ""), src);
+            CDBObjectInJob.Create(man, job, CDBObject.Create(man, host.Id, "src", id, CDBObject.EType.Directory, ""), id);
             man.MainDS.UpdateData();
 
             Run("BACKUP", job.Id.ToString());
