@@ -90,36 +90,42 @@ namespace Cyleno.Tests
         }
 
         /// <summary>Selects the list's item named <paramref name="item"/> and runs the control's handler.</summary>
-        private static void Click(FileSystemListView list, string item, string handler)
+        private static void Click(Control list, string item, string handler)
         {
-            ListView view = (ListView)typeof(FileSystemListView).GetField("listViewFileSystem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
+            ListView view = (ListView)list.GetType().GetField("listViewFileSystem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list);
             foreach (ListViewItem i in view.Items)
                 i.Selected = i.Text == item;
-            typeof(FileSystemListView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { null, EventArgs.Empty });
+            list.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { null, EventArgs.Empty });
         }
 
-        [Fact]
-        public void ListCopyPastesIntoSelectedFolder()
+        /// <summary>The file list, and the folder-selection list with its default Filter.</summary>
+        [Theory]
+        [InlineData(typeof(FileSystemListView))]
+        [InlineData(typeof(FileSelectView))]
+        public void ListCopyPastesIntoSelectedFolder(Type control)
         {
             ESXDirectoryInfo a = FileManager.CreateDirectory(_conn, _soap, _remote);
             a.CreateSubdirectory("b");
             File.WriteAllText(_remote + "/x.txt", "pasted");
             using (Form form = new Form())
             {
-                FileSystemListView list = new FileSystemListView();
-                form.Controls.Add(list);
+                dynamic list = Activator.CreateInstance(control);
+                form.Controls.Add((Control)list);
                 form.Show();
                 list.DDBuffer = new PublicBuffer();
                 list.ParentDirectoryNode = new ESXDirectoryNode(a);
                 list.Refresh(true);
-                Click(list, "x.txt", "toolStripMenuItemContextCopy_Click");
-                Click(list, "b", "toolStripMenuItemContextPaste_Click");
+                Click((Control)list, "x.txt", "toolStripMenuItemContextCopy_Click");
+                Click((Control)list, "b", "toolStripMenuItemContextPaste_Click");
                 // Paste returns once the copy has started; its progress window closes at the end
                 for (int i = 0; i < 600 && Application.OpenForms.Count > 1; i++)
                 {
                     Thread.Sleep(100);
                     Application.DoEvents();
                 }
+                // The control's handler of the manager's static completion event outlives its form
+                typeof(FileCopyManager).GetEvent("OnCompleteFileCopy").RemoveEventHandler(null,
+                    Delegate.CreateDelegate(typeof(EventHandler<FileCopyManager.CompleteFileCopyEventArgs>), (object)list, "CompleteFileCopy"));
             }
             Assert.Equal("pasted", File.ReadAllText(_remote + "/b/x.txt"));
         }

@@ -85,7 +85,7 @@ namespace Cyleno.Controls
         /// </summary>
         private Timer selectionTimer = new Timer();
         private Timer timer;
-        private string filter = "*"; //Files Extensions for ListView
+        private string filter = ""; //Files Extensions for ListView
         private bool multiselect = false;
         private bool fileSelection = true;
         private FileSystemImageIndex _fileSystemImageIndex = new FileSystemImageIndex();
@@ -1995,6 +1995,14 @@ namespace Cyleno.Controls
 
             try
             {
+                // Items are deleted by their shown names relative to the current directory. The
+                // names are read before asking: under Mono the modal question disables the form,
+                // which calls Refresh and reloads the list, dropping the selection.
+                List<string> files = new List<string>();
+                foreach (ListViewItem item in listViewFileSystem.SelectedItems)
+                {
+                    files.Add(item.Text);
+                }
                 // One confirmation for a single item, by name; otherwise one confirmation for the
                 // count.
                 if (listViewFileSystem.SelectedItems.Count == 1)
@@ -2012,12 +2020,6 @@ namespace Cyleno.Controls
                     }
                 }
 
-                // Items are deleted by their shown names relative to the current directory.
-                List<string> files = new List<string>();
-                foreach (ListViewItem item in listViewFileSystem.SelectedItems)
-                {
-                    files.Add(item.Text);
-                }
                 if (files.Count > 0 && _parentDirectory != null)
                 {
                     try
@@ -2032,7 +2034,6 @@ namespace Cyleno.Controls
                     {
                         CCatcher.Show(ex);
                     }
-                    int selectedIndex = listViewFileSystem.SelectedItems[0].Index;
                     // Without a node, the directory itself is reloaded; with a node, the node is
                     // forced to rebuild and the list rebuilt from it.
                     if (_parentDirectoryNode == null)
@@ -2680,14 +2681,19 @@ namespace Cyleno.Controls
                 isCopying = true;
 
                 List<IFileSystemInfo> copyData = GetCliboardData();
-                // The buffer is consulted only when the clipboard gives nothing. A MainTreeNode's
-                // Tag is read as a local folder path, and ListViewItem tags as local
+                // The buffer is consulted only when the clipboard gives nothing: the list of this
+                // control's Copy, the folder of an ESXDirectoryNode (the tree's Copy), a
+                // MainTreeNode's Tag read as a local folder path, and ListViewItem tags as local
                 // FileSystemInfo objects.
                 if (DDBuffer.CopyItem != null && copyData == null)
                 {
                     copyData = new List<IFileSystemInfo>();
                     IFileSystemInfo fsi = null;
-                    if (DDBuffer.CopyItem is MainTreeNode)
+                    if (DDBuffer.CopyItem is List<IFileSystemInfo>)
+                        copyData.AddRange(DDBuffer.CopyItem as List<IFileSystemInfo>);
+                    else if (DDBuffer.CopyItem is ESXDirectoryNode)
+                        copyData.Add(new EsxDirectory((DDBuffer.CopyItem as ESXDirectoryNode).Directory));
+                    else if (DDBuffer.CopyItem is MainTreeNode)
                     {
                         MainTreeNode currNode = DDBuffer.CopyItem as MainTreeNode;
                         fsi = new WinDirectory(new DirectoryInfo(currNode.Tag.ToString()));
