@@ -70,7 +70,7 @@ namespace ElviVia.SSHC
 				_execution = _command.BeginExecute();
 				_input = _command.CreateInputStream();
 			}
-			catch (InvalidOperationException) when (_execution != null && _execution.IsCompleted)
+			catch (InvalidOperationException) when (_execution != null)
 			{
 				// The command has already ended; its output is still delivered.
 			}
