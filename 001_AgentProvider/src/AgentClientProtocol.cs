@@ -116,6 +116,10 @@ namespace AgentProvider
                     {
                         lastPromptIndex = data.LastIndexOf(">\r");
                     }
+                    if (lastPromptIndex == -1 && data.EndsWith(">"))
+                    {
+                        lastPromptIndex = data.Length - 1;
+                    }
                     if (lastPromptIndex != -1)
                     {
                         _gatheredText += data.Substring(0, lastPromptIndex);
@@ -282,12 +286,12 @@ namespace AgentProvider
 
         public void DeleteLocal(string localPath)
         {
-            DoAgentCommand(string.Format("delLocalFile\n{0}", localPath));
+            DoAgentCommand(string.Format("delLocalFile\n{0}\n", localPath));
         }
 
         public void DeleteRemote(string remotePath)
         {
-            DoAgentCommand(string.Format("delRemoteFile\n{0}", remotePath));
+            DoAgentCommand(string.Format("delRemoteFile\n{0}\n", remotePath));
         }
 
         public void Text2Tar(string targetName, string text)
