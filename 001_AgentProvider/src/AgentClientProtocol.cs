@@ -167,10 +167,7 @@ namespace AgentProvider
         /// </summary>
         public override void WaitReadyState()
         {
-            if (!_readyEvent.WaitOne(DEFAULE_TIMEOUT, false))
-            {
-                throw new CommonException("Timeout to start agent");
-            }
+            base.WaitReadyState();
             int exitCode;
             CompletionReason res = WaitForCompletion(out exitCode, DEFAULE_TIMEOUT, _workingEvent);
             if (CompletionReason.Optional != res)

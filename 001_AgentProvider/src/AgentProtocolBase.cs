@@ -150,10 +150,14 @@ namespace AgentProvider
 		
 		public virtual void WaitReadyState()
 		{
-			bool result = _readyEvent.WaitOne(DEFAULE_TIMEOUT, false);
-			if(!result)
+			int res = WaitHandle.WaitAny(new WaitHandle[] { _readyEvent, _errorEvent, _closedEvent }, DEFAULE_TIMEOUT, false);
+			if(res == WaitHandle.WaitTimeout)
 			{
 				throw new CommonException("Timeout to start agent");
+			}
+			if(res != 0)
+			{
+				throw new CommonException("Agent failed to start: {0}", _errorMessage);
 			}
 		}
 		

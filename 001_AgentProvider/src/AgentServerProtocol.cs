@@ -42,11 +42,7 @@ namespace AgentProvider
 
         public override void WaitReadyState()
         {
-            bool result = _readyEvent.WaitOne(DEFAULE_TIMEOUT, false);
-            if (!result)
-            {
-                throw new CommonException("Timeout to start agent");
-            }
+            base.WaitReadyState();
 
             // Being ready is not enough: also waits for the port announcement, and treats a close
             // or error before it as a failure.

@@ -140,11 +140,7 @@ namespace AgentProvider
         #region methods
         public override void WaitReadyState()
         {
-            bool result = _readyEvent.WaitOne(DEFAULE_TIMEOUT, false);
-            if (!result)
-            {
-                throw new CommonException("Timeout to start agent");
-            }
+            base.WaitReadyState();
 
             int reasonData = 0;
             // service process started then wait until service connected and server_ready
