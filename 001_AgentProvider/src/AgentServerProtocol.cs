@@ -72,10 +72,10 @@ namespace AgentProvider
 
         protected override void ProcessData(string data)
         {
-            // The regex runs on the current chunk, not the accumulated _data, so a port line split
-            // across chunks is not matched.
+            // The regex runs on the accumulated _data, so a port line split across chunks is still
+            // matched.
             _data += data;
-            Match m = Regex.Match(data, @"Listening port:\s?(\d+)");
+            Match m = Regex.Match(_data, @"Listening port:\s?(\d+)", RegexOptions.RightToLeft);
 
             if (m.Success)
             {
