@@ -74,11 +74,20 @@ namespace AgentProvider
 			CEsxFirewall firewall = new CEsxFirewall(_options.SshConn);
 
 			AgentServerProtocol proto = null;
-			using (sudoEnabler)
+			CSshAgentService service = null;
+			try
 			{
-				CSshAgentService service = new CSshAgentService(cmdLine.Build(), _options.SshConn, firewall, EAgentRole.Server);
-				proto = new AgentServerProtocol(service, guid, pass);
-				proto.WaitReadyState();
+				using (sudoEnabler)
+				{
+					service = new CSshAgentService(cmdLine.Build(), _options.SshConn, firewall, EAgentRole.Server);
+					proto = new AgentServerProtocol(service, guid, pass);
+					proto.WaitReadyState();
+				}
+			}
+			catch
+			{
+				CleanupFailedStart(service, firewall);
+				throw;
 			}
 
 			// The server port is known only after the agent reports ready, so it can be opened
@@ -134,11 +143,20 @@ namespace AgentProvider
 			}
 
 			AgentClientProtocol proto = null;
-			using (sudoEnabler)
+			CSshAgentService service = null;
+			try
 			{
-				CSshAgentService service = new CSshAgentService(cmdLine.Build(), _options.SshConn, firewall, EAgentRole.Client);
-				proto = new AgentClientProtocol(service);
-				proto.WaitReadyState();
+				using (sudoEnabler)
+				{
+					service = new CSshAgentService(cmdLine.Build(), _options.SshConn, firewall, EAgentRole.Client);
+					proto = new AgentClientProtocol(service);
+					proto.WaitReadyState();
+				}
+			}
+			catch
+			{
+				CleanupFailedStart(service, firewall);
+				throw;
 			}
 
 			Uninstall(GetBinPath());
@@ -151,6 +169,31 @@ namespace AgentProvider
 			//nothing
 		}
 #endregion
+
+		void CleanupFailedStart(CSshAgentService service, CEsxFirewall firewall)
+		{
+			try
+			{
+				// The service owns the firewall once created; otherwise dispose the firewall alone.
+				if (service != null)
+					service.Dispose();
+				else
+					firewall.Dispose();
+			}
+			catch (Exception e)
+			{
+				CommonTools.LogFile.AppendToLog(1, "Failed to release agent after failed start: {0}", e.Message);
+			}
+
+			try
+			{
+				Uninstall(GetBinPath());
+			}
+			catch (Exception e)
+			{
+				CommonTools.LogFile.AppendToLog(1, "Failed to remove agent after failed start: {0}", e.Message);
+			}
+		}
 
 		void Uninstall(string targetPath)
 		{
