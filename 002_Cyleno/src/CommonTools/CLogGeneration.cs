@@ -46,7 +46,7 @@ namespace CommonTools
 
         public bool IsBaseGeneration()
         {
-            return _Index != 0;
+            return _Index == 0;
         }
 
         public class CBaseLogInfo
