@@ -113,7 +113,7 @@ namespace DBManager
         /// Makes sense only for versions > = 6.0
         /// Default value 0 - no limit.
         /// </summary>
-        [DefaultValue(6)]
+        [DefaultValue(0)]
         public int MaxAmountOfDiffBackups
         {
             get { return maxAmountOfDiffBackups; }
@@ -245,8 +245,8 @@ namespace DBManager
         private bool runManually = false;
         private string replicaNameSuffix = null;
         /// <summary>
-        /// The attribute says 6 but the field starts at 0, so a value of 6 is not written and reads
-        /// back as 0, while a value of 0 is written out explicitly.
+        /// The attribute and the field both start at 0, so a value of 0 is not written and reads
+        /// back as 0, while any other value is written out explicitly.
         /// </summary>
         private int maxAmountOfDiffBackups = 0;
         private bool b_SaveMemoryToBackup = false;

@@ -70,6 +70,7 @@ namespace Cyleno.Tests.Catalogue
             job.TargetDir = "/backups";
             BackupJobOptions options = new BackupJobOptions();
             options.RetainCycles = 7;
+            options.MaxAmountOfDiffBackups = 6;
             job.SetOptions(options);
             ScheduleOptions schedule = new ScheduleOptions();
             schedule.StartDateTime = new DateTime(2026, 1, 2, 3, 4, 0);
@@ -100,6 +101,7 @@ namespace Cyleno.Tests.Catalogue
             Assert.Equal("/backups", job2.TargetDir);
             Assert.Equal(CDBHost.LocalId, job2.GetTargetHost().Id);
             Assert.Equal(7, job2.GetOptions().RetainCycles);
+            Assert.Equal(6, job2.GetOptions().MaxAmountOfDiffBackups);
             Assert.Equal(schedule.StartDateTime, job2.GetScheduleOptions().StartDateTime);
             CDBObjectInJob member = CDBObjectsInJobs.GetAll(other, job2).Cast<CDBObjectInJob>().Single();
             Assert.Equal("vm-101", member.FindObject().ObjectId);
