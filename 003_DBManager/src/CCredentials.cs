@@ -70,7 +70,9 @@ namespace DBManager
 		/// </summary>
 		public object Clone()
 		{
-			return new CCredentials(UserName, GetPassword());
+			CCredentials copy = new CCredentials(UserName, GetPassword());
+			copy.CurrentUser = CurrentUser;
+			return copy;
 		}
 
 		#endregion
