@@ -195,8 +195,8 @@ namespace DBManager
                 backupRow.job_id = jobId;
             backupRow.job_name = jobName;
             backupRow.host_id = hostId;
-            // Always 0 here; the jobType argument is only logged.
-            backupRow.job_type = 0;
+            // Stores the jobType argument, so a rollback keeps the job type of its backup.
+            backupRow.job_type = jobType;
             backupRow.file_name = fileName;
             backupRow.version = version;
             man.MainDS.Backups.AddBackupsRow(backupRow);
