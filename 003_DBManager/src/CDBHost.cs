@@ -249,6 +249,8 @@ namespace DBManager
 			List<CDBHost> hosts = new List<CDBHost>();
 			foreach ( DataRow dataRow in col )
 			{
+				if ( dataRow.RowState == DataRowState.Deleted )
+					continue;
 				MainDs.HostsRow r = (MainDs.HostsRow)dataRow;
 				if ( !r.Isparent_idNull() && r.parent_id == Id )
 				{

@@ -132,9 +132,9 @@ namespace DBManager {
                 System.Collections.Generic.List<MainDs.HostsRow> retList = new System.Collections.Generic.List<HostsRow>();
                 foreach (HostsRow hr in vcRow.tableHosts.Rows)
                 {
-                    // The null check comes first because reading parent_id on a DBNull value would
-                    // throw.
-                    if (!hr.Isparent_idNull() && hr.parent_id == vcRow.id)
+                    // The state and null checks come first because reading parent_id on a deleted row
+                    // or a DBNull value would throw.
+                    if (hr.RowState != System.Data.DataRowState.Deleted && !hr.Isparent_idNull() && hr.parent_id == vcRow.id)
                         retList.Add(hr);
                 }
                 return retList;
@@ -148,7 +148,7 @@ namespace DBManager {
                 System.Collections.Generic.List<MainDs.HostsRow> retList = new System.Collections.Generic.List<HostsRow>();
                 foreach (HostsRow hr in vcRow.tableHosts.Rows)
                 {
-                    if (!hr.Isparent_idNull() && hr.parent_id == vcRow.id && hr.GetFolder_HostRows().Length == 0)
+                    if (hr.RowState != System.Data.DataRowState.Deleted && !hr.Isparent_idNull() && hr.parent_id == vcRow.id && hr.GetFolder_HostRows().Length == 0)
                         retList.Add(hr);
                 }
                 return retList;
