@@ -44,18 +44,17 @@ namespace DBManager
 			MainDs.ObjectsInJobsRow[] rows = new MainDs.ObjectsInJobsRow[dataCol.Count];
 			dataCol.CopyTo( rows, 0 );
 
-			// remove all deleted rows
+			// leave out all deleted rows
+			List<MainDs.ObjectsInJobsRow> live = new List<MainDs.ObjectsInJobsRow>();
 			Array.ForEach<MainDs.ObjectsInJobsRow>( rows, delegate( MainDs.ObjectsInJobsRow r )
 				{
-					if ( r.RowState == System.Data.DataRowState.Deleted )
+					if ( r.RowState != System.Data.DataRowState.Deleted )
 					{
-						dataCol.Remove( r );
+						live.Add( r );
 					}
 				} );
 
-			rows = new MainDs.ObjectsInJobsRow[dataCol.Count];
-			dataCol.CopyTo( rows, 0 );
-			return new CDBObjectsInJobs( man, rows );
+			return new CDBObjectsInJobs( man, live.ToArray() );
 		}
 
 		static public CDBObjectsInJobs GetAll( CDBManager man, CDBJob job )

@@ -107,6 +107,12 @@ namespace Cyleno.Tests.Catalogue
             Assert.Equal("vm-101", member.FindObject().ObjectId);
             Assert.Equal("esx1.test", member.FindObject().Host.Name);
             Assert.Contains(job2.Id, CDBJobs.GetAll(other).Cast<CDBJob>().Select(j => j.Id));
+
+            // a removed member stays removed when all links are read before the save
+            CDBObjectsInJobs.Remove(other, job2, member.FindObject());
+            CDBObjectsInJobs.GetAll(other);
+            job2.Save();
+            Assert.Empty(CDBObjectsInJobs.GetAll(new CDBManager(), job2).Cast<CDBObjectInJob>());
         }
 
         [Fact]
