@@ -378,7 +378,10 @@ namespace DBManager
 				row.creation_time = sessIn.Row.creation_time;
 				row.description = sessIn.Row.description;
 				row.end_time = sessIn.Row.end_time;
-				row.job_id = sessIn.Row.job_id;
+				if (sessIn.Row.Isjob_idNull())
+					row.Setjob_idNull();
+				else
+					row.job_id = sessIn.Row.job_id;
 				row.job_name = sessIn.Row.job_name;
 				row.job_type = sessIn.Row.job_type;
 				row.operation = sessIn.Row.operation;
