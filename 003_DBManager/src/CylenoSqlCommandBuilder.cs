@@ -172,7 +172,7 @@ namespace DBManager {
       int i = 1;
       string updateSqlKey = " where";
       foreach (DataColumn column in row.Table.Columns) {
-        if (!column.ReadOnly) {
+        if (!column.ReadOnly || column == row.Table.PrimaryKey[0]) {
           // Only columns whose current value differs from the original are set; the key column is
           // never updated.
           if (column != row.Table.PrimaryKey[0] && !row[column, DataRowVersion.Current].Equals(row[column, DataRowVersion.Original])) {
