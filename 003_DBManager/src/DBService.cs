@@ -129,7 +129,7 @@ namespace DBManager
 					using (SqlCommand getCount = new SqlCommand())
 					{
 						getCount.CommandType = CommandType.Text;
-						getCount.CommandText = "Select Count(" + QuoteIdentifier(parTargetDataTable.Columns[0].ColumnName) + ") as RowsCount From " + QuoteIdentifier(parSourceTable);
+						getCount.CommandText = "Select Count(*) as RowsCount From " + QuoteIdentifier(parSourceTable);
 
 						getCount.Connection = parSqlConnection;
 						int sqlCount = 0;
