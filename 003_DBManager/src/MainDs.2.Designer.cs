@@ -345,7 +345,7 @@ namespace DBManager {
                 {
                     foreach (Folder_HostRow fhrow in (tableFolders.DataSet as MainDs).Folder_Host)
                     {
-                        if (fhrow.folder_id == this.id && fhrow.host_id == hostsToDelete[i].id)
+                        if (fhrow.host_id == hostsToDelete[i].id)
                         {
                             fhrow.Delete();
                         }
