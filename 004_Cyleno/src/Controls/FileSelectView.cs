@@ -155,6 +155,10 @@ namespace Cyleno.Controls
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                FileCopyManager.OnCompleteFileCopy -= new EventHandler<FileCopyManager.CompleteFileCopyEventArgs>(CompleteFileCopy);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -2743,7 +2747,7 @@ namespace Cyleno.Controls
                 {
                     foreach (IFileSystemInfo copyFSI in copyData)
                     {
-                        if (targetFSI.FullName.IndexOf(copyFSI.FullName) == 0 && targetFSI.FullName != copyFSI.FullName)
+                        if (targetFSI.FullName.IndexOf(copyFSI.FullName.TrimEnd('/') + "/") == 0 && targetFSI.FullName != copyFSI.FullName)
                         {
                             MessageBox.Show("Cannot copy " + copyFSI.Name + ": The destination folder is the same as the source folder", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;
@@ -2811,10 +2815,11 @@ namespace Cyleno.Controls
         }
 
         private bool _move = false;
+        private List<FileCopyManager> _moveList = new List<FileCopyManager>();
         public void InitMoveOperation(List<IFileSystemInfo> parCopyLis, IDirectoryInfo parTargetDir)
         {
-            // The move flag is set before the copy starts. It is what makes frmCopyProcess_CopyEnd
-            // delete the sources afterwards. Only one pending move per instance is tracked.
+            // The move flag is set before the copy starts. frmCopyProcess_CopyEnd deletes the
+            // sources afterwards only for a manager listed in _moveList.
             _move = true;
             InitMoveOperation(parCopyLis, parTargetDir, EConfirmFileReplace.No);
             
@@ -2838,6 +2843,7 @@ namespace Cyleno.Controls
                 var copyManager = new FileCopyManager(parCopyLis.ToArray(), parTargetDir);
                 copyManager.DefaultConfirmFileReplace = parConfirmFileReplace;
                 copyManager.OnAfterEndCopy += new EventHandler(frmCopyProcess_CopyEnd);
+                _moveList.Add(copyManager);
                 frmCopyProcess.ProcessType = "Moving:";
                 frmCopyProcess.StartCopyOperation(copyManager, this.ParentForm);
                 _copyList.Add(copyManager);
@@ -2851,15 +2857,17 @@ namespace Cyleno.Controls
                 // A cancelled copy must not delete its sources, so the move clean-up is skipped
                 // when the manager reports Cancel.
                 bool simpleCancel = false;
+                bool isMove = false;
                 if (sender is FileCopyManager)
                 {
                     simpleCancel = ((FileCopyManager)sender).Cancel;
+                    isMove = _moveList.Remove((FileCopyManager)sender);
                 }
                 // Deletion runs before the refresh so the refreshed views no longer show the moved
                 // sources.
-                if (_move && !simpleCancel)
+                if (isMove && !simpleCancel)
                 {
-                    _move = false;
+                    _move = _moveList.Count > 0;
                     DeleteItems();
 
                 }
@@ -3097,7 +3105,7 @@ namespace Cyleno.Controls
                     if (node == _drTrNode)
                     {
                         TimeSpan time = DateTime.Now - _nodeSelectTime;
-                        if (time.TotalSeconds > 1)
+                        if (time.TotalSeconds > 1 && node != null)
                         {
                             node.Expand();
                         }
@@ -3904,7 +3912,7 @@ namespace Cyleno.Controls
                             }
                             // A folder cannot be copied or moved into itself or into anything
                             // below it.
-                            if (_drLvi.FileSystemItem.FullName.Contains(sourceNode.Directory.FullName))
+                            if ((_drLvi.FileSystemItem.FullName.TrimEnd('/') + "/").StartsWith(sourceNode.Directory.FullName.TrimEnd('/') + "/", StringComparison.Ordinal))
                             {
                                 if (e.Effect == DragDropEffects.Copy)
                                 {
