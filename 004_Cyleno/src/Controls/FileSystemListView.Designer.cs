@@ -73,6 +73,10 @@ namespace Cyleno.Controls
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                FileCopyManager.OnCompleteFileCopy -= new EventHandler<FileCopyManager.CompleteFileCopyEventArgs>(CompleteFileCopy);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

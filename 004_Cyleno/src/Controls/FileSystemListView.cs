@@ -870,6 +870,12 @@ namespace Cyleno.Controls
                     {
                         List<IFileSystemInfo> Array = new List<IFileSystemInfo>();
                         Array.Add(new EsxFile((ESXFileInfo)lvi.FileSystemItem));
+                        // The local copy must stay a plain name inside the temporary folder.
+                        if (lvi.FileSystemItem.Name.IndexOfAny(new char[] { '\\', '/' }) >= 0 || lvi.FileSystemItem.Name == "..")
+                        {
+                            this.Cursor = Cursors.Default;
+                            return;
+                        }
                         // A leftover copy from an earlier open is removed first. If deletion
                         // fails, the copy is simply overwritten, since the download uses YesToAll.
                         if (System.IO.File.Exists(TempDir + @"\" + lvi.FileSystemItem.Name))
@@ -2038,10 +2044,11 @@ namespace Cyleno.Controls
         }
 
         /// <summary>
-        /// A single flag per control. The end of any copy or move on this control clears it in
-        /// frmCopyProcess_CopyEnd.
+        /// A single flag per control. It stays set while a started move on this control has not
+        /// ended; frmCopyProcess_CopyEnd updates it.
         /// </summary>
         private bool _move = false;
+        private List<FileCopyManager> _moveList = new List<FileCopyManager>();
 
         public void InitMoveOperation(List<IFileSystemInfo> parCopyLis, IDirectoryInfo parTargetDir)
         {
@@ -2070,6 +2077,7 @@ namespace Cyleno.Controls
                 FileCopyManager myManager = new FileCopyManager(parCopyLis.ToArray(), parTargetDir);
                 myManager.DefaultConfirmFileReplace = parConfirmFileReplace;
                 myManager.OnAfterEndCopy += new EventHandler(frmCopyProcess_CopyEnd);
+                _moveList.Add(myManager);
                 frmCopyProcess.ProcessType = "Moving:";
                 frmCopyProcess.StartCopyOperation(myManager, this.ParentForm);
                 _copyList.Add(myManager);
@@ -2206,15 +2214,17 @@ namespace Cyleno.Controls
             try
             {
                 bool cancel = false;
+                bool isMove = false;
                 if (sender is FileCopyManager)
                 {
                     cancel = (sender as FileCopyManager).Cancel;
+                    isMove = _moveList.Remove(sender as FileCopyManager);
                 }
                 // Sources are deleted only after a move that was not cancelled. A cancelled move
                 // keeps both copies of whatever was already transferred.
-                if (((this._move == true)) && (cancel == false))
+                if (isMove && (cancel == false))
                 {
-                    this._move = false;
+                    this._move = _moveList.Count > 0;
                     DeleteItems();
                 }
                 // Runs before the finally block clears DDBuffer, because the refresh decides what
@@ -2227,7 +2237,7 @@ namespace Cyleno.Controls
             }
             finally
             {
-                this._move = false;
+                this._move = _moveList.Count > 0;
                 this.SetCursor(Cursors.Default);
                 DDBuffer.Clear();
             }
