@@ -575,10 +575,11 @@ namespace Cyleno.ESX.IO
                     }
                     if (!fileEqual)
                     {
-                        // The user is asked only while the current answer is No. Any other kept
+                        // The user is asked while the current answer is No or Yes. Any other kept
                         // answer lets later clashes overwrite without asking, and fileExist then
                         // stays false.
-                        if (this._currentConfirmFileReplace == EConfirmFileReplace.No)
+                        if (this._currentConfirmFileReplace == EConfirmFileReplace.No ||
+                            this._currentConfirmFileReplace == EConfirmFileReplace.Yes)
                         {
                             foreach (IFileSystemInfo targetFileInfo in targetFileInfos)
                             {
