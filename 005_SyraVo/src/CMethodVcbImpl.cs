@@ -226,7 +226,7 @@ namespace SyraVo
       {
         if (string.Equals(fname, Path.GetFileName(bkFile.SourceFilename), StringComparison.InvariantCultureIgnoreCase))
         {
-          return bkFile.TargetFilename;
+          return Path.GetFileName(bkFile.TargetFilename);
         }
       }
       return fname;
