@@ -23,6 +23,10 @@ namespace SyraVo
         private bool _cancel;
         private bool _move;
         /// <summary>
+        /// Set when any item beneath the current top-level folder was not transferred.
+        /// </summary>
+        private bool _skipped;
+        /// <summary>
         /// Folders the user chose to replace; everything beneath them is copied without further
         /// prompts until the folder itself is finished.
         /// </summary>
@@ -62,9 +66,10 @@ namespace SyraVo
         /// <param name="sourceItem">Текущий исходный файл</param>
         private void CheckSourceTarget(IFileSystemItem sourceItem, IFolderItem targetFolder)
         {
-            // A source whose path is a prefix of the target path is the target itself or one of
-            // its ancestors.
-            if (targetFolder.DisplayPath.Contains(sourceItem.DisplayPath))
+            // A source whose path, up to a separator, is a prefix of the target path is the target
+            // itself or one of its ancestors.
+            string sourcePath = sourceItem.DisplayPath.TrimEnd('/', '\\');
+            if ((targetFolder.DisplayPath + "/").StartsWith(sourcePath + "/") || (targetFolder.DisplayPath + "\\").StartsWith(sourcePath + "\\"))
             {
                 if (targetFolder.DisplayPath.Equals(sourceItem.DisplayPath))
                 {
@@ -258,6 +263,8 @@ namespace SyraVo
                         sourceItem.GetSize());
                     // The check-parent listener may return a different name; without a listener
                     // the source name is kept.
+                    CheckSourceTarget(sourceItem, _targetFolder);
+                    _skipped = false;
                     string newName = OnCheckParent(new CCheckParentInfo(sourceItem, _targetFolder));
                     if (ConfirmOperation(sourceItem, folders, fileItems, newName))
                     {
@@ -270,7 +277,7 @@ namespace SyraVo
                             DoItem(sourceItem as IFileItem, _targetFolder, newName);
                         }
 
-                        if (_move)
+                        if (_move && !_skipped)
                         {
                             // The source is deleted only after its copy returned without an
                             // exception; skipped items are never deleted.
@@ -394,6 +401,8 @@ namespace SyraVo
                 {
                     if (ConfirmOperation(folder, subsFolders, subsFiles, folder.Name))
                         DoContainer(folder, newTargetFolder, folder.Name);
+                    else
+                        _skipped = true;
                 }
                 else
                     DoContainer(folder, newTargetFolder, folder.Name);
@@ -405,6 +414,8 @@ namespace SyraVo
                 {
                     if (ConfirmOperation(file, subsFolders, subsFiles, file.Name))
                         DoItem(file, newTargetFolder, file.Name);
+                    else
+                        _skipped = true;
                 }
                 else
                     DoItem(file, newTargetFolder, file.Name);

@@ -94,6 +94,11 @@ namespace Cyleno.Tests.Engine
             Assert.Throws<CommonException>(() => SOperationManager.GetCopyOperation(Items(new LocalFile(a)), full).Do());
             Assert.Empty(Directory.GetFiles(Path.Combine(_dir, "full")));
 
+            // a folder is not copied into a folder below itself
+            LocalFolder inner = new LocalFolder(Path.Combine(_dir, "target/inner"));
+            Assert.Throws<CommonException>(() => SOperationManager.GetCopyOperation(Items(new LocalFolder(Path.Combine(_dir, "target"))), inner).Do());
+            Assert.Empty(Directory.GetFileSystemEntries(inner.FullPath));
+
             // cancel during the copy of a large file: the partial target goes, the source stays
             string big = Path.Combine(_dir, "big.bin");
             File.WriteAllBytes(big, new byte[5 * 1024 * 1024]);
