@@ -77,9 +77,13 @@ namespace SyraVo
 		public bool IsDirExists(string dirPath)
 		{
             // Tests the directory by listing its parent with the leaf name as the search pattern.
-            // A drive root has no parent, so GetParent returns null and the next line throws.
+            // A drive root has no parent, so it is tested directly.
+            if (Path.GetPathRoot(dirPath) == dirPath)
+                return Directory.Exists(dirPath);
             string _dirPath = dirPath.Trim(Path.DirectorySeparatorChar);
             DirectoryInfo parent = Directory.GetParent(_dirPath);
+            if (parent == null || !parent.Exists)
+                return parent == null && Directory.Exists(dirPath);
             string key = _dirPath.Substring(_dirPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             DirectoryInfo[] exists = parent.GetDirectories(key);
             return exists.Length > 0;
