@@ -293,11 +293,16 @@ namespace SyraVo
                     // one of restoration completed
                     if (completedEventID != handles.Count - 1)
                     {
-                        // The item is read outside the lock. This is only valid because this
-                        // thread is the only one that removes items.
+                        // The item is looked up under the lock and fired outside it. This is only
+                        // valid because this thread is the only one that removes items.
                         int completedIemId = map[completedEventID];
 
-                        cur._items[completedIemId].FireEvent();
+                        RestoreItem completedItem;
+                        lock (cur)
+                        {
+                            completedItem = cur._items[completedIemId];
+                        }
+                        completedItem.FireEvent();
 
                         // Removing and disposing the item keeps its still-set manual-reset event
                         // out of the next wait list. Without this, WaitAny would return the same
@@ -323,14 +328,17 @@ namespace SyraVo
         }
 
         /// <summary>
-        /// Iterates without taking the lock that guards _items, while the controlling thread may be
-        /// removing entries.
+        /// Iterates under the lock that guards _items, so the controlling thread cannot remove
+        /// entries meanwhile.
         /// </summary>
         public void CancelAll()
         {
-            foreach (RestoreItem it in _items.Values)
+            lock (this)
             {
-                it.OperationProgress_OnCancel();
+                foreach (RestoreItem it in _items.Values)
+                {
+                    it.OperationProgress_OnCancel();
+                }
             }
         }
 
