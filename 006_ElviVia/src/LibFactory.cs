@@ -224,11 +224,11 @@ namespace ElviVia
 
 			CommonTools.LogFile.AppendToLog(LogFile.Severity.Warning, "Answer to installation: {0}:{1}", faUnpack.Answer, faUnpack.StdError);
 
-			// Only stderr is checked; text catted from the error file arrives on stdout and does
-			// not fail the install.
-			if (!String.IsNullOrEmpty(faUnpack.StdError))
+			// Both streams are checked; text catted from the error file arrives on stdout and
+			// fails the install.
+			if (!String.IsNullOrEmpty(faUnpack.StdError) || !String.IsNullOrEmpty(faUnpack.Answer))
 			{
-				throw new PerlSoapException(String.Format("Perlsoap install error: {0}", faUnpack.StdError));
+				throw new PerlSoapException(String.Format("Perlsoap install error: {0}, answer: {1}", faUnpack.StdError, faUnpack.Answer));
 			}
 		}
 
