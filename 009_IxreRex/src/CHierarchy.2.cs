@@ -172,12 +172,20 @@ namespace IxreRex
                 selectSet = new SelectionSpec[] { ts_Parent },
                 path = "parent"
             };
+            TraversalSpec ts_Cr_Parent = new TraversalSpec
+            {
+                type = "ComputeResource",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[] { ts_Parent },
+                path = "parent"
+            };
             TraversalSpec ts_Host_Parent = new TraversalSpec
             {
                 type = "HostSystem",
                 skip = false,
                 skipSpecified = true,
-                selectSet = new SelectionSpec[] { ts_Ccr_Parent },
+                selectSet = new SelectionSpec[] { ts_Ccr_Parent, ts_Cr_Parent },
                 path = "parent"
             };
             
