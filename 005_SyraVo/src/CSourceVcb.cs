@@ -178,7 +178,7 @@ namespace SyraVo
         }
 
         LogFile.AppendToLog(1, "Waiting for VCB catalog");
-        // The delegate stops the wait once the helper has been released or the directory is gone.
+        // The delegate ends the 60-second watch once the helper has been released or the directory exists.
         catalonFile = method.ReverseCopyClient.WaitForVCBCatalog(_vcbJob.PID, _tempDir, delegate(string dir)
                                                                                             {
                                                                                               return _vcbHelper == null || _vcbHelper.IsDirExists(dir);
