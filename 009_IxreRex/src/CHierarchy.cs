@@ -1,581 +1,994 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
+using System.Linq;
 using VimApi;
+using CommonTools;
+using IxreRex;
 
 namespace IxreRex
 {
-	public struct CHostHardwareInfo
-	{
-		public readonly string Refer;
-		public readonly string Name;
-		public readonly string Uuid;
-		public readonly short Cpu;
+    /// <summary>
+    /// Snapshot of one inventory read, indexed by managed object reference. Every tree builder
+    /// reads only these dictionaries, so the result never reflects changes made on the server after
+    /// construction.
+    /// </summary>
+    public class CHierarchy
+    {
+        //
+        // Hierarchy root. Contains all entities
+        //
+        ManagedObjectReference _rootObject;
 
-		public CHostHardwareInfo(string refer, string name, string uuid, short cpu)
-		{
-			Refer = refer;
-			Name = name;
-			Uuid = uuid;
-			Cpu = cpu;
-		}
-	}
+        //
+        // Dictionaries with hierarchy elements
+        //                   parent -> list of children
+        Dictionary<ManagedObjectReference, List<ManagedObjectReference>> _inventoryTree
+            = new Dictionary<ManagedObjectReference, List<ManagedObjectReference>>(new MorComparer());
+        /// <summary>
+        /// Each loaded object maps to exactly one parent; Add throws if the query returns the same
+        /// object twice.
+        /// </summary>
+        Dictionary<ManagedObjectReference, ManagedObjectReference> _parents                     // element -> parent
+            = new Dictionary<ManagedObjectReference, ManagedObjectReference>(new MorComparer());
+        Dictionary<ManagedObjectReference, ManagedEntityInfo> _elements                         // all type of entities
+            = new Dictionary<ManagedObjectReference, ManagedEntityInfo>(new MorComparer());
+        Dictionary<ManagedObjectReference, DatacenterInfo> _datacenters                         // datacenters only
+            = new Dictionary<ManagedObjectReference, DatacenterInfo>(new MorComparer());
+        Dictionary<ManagedObjectReference, HostSystemInfo> _hosts                               // hosts only
+            = new Dictionary<ManagedObjectReference, HostSystemInfo>(new MorComparer());
+        Dictionary<ManagedObjectReference, VirtualMachineInfo> _vms                             // virtual machines only
+            = new Dictionary<ManagedObjectReference, VirtualMachineInfo>(new MorComparer());
+        Dictionary<ManagedObjectReference, DatastoreInfo> _datastores                           // datastores only
+            = new Dictionary<ManagedObjectReference, DatastoreInfo>(new MorComparer());
+        /// <summary>
+        /// A list, not a dictionary: used only for counting in the log line.
+        /// </summary>
+        List<ManagedObjectReference> _resourcePools
+            = new List<ManagedObjectReference>();                                               // resource pools only
 
-	public class CDiskLayout
-	{
-		public readonly int Key;
-		public readonly List<CSoapPath> Paths;
 
-		public CDiskLayout(int key, List<CSoapPath> paths)
-		{
-			Key = key;
-			Paths = paths;
-		}
-	}
+        /// <summary>
+        /// One RetrieveProperties round trip over the whole traversal graph. The server follows the
+        /// specs recursively and returns each reached object once with the properties listed for
+        /// its type.
+        /// </summary>
+        static ObjectContent[] LoadContent(CSoapConnection conn, ManagedObjectReference rootObject)
+        {
+            LogFile.AppendToLog(LogLevel.D1, "[Soap] Loading '{0}:{1}' hierarchy", rootObject.Value, rootObject.type);
 
-	/// <summary>
-	/// Node of the inventory tree. Parent is settable and is the only upward link. Child lists live
-	/// in CContainerEntity, so only container entities can have children.
-	/// </summary>
-	public abstract class CEntity
-	{
-		/// <summary>
-		/// Each member is a distinct bit. The lookups below compare Type with ==, so pass a single
-		/// member; a combined value matches no entity.
-		/// </summary>
-		[System.Flags]
-		public enum EType
-		{
-			Datacenter = 1,
-			HostSystem = 2,
-			Folder = 4,
-			VirtualMachine = 8,
-			ClusterComputeResource = 16,
-			Datastore = 32,
-			ComputeResource = 64,
-			ResourcePool = 128
-		} ;
+            TraversalSpec ts_Host_Vm = new TraversalSpec
+            {
+                type = "HostSystem",
+                path = "vm",
+                skip = false,
+                skipSpecified = true
+            };
+            TraversalSpec ts_Host_Datastore = new TraversalSpec
+            {
+                type = "HostSystem",
+                skip = false,
+                skipSpecified = true,
+                path = "datastore"
+            };
+            TraversalSpec ts_Cr_Host = new TraversalSpec
+            {
+                type = "ComputeResource",
+                path = "host",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[] { ts_Host_Vm, ts_Host_Datastore }
+            };
+            // Refers back to ts_Folder_Childs by its name "objectName", so datacenter host folders
+            // are walked recursively.
+            TraversalSpec ts_Dc_Hf = new TraversalSpec
+            {
+                type = "Datacenter",
+                path = "hostFolder",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[]
+                {
+                    new SelectionSpec { name = "objectName" }
+                }
+            };
+            TraversalSpec ts_Dc_Ef = new TraversalSpec
+            {
+                type = "Datacenter",
+                path = "vmFolder",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[]
+                {
+                    new SelectionSpec { name = "objectName" }
+                }
+            };
+            TraversalSpec ts_Ccr_Host = new TraversalSpec
+            {
+                type = "ClusterComputeResource",
+                path = "host",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[] { ts_Host_Vm, ts_Host_Datastore }
+            };
+            // Walks upward from a folder to its parent; starting from a VM this lets the query
+            // reach the folders and datacenter above its host.
+            TraversalSpec ts_Parent = new TraversalSpec
+            {
+                type = "Folder",
+                skip = false,
+                skipSpecified = true,
+                path = "parent"
+            };
+            // Named "resourcepool" and selects itself by that name, so nested pools are followed
+            // to any depth.
+            TraversalSpec ts_RP = new TraversalSpec
+            {
+                type = "ResourcePool",
+                path = "resourcePool",
+                skip = false,
+                skipSpecified = true,
+                name = "resourcepool",
+                selectSet = new SelectionSpec[]
+                {
+                    new SelectionSpec { name = "resourcepool" }
+                }
+            };
+            TraversalSpec ts_RP_by_Childs = new TraversalSpec
+            {
+                type = "ComputeResource",
+                path = "resourcePool",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[]
+                {
+                    new SelectionSpec { name = "resourcepool" }
+                }
+            };
+            // Named "objectName": the other specs recurse into folder children through this name,
+            // and it fans out to datacenters, clusters, compute resources and pools.
+            TraversalSpec ts_Folder_Childs = new TraversalSpec
+            {
+                type = "Folder",
+                path = "childEntity",
+                skip = false,
+                skipSpecified = true,
+                name = "objectName",
+                selectSet = new SelectionSpec[]
+                {
+                    new SelectionSpec { name = "objectName" },
+                    ts_Dc_Hf,
+                    ts_Dc_Ef,
+                    ts_Ccr_Host,
+                    ts_Cr_Host,
+                    ts_Parent,
+                    ts_RP_by_Childs
+                }
+            };
+            TraversalSpec ts_Ccr_Parent = new TraversalSpec
+            {
+                type = "ClusterComputeResource",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[] { ts_Parent },
+                path = "parent"
+            };
+            TraversalSpec ts_Cr_Parent = new TraversalSpec
+            {
+                type = "ComputeResource",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[] { ts_Parent },
+                path = "parent"
+            };
+            TraversalSpec ts_Host_Parent = new TraversalSpec
+            {
+                type = "HostSystem",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[] { ts_Ccr_Parent, ts_Cr_Parent },
+                path = "parent"
+            };
+            
+            // Entry point when the root is a single VM: from its running host go to that host's
+            // datastores and up through cluster and folders.
+            TraversalSpec ts_Vm_Host = new TraversalSpec
+            {
+                type = "VirtualMachine",
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[] { ts_Host_Datastore, ts_Host_Parent },
+                path = "runtime.host"
+            };
+            // -------------------
 
-		public EType Type { get { return _type; } }
-		public string Ref { get { return _ref; } }
-		public string Name { get { return _name; } }
-		public CEntity Parent { get { return _parent; } set { _parent = value; } }
+            ObjectSpec os = new ObjectSpec
+            {
+                obj = rootObject,
+                skip = false,
+                skipSpecified = true,
+                selectSet = new SelectionSpec[]
+                {
+                    ts_RP,
+                    ts_RP_by_Childs,
+                    ts_Parent,
+                    ts_Folder_Childs,
+                    ts_Dc_Hf,
+                    ts_Ccr_Host,
+                    ts_Cr_Host,
+                    ts_Vm_Host
+                }
+            };
 
-		internal CEntity(EType type, string refer, string name)
-		{
-			_type = type;
-			_ref = refer;
-			_name = name;
-		}
+            PropertySpec ps_Vm = new PropertySpec
+            {
+                type = "VirtualMachine",
+                all = false,
+                allSpecified = true,
+                pathSet = new string[] { "guest", "name", "runtime.powerState", "runtime.connectionState",
+                                         "config.uuid", "parent", "summary.config.vmPathName", "summary.config.template",
+                                         "datastore", "layout", "config.files.logDirectory",
+                                         "config.hardware.device", "resourcePool", "runtime.host" }
+            };
+            // ManagedEntity covers every inventory type, so name and parent are fetched for all
+            // objects, including those with no specific PropertySpec.
+            PropertySpec ps_MngEntity = new PropertySpec
+            {
+                type = "ManagedEntity",
+                all = false,
+                allSpecified = true,
+                pathSet = new string[] { "name", "parent" }
+            };
+            PropertySpec ps_Host = new PropertySpec
+            {
+                type = "HostSystem",
+                all = false,
+                allSpecified = true,
+                pathSet = new string[] { "vm", "datastore", "hardware.cpuInfo.numCpuPackages", "hardware.systemInfo.uuid" }
+            };
+            PropertySpec ps_Datastore = new PropertySpec
+            {
+                type = "Datastore",
+                all = false,
+                allSpecified = true,
+                pathSet = new string[] { "info.name", "info.url", "host", "info.freeSpace", "summary.capacity" }
+            };
+            PropertySpec ps_ResourcePool = new PropertySpec
+            {
+                type = "ResourcePool",
+                all = false,
+                allSpecified = true,
+                pathSet = new string[] { "name", "parent", "resourcePool" }
+            };
+            PropertySpec ps_Datacenter = new PropertySpec
+            {
+                type = "Datacenter",
+                all = false,
+                allSpecified = true,
+                pathSet = new string[] { "datastore" }
+            };
 
-		// helper string conversion
-		public static EType String2Type(string str)
-		{ return (EType)Enum.Parse(typeof(EType), str); }
-		/// <summary>
-		/// For a combined value ToString gives the member names separated by commas, which
-		/// String2Type parses back. String2Type throws on an unknown name.
-		/// </summary>
-		public static string Type2String(EType type)
-		{ return type.ToString(); }
+            // ps_Datacenter is listed twice; both entries request the same single property.
+            PropertyFilterSpec pfs = new PropertyFilterSpec
+            {
+                propSet = new PropertySpec[] { ps_MngEntity, ps_Vm, ps_Datacenter, ps_Host, ps_Datacenter, ps_Datastore, ps_ResourcePool },
+                objectSet = new ObjectSpec[] { os }
+            };
 
-		//------------------------------------------ Hierarchy operations
+            return conn.Service.RetrieveProperties(new PropertyFilterSpec[] { pfs });
+        }
 
-		// Find child object in this object's hierarchy
-		// reference - reference of object to find
-		// OBJECT_TYPE type - type of object to find
-		public CEntity FindChild(string reference, EType type, bool recursive)
-		{
-			// get the container entity object from this object
-			if (!(this is CContainerEntity))
-				return null;
 
-			// Depth-first, pre-order: a child is tested before its own subtree, and the first
-			// match in Childs order wins. A non-container returns null, so recursion stops at
-			// leaves.
-			foreach (CEntity child in (this as CContainerEntity).Childs)
-			{
-				if (child.Ref == reference && child.Type == type)
-					return child;
-				else
-					if (recursive)
-				{
-					CEntity item = child.FindChild(reference, type, recursive);
-					if (item != null)
-						return item;
-				}
-			}
-			return null;
-		}
-		/// <summary>
-		/// Same search as FindChild, but a missing child raises CommonException instead of
-		/// returning null.
-		/// </summary>
-		public CEntity GetChild(string reference, EType type, bool recursive)
-		{
-			CEntity retVal = FindChild(reference, type, recursive);
-			if (retVal == null)
-				// Child not found, generate an exception
-				throw new CommonTools.CommonException(
-					"Child {0} ({1}) for object {2} was not found", reference, type, Name);
-			return retVal;
-		}
+        /// <summary>
+        /// Loads only the part of the inventory reachable from one VM; any other type is rejected
+        /// before a query is sent.
+        /// </summary>
+        internal CHierarchy(CSoapConnection conn, ManagedObjectReference vmMor)
+        {
+            if (vmMor.type != "VirtualMachine")
+            {
+                throw new CommonException("Can not load hierarchy for {0}{1}", vmMor.Value, vmMor.type);
+            }
+            Init(conn, vmMor);
+        }
 
-		/// <summary>
-		/// Walks up the Parent chain and returns the nearest ancestor of the given type. This
-		/// entity itself is never tested, and the root gives null.
-		/// </summary>
-		public CEntity FindParent(EType type)
-		{
-			if (Parent == null)
-				return null;
-			if (Parent.Type == type)
-				return Parent;
-			else
-				return Parent.FindParent(type);
-		}
-		/// <summary>
-		/// Throws CommonException when no ancestor has the type.
-		/// </summary>
-		public CEntity GetParent(EType type)
-		{
-			CEntity retVal = FindParent(type);
-			if (retVal == null)
-				// Parent not found, generate an exception
-				throw new CommonTools.CommonException(
-					"Parent with type {0} for object {1} was not found", ((type)).ToString(), Name);
-			return retVal;
-		}
 
-		EType _type;
-		string _ref;
-		string _name;
+        /// <summary>
+        /// Loads the whole inventory below the server's root folder.
+        /// </summary>
+        public CHierarchy(CSoapConnection conn)
+        {
+            Init(conn, conn.Service.Content.rootFolder);
+        }
 
-		CEntity _parent;
-	}
+        void Init(CSoapConnection conn, ManagedObjectReference rootMor)
+        {
+            _rootObject = rootMor;
+            ObjectContent[] contents = LoadContent(conn, _rootObject);
 
-	// VM information container
-	public class CVm : CEntity
-	{
-		//--------------------------------------------------
+            // Shared key for objects without a parent (the root folder), so top-level objects sit
+            // in the tree under one empty reference. MorComparer compares type and Value, so every
+            // parentless entry lands in this same bucket.
+            ManagedObjectReference null_mor = new ManagedObjectReference();
 
-		// Construct
-		internal CVm(string refer,
-			string name,
-			string uuid,
-			string resourcePool,
-			VirtualMachineConnectionState connectionState,
-			VirtualMachinePowerState powerState,
-			bool isTemplate,
-			CVirtualDisk[] disks,
-			CHostHardwareInfo hostInfo,
-			CSoapPath vmxFile,
-			List<CSoapPath> configFiles,
-			List<CSoapPath> logFiles,
-			List<CDiskLayout> diskLayouts,
-			List<CSoapPath> snapshotFiles,
-			CGuestOs guestOs,
-			string vmFolder,
-			List<Datastore> datastores
-			)
-			: base(EType.VirtualMachine, refer, name)
-		{
-			_uuid = uuid;
-			_resourcePool = resourcePool;
-			_connectionState = connectionState;
-			_powerState = powerState;
-			_isTemplate = isTemplate;
-			_disks = disks;
-			_hostInfo = hostInfo;
-			_vmxFile = vmxFile;
-			_configFiles = configFiles;
-			_logFiles = logFiles;
-			_diskLayouts = diskLayouts;
-			_snapshotFiles = snapshotFiles;
-			_GuestOs = guestOs;
-			_vmFolder = vmFolder;
-			_datastores = datastores;
-		}
-		public VirtualMachinePowerState PowerState { get { return _powerState; } }
-		public string Uuid { get { return _uuid; } }
-		public string ResourcePool { get { return _resourcePool; } }
-		public string VmFolder { get { return _vmFolder; } }
-		public CVirtualDisk[] Disks { get { return _disks; } }
-		public CHostHardwareInfo Host { get { return _hostInfo; } }
-		public CSoapPath VmxFile { get { return _vmxFile; } }
-		public List<CSoapPath> ConfigFiles { get { return _configFiles; } }
-		public List<CSoapPath> LogFiles { get { return _logFiles; } }
-		public List<CDiskLayout> DiskLayouts { get { return _diskLayouts; } }
-		public List<CSoapPath> SnapshotFiles { get { return _snapshotFiles; } }
-		public bool IsTemplate { get { return _isTemplate; } }
-		public CGuestOs GuestOs { get { return _GuestOs; } }
-		public VirtualMachineConnectionState ConnectionState { get { return _connectionState; } }
-		public List<Datastore> Datastores { get { return _datastores; } }
+            ManagedEntityInfo e = null;  // entity
+            HostSystemInfo host;
+            VirtualMachineInfo vm;
+            DatacenterInfo dc;
+            DatastoreInfo ds;
+            foreach (ObjectContent oc in contents)
+            {
+                switch (oc.obj.type)
+                {
+                    case "Datacenter":
+                        dc = new DatacenterInfo(oc);
+                        e = dc;
+                        _datacenters.Add(oc.obj, dc);
+                        break;
+                    case "HostSystem":
+                        host = new HostSystemInfo(oc);
+                        e = host;
+                        _hosts.Add(oc.obj, host);
+                        break;
+                    case "VirtualMachine":
+                        vm = new VirtualMachineInfo(oc);
+                        e = vm;
+                        _vms.Add(oc.obj, vm);
+                        break;
+                    case "Datastore":
+                        ds = new DatastoreInfo(oc);
+                        _datastores.Add(oc.obj, ds);
+                        e = ds;
+                        break;
+                    case "ResourcePool":
+                        e = new ManagedEntityInfo(oc);
+                        _resourcePools.Add(oc.obj);
+                        break;
+                    default:
+                        e = new ManagedEntityInfo(oc);
+                        break;
+                }
 
-		/// <summary>
-		/// Reloads this VM by building a hierarchy rooted at its own reference and copying the
-		/// fresh values over. Ref, Name and Parent are kept.
-		/// </summary>
-		public void UpdateInfo(CSoapConnection conn)
-		{
-			CHierarchy hier = new CHierarchy(conn, MorFactory.CreateVirtualMachine(Ref));
-			// The cast throws InvalidCastException unless the returned root is a CVm.
-			CVm vm = (CVm)hier.HostsAndVms();
-			_uuid = vm.Uuid;
-			_resourcePool = vm.ResourcePool;
-			_connectionState = vm.ConnectionState;
-			_powerState = vm.PowerState;
-			_isTemplate = vm.IsTemplate;
-			_disks = vm.Disks;
-			_hostInfo = vm.Host;
-			_vmxFile = vm.VmxFile;
-			_configFiles = vm.ConfigFiles;
-			_logFiles = vm.LogFiles;
-			_diskLayouts = vm.DiskLayouts;
-			_snapshotFiles = vm.SnapshotFiles;
-			_GuestOs = vm.GuestOs;
-			_vmFolder = vm.VmFolder;
-			_datastores = vm.Datastores;
-		}
+                // Entries under null_mor are never read by the tree builders, which start from
+                // _rootObject instead.
+                ManagedObjectReference parent = e.Parent != null ? e.Parent : null_mor;
 
-		//--------------------------------------------------
+                // Add to all elements
+                _elements.Add(oc.obj, e);
 
-		VirtualMachinePowerState _powerState;
-		string _uuid;
-		string _resourcePool;
-		string _vmFolder;
-		CVirtualDisk[] _disks;
-		CHostHardwareInfo _hostInfo;
-		CSoapPath _vmxFile;
-		List<CSoapPath> _configFiles;
-		List<CSoapPath> _logFiles;
-		List<CDiskLayout> _diskLayouts;
-		List<CSoapPath> _snapshotFiles;
-		bool _isTemplate;
-		CGuestOs _GuestOs;
-		VirtualMachineConnectionState _connectionState;
-		/// <summary>
-		/// The constructor body runs after this initializer and overwrites it with its argument,
-		/// which may be null.
-		/// </summary>
-		List<Datastore> _datastores = new List<Datastore>();
-	}
+                if (!_inventoryTree.ContainsKey(parent))
+                {
+                    _inventoryTree.Add(parent, new List<ManagedObjectReference>());
+                }
+                _inventoryTree[parent].Add(oc.obj);
+                // Duplicate objects in the result would throw here or at the _elements.Add above,
+                // aborting construction.
+                _parents.Add(oc.obj, parent);
+            }            
 
-	/// <summary>
-	/// Location of a datastore file: datastore name, directory path and file name, plus the
-	/// datacenter, host and datastore references and the datastore guid. Fields are never changed
-	/// after construction; derived paths are new instances.
-	/// </summary>
-	public class CSoapPath
-	{
-		/// <summary>
-		/// Element names of the link string. Link writes them and CreateFromLink reads them in this
-		/// exact order, so renaming or reordering one breaks existing links.
-		/// </summary>
-		const string _datacenterRefName = "datacenterRef";
-		const string _hostRefName = "hostRef";
-		const string _datastoreRefName = "datastoreRef";
-		const string _datastoreGuidName = "datastoreGuid";
-		const string _fullNameName = "FullName";
+            LogFile.AppendToLog(LogLevel.D1, "[Soap] Loaded {0} hierarchy objects from '{1}', {2} Datacenter(s), {3} HostSystem(s), {4} VirtualMachine(s), {5} Datastore(s), {6} ResourcePool(s).",
+                _elements.Count, conn.Host, _datacenters.Count, _hosts.Count, _vms.Count, _datastores.Count, _resourcePools.Count);            
+        }
 
-		string _datacenterRef;
-		string _hostRef;
-		string _datastoreRef;
-		string _datastoreGuid;
-		string _datastoreName;
-		string _path;
-		string _name;
+        /// <summary>
+        /// Create entity object by MOR
+        /// </summary>
+        CEntity CreateEntity(ManagedObjectReference mor)
+        {
+            // VMs take a separate path because they need host, datastore and file-location
+            // lookups, not just a name.
+            if (mor.type == "VirtualMachine")
+            {
+                return CreateVm(mor);
+            }
+            else
+            {
+                // Throws KeyNotFoundException for a reference that the load did not return.
+                ManagedEntityInfo info = _elements[mor];
 
-		CSoapPath(string datacenterRef, string hostRef, string datastoreRef, string datastoreGuid,
-			string datastoreName, string path, string name)
-		{
-			_datacenterRef = datacenterRef;
-			_hostRef = hostRef;
-			_datastoreRef = datastoreRef;
-			_datastoreGuid = datastoreGuid;
-			_datastoreName = datastoreName;
-			_path = path;
-			_name = name;
-		}
+                switch (mor.type)
+                {
+                    case "Datacenter":
+                        return new Datacenter(mor.Value, info.Name);
+                    case "Folder":
+                        return new Folder(mor.Value, info.Name);
+                    case "HostSystem":
+                        return new HostSystem(mor.Value, info.Name);
+                    case "ClusterComputeResource":
+                        return new ClusterComputeResource(mor.Value, info.Name);
+                    case "Datastore":
+                        // Datastore entities carry size and identifiers; each call builds a new
+                        // object, so the same datastore under two hosts yields two instances.
+                        return new Datastore(mor.Value, info.Name, _datastores[mor].Guid, _datastores[mor].Capacity, _datastores[mor].FreeSpace, _datastores[mor].FsId);
+                    case "ComputeResource":
+                        return new ComputeResource(mor.Value, info.Name);
+                    case "ResourcePool":
+                        return new ResourcePool(mor.Value, info.Name);
+                    default:
+                        {
+                            throw new CommonException("Unknown inventory object '{0}:{1}'", mor.Value, mor.type);
+                        }
+                }
+            }
+        }
 
-		/// <summary>
-		/// Check if string is SoapPath link string
-		/// </summary>
-		/// <param name="link">Link string</param>
-		/// <returns>True if string is SoapPath link string</returns>
-		public static bool IsLink(string link)
-		{
-			// Only the form is checked: trimmed text starting with '<' and ending with '>' that
-			// parses as XML. Element names are not checked. A null link throws
-			// NullReferenceException, which is not caught here.
-			try
-			{
-				string trimmed = link.Trim();
-				if (trimmed.StartsWith("<") && trimmed.EndsWith(">"))
-				{
-					// looks like XML, parse it
-					System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
-					// The wrapping element gives the several top-level elements of a link a single
-					// root, so LoadXml accepts them.
-					xmlDoc.LoadXml("<a>" + link + "</a>");
-					return true;
-				}
-			}
-			catch (System.Xml.XmlException)
-			{
-				// ignore
-			}
-			return false;
-		}
+        /// <summary>
+        /// Linear scan of every host's VM list, comparing only Value. It throws if no host lists
+        /// the VM, so a VM without a running host makes CreateVm, and any tree containing it, fail.
+        /// </summary>
+        ManagedObjectReference FindVmHost(ManagedObjectReference vm)
+        {
+            foreach (var hpair in _hosts)
+            {
+                foreach (ManagedObjectReference hostVm in hpair.Value.VirtualMachines)
+                {
+                    if (hostVm.Value == vm.Value)
+                    {
+                        return hpair.Key;
+                    }
+                }
+            }
+            throw new CommonException("Cannot find host for {0}:{1}", vm.Value, vm.type);
+        }
 
-		/// <summary>
-		/// Create CSoapPath object from SoapPath link string
-		/// </summary>
-		/// <param name="link">SoapPath link string</param>
-		/// <returns>CSoapPath object</returns>
-		public static CSoapPath CreateFromLink(string link)
-		{
-			try
-			{
-				string datacenterRef;
-				string hostRef;
-				string datastoreRef;
-				string datastoreGuid;
-				string fullName;
-				System.Xml.XmlReaderSettings xmlReaderSettings = new System.Xml.XmlReaderSettings();
-				// Fragment level lets the reader accept five top-level elements with no root.
-				xmlReaderSettings.ConformanceLevel = System.Xml.ConformanceLevel.Fragment;
-				using (System.Xml.XmlReader xmlReader = System.Xml.XmlReader.Create(new System.IO.StringReader(link), xmlReaderSettings))
-				{
-					// ReadElementString throws when the next element has another name, so this
-					// order must match Link. Any failure is rethrown as CommonException.
-					datacenterRef = xmlReader.ReadElementString(_datacenterRefName);
-					hostRef = xmlReader.ReadElementString(_hostRefName);
-					datastoreRef = xmlReader.ReadElementString(_datastoreRefName);
-					datastoreGuid = xmlReader.ReadElementString(_datastoreGuidName);
-					fullName = xmlReader.ReadElementString(_fullNameName);
-				}
-				string datastoreName;
-				string path;
-				string name;
-				parseFullName(fullName, out datastoreName, out path, out name);
-				return new CSoapPath(datacenterRef, hostRef, datastoreRef, datastoreGuid, datastoreName, path, name);
-			}
-			catch (System.Exception exception)
-			{
-				throw new CommonTools.CommonException(exception,
-					"Invalid SoapPath link: '{0}'.", link);
-			}
-		}
+        /// <summary>
+        /// Returns null_mor for top-level objects and null for unknown ones; null_mor has no type,
+        /// so FindHostDatacenter's walk stops at null.
+        /// </summary>
+        ManagedObjectReference FindParent(ManagedObjectReference host)
+        {
+            if (_parents.ContainsKey(host))
+            {
+                return _parents[host];
+            }
+            return null;
+        }
 
-		/// <summary>
-		/// Create the same CSoapPath but refer to another fullName on the same datacenter and datastore
-		/// </summary>
-		/// <param name="soapPath">SoapPath object of what to clone</param>
-		/// <param name="fullName">FullName to refer to</param>
-		/// <returns>Another CSoapPath referring to another fullName</returns>
-		public static CSoapPath PathOnTheSameDatastore(CSoapPath soapPath, string fullName)
-		{
-			// A null fullName yields null instead of throwing. References and guid are copied from
-			// soapPath. The datastore name comes from fullName and is not checked against them.
-			if (fullName == null)
-				return null;
-			string datastoreName;
-			string path;
-			string name;
-			parseFullName(fullName, out datastoreName, out path, out name);
-			return new CSoapPath(soapPath._datacenterRef, soapPath._hostRef, soapPath._datastoreRef,
-				soapPath._datastoreGuid, datastoreName, path, name);
-		}
-		/// <summary>
-		/// Create CSoapPath object on specified datastore
-		/// </summary>
-		/// <param name="hostRef">Host reference</param>
-		/// <param name="ds">Datastore</param>
-		/// <param name="fullName">Full name of the path</param>
-		/// <returns>CSoapPath object</returns>
-		public static CSoapPath CreateOnDatastore(string hostRef, CSoapDatastore ds, string fullName)
-		{
-			string datastoreName;
-			string path;
-			string name;
-			parseFullName(fullName, out datastoreName, out path, out name);
-			return new CSoapPath(ds.Datacenter.Reference, hostRef, ds.Ref, ds.Guid, datastoreName, path, name);
-		}
-		/// <summary>
-		/// Create CSoapPath object from buggy SSH path
-		/// </summary>
-		/// <param name="sshPath">SSH path to convert</param>
-		/// <param name="possibleDatastores">Datastores to search for a path correspondence</param>
-		/// <param name="datacenterRef">Datacenter reference</param>
-		/// <param name="hostRef">Host reference</param>
-		/// <returns>CSoapPath object</returns>
-		public static CSoapPath CreateFromSshPath(string sshPath, List<Datastore> possibleDatastores,
-			string datacenterRef, string hostRef)
-		{
-			// Matches sshPath against each datastore's ScPath, or against /vmfs/volumes/ plus its
-			// name. A '/' must follow the prefix, so datastore ds1 does not match a path under
-			// ds10. Example: ScPath /vmfs/volumes/abc, name ds1, sshPath
-			// /vmfs/volumes/abc/vm/vm.vmx gives "[ds1] vm/vm.vmx". With no match, including an
-			// empty list, CommonException is thrown.
-			foreach (Datastore ds in possibleDatastores)
-			{
-				const string beginCandidate = "/vmfs/volumes/";
-				string shortCandidate = ds.ScPath;
-				string longCandidate = string.Format("{0}{1}", beginCandidate, ds.Name);
+        /// <summary>
+        /// Walks up the parent chain until a Datacenter; returns null when none is found (for
+        /// example a standalone host whose chain ends at the empty root).
+        /// </summary>
+        ManagedObjectReference FindHostDatacenter(ManagedObjectReference host)
+        {
+            ManagedObjectReference parent = FindParent(host);
+            while (parent != null && parent.type != "Datacenter")
+            {
+                parent = FindParent(parent);
+            };
 
-				// Skips datastores whose ScPath is no longer than the bare prefix.
-				if (shortCandidate.Length > beginCandidate.Length)
-				{
-					if ((sshPath.IndexOf(shortCandidate) == 0 && sshPath.Length > shortCandidate.Length && sshPath[shortCandidate.Length] == '/') ||
-						(sshPath.IndexOf(longCandidate) == 0 && sshPath.Length > longCandidate.Length && sshPath[longCandidate.Length] == '/'))
-					{
-						string fullName = "[" + ds.Name + "] " + sshPath.Substring(ds.ScPath.Length + 1);
-						return Create(datacenterRef, hostRef, ds.Ref, ds.Uuid, fullName);
-					}
-				}
-			}
-			throw new CommonTools.CommonException(
-				"Cannot create CSoapPath from ssh path '{0}'.", sshPath);
-		}
-		internal static CSoapPath Create(string datacenterRef, string hostRef, string datastoreRef, string datastoreGuid, string fullName)
-		{
-			string datastoreName;
-			string path;
-			string name;
-			parseFullName(fullName, out datastoreName, out path, out name);
-			return new CSoapPath(datacenterRef, hostRef, datastoreRef, datastoreGuid, datastoreName, path, name);
-		}
-		/// <summary>
-		/// Create CSoapPath object on specified datacenter
-		/// </summary>
-		/// <param name="conn">SOAP connection</param>
-		/// <param name="datacenterRef">Datacenter reference</param>
-		/// <param name="hostRef">Host reference</param>
-		/// <param name="datastoreRef">Datastore reference</param>
-		/// <param name="fullName">Full name of the path</param>
-		/// <returns>CSoapPath object</returns>
-		public static CSoapPath Create(CSoapConnection conn, string datacenterRef, string hostRef,
-			string datastoreRef, string fullName)
-		{
-			// When datacenterRef is exactly "ha-datacenter", the datastore reference doubles as
-			// the guid and no datastore lookup is made. Otherwise CSoapDatastore is queried for
-			// the guid.
-			string datastoreGuid = datastoreRef;
-			if ("ha-datacenter" != datacenterRef)
-			{
-				CSoapDatastore ds = new CSoapDatastore(conn, datastoreRef, datacenterRef);
-				datastoreGuid = ds.Guid;
-			}
-			return Create(datacenterRef, hostRef, datastoreRef, datastoreGuid, fullName);
-		}
+            return parent;
+        }
 
-		/// <summary>
-		/// Splits "[ds] dir/file". Example: "[ds1] vm/vm.vmx" gives ds "ds1", path "vm/" (trailing
-		/// slash kept), name "vm.vmx". Without a slash the path is empty: "[ds1] vm.vmx" gives name
-		/// "vm.vmx", and "[ds1]" gives an empty name. Trailing spaces and slashes are dropped
-		/// first, so "[ds1] vm/" gives name "vm". Text not starting with '[' or lacking ']' throws
-		/// CommonException, and so does an empty string.
-		/// </summary>
-		static void parseFullName(string fullName, out string dsName, out string path, out string name)
-		{
-			fullName = fullName.TrimEnd(new char[] { ' ', '/' });
-			int indexOfSemicolon = fullName.IndexOf(']');
-			if (-1 == indexOfSemicolon || fullName[0] != '[')
-			{
-				throw new CommonTools.CommonException(
-					"Invalid SoapPath fullName: '{0}'.", fullName);
-			}
-			dsName = fullName.Substring(1, indexOfSemicolon - 1);
-			int indexOfLastSlash = fullName.LastIndexOf('/');
-			if (-1 == indexOfLastSlash)
-			{
-				path = string.Empty;
-				if (fullName.Length > indexOfSemicolon + 1)
-				{
-					name = fullName.Substring(indexOfSemicolon + 1).Trim(new char[] { ' ' });
-					return;
-				}
-				name = string.Empty;
-				return;
-			}
-			path = fullName.Substring(indexOfSemicolon + 1, indexOfLastSlash - indexOfSemicolon)
-				.Trim(new char[] { ' ' });
-			name = fullName.Substring(indexOfLastSlash + 1).Trim(new char[] { ' ' });
-		}
-		public static string ExtractDsNameFromFullPath(string fullName)
-		{
-			string dsName;
-			string path;
-			string name;
-			parseFullName(fullName, out dsName, out path, out name);
-			return dsName;
-		}
+        /// <summary>
+        /// Maps a file path to the datastore holding it, restricted to datastores mounted on the
+        /// given host, since different hosts can see different datastores with the same name.
+        /// </summary>
+        ManagedObjectReference DatastoreMorByPath(string path, ManagedObjectReference host)
+        {
+            if (String.IsNullOrEmpty(path))
+            {
+                return null;
+            }
 
-		public string HostRef { get { return _hostRef; } }
-		public string DatastoreRef { get { return _datastoreRef; } }
-		public string DatacenterRef { get { return _datacenterRef; } }
+            // For "[ds1] vm/vm.vmx" this yields "ds1"; a path without a bracketed name yields
+            // empty and falls back to the GUID search below.
+            string dsName = CSoapPath.ExtractDsNameFromFullPath(path);
 
-		/// <summary>
-		/// Writes the five fields as sibling elements with no root, in the order CreateFromLink
-		/// reads them, so a link round-trips.
-		/// </summary>
-		public string Link
-		{
-			get
-			{
-				StringBuilder stringBuilder = new StringBuilder();
-				System.Xml.XmlWriterSettings xmlWriterSettings = new System.Xml.XmlWriterSettings();
-				xmlWriterSettings.ConformanceLevel = System.Xml.ConformanceLevel.Fragment;
-				using (System.Xml.XmlWriter xmlWriter = System.Xml.XmlWriter.Create(stringBuilder, xmlWriterSettings))
-				{
-					xmlWriter.WriteElementString(_datacenterRefName, _datacenterRef);
-					xmlWriter.WriteElementString(_hostRefName, _hostRef);
-					xmlWriter.WriteElementString(_datastoreRefName, _datastoreRef);
-					xmlWriter.WriteElementString(_datastoreGuidName, _datastoreGuid);
-					xmlWriter.WriteElementString(_fullNameName, FullName);
-					xmlWriter.Flush();
-				}
-				return stringBuilder.ToString();
-			}
-		}
+            if (String.IsNullOrEmpty(dsName))
+            {
+                // vCenter can return object path in following form:
+                // /vmfs/volumes/Vol_name/VM_name.vmx
+                // vm.config.files.vmPathName             // like this [Datastore_name] VM_name.vmx
+                // vm.summary.config.vmPathName           // like this [Datastore_name] VM_name/VM_name.vmx
+                // Use GUID (xxxxxxxx-xxxxxxxx-xxxx-xxxxxxxxxxxx) to identify Datastore
 
-		public string Name { get { return _name; } }
-		/// <summary>
-		/// Unlike FullName there is no space after the bracket; parseFullName trims it. Example:
-		/// path "vm/" on ds1 gives "[ds1]vm/", whose Parent has an empty path and name "vm".
-		/// </summary>
-		public string ParentDir { get { return string.Format("[{0}]{1}", _datastoreName, _path); } }
-		public CSoapPath Parent { get { return PathOnTheSameDatastore(this, ParentDir); } }
+                foreach (var p in _datastores)
+                {
+                    // Substring match of the datastore GUID inside paths like
+                    // /vmfs/volumes/<guid>/vm.vmx; the first hit in dictionary order wins.
+                    if ((!String.IsNullOrEmpty(p.Value.Guid))
+                        && (path.IndexOf(p.Value.Guid) != -1)
+                        && (p.Value.Hosts.Exists(r => ((r.type == host.type) && (r.Value == host.Value))))
+                       )
+                    {
+                        return p.Key;
+                    }
+                }
+            }
 
-		public CSoapPath Combine(string name)
-		{
-			// Treats this path as a directory: its path and name become the new directory, and the
-			// argument becomes the new name.
-			return new CSoapPath(_datacenterRef, _hostRef, _datastoreRef, _datastoreGuid, _datastoreName, Combine(_path, _name), name);
-		}
-		public static string Combine(string dir, string name) { return CommonTools.PathEx.Combine(dir, name, '/'); }
+            // Also runs after a failed GUID search, with an empty dsName, which matches only a
+            // datastore whose name is empty.
+            foreach (var p in _datastores)
+            {
+                if ((p.Value.Name == dsName)
+                    && (p.Value.Hosts.Exists(r => ((r.type == host.type) && (r.Value == host.Value))))
+                   )
+                {
+                    return p.Key;
+                }
+            }
+            LogFile.AppendToLog(LogLevel.D3, "[Soap] Cannot identify '{0}' datastore", path);
+            return null;
+        }
 
-		public string FullName
-		{
-			// A path of "/" is treated as empty.
-			get { return string.Format("[{0}] {1}", _datastoreName, CommonTools.PathEx.Combine(_path == "/" ? "" : _path, _name, '/')); }
-		}
-		public string ScPath
-		{
-			// Uses the datastore guid, not the datastore name, in the volumes path.
-			get { return string.Format("/vmfs/volumes/{0}/{1}", _datastoreGuid, CommonTools.PathEx.Combine(_path, _name, '/')); }
-		}
+        // Create VM object
+        // LogFilesPath - relative path to vmx file. Format like that: /vmfs/volumes/Datastore_name/VM_name, but without first symbol - '/'
+        // VM can have multiply copies of log, disk, configs in a few folders at different datastores. So we need to find VM disks and
+        // VM log by different datastore\folder
+        CEntity CreateVm(ManagedObjectReference mor)
+        {
+            VirtualMachineInfo vm = _vms[mor];
 
-		public string GetNfcPath(string connName)
-		{ return string.Format("nfc://conn:{0},stg:{1}@{2}", connName, _datastoreRef, CommonTools.PathEx.Combine(_path, _name, '/')); }
-		/// <summary>
-		/// Without a host reference this gives the same string as GetNfcPath.
-		/// </summary>
-		public string GetNfcHostentPath(string connName)
-		{
-			if (string.IsNullOrEmpty(_hostRef))
-				return string.Format("nfc://conn:{0},stg:{1}@{2}", connName, _datastoreRef, CommonTools.PathEx.Combine(_path, _name, '/'));
-			return string.Format("nfc://conn:{0},nfchost:{1},stg:{2}@{3}", connName, _hostRef, _datastoreRef, CommonTools.PathEx.Combine(_path, _name, '/'));
-		}
-	}
+            ManagedObjectReference host = FindVmHost(mor);
+            HostSystemInfo hostInfo = _hosts[host];
+            CHostHardwareInfo hostHardware = new CHostHardwareInfo(host.Value, hostInfo.Name, hostInfo.Uuid, hostInfo.Cpu);
+
+            ManagedObjectReference hostDatacenter = FindHostDatacenter(host);
+            // Used when the host has no datacenter ancestor; this literal is the datacenter id
+            // that a standalone ESXi host itself exposes.
+            string datacenterMorValue = (hostDatacenter != null) ? hostDatacenter.Value : "ha-datacenter";
+
+            CSoapPath vmxFileFullPathObj = null;
+            List<CSoapPath> configFilesPath = new List<CSoapPath>();
+            List<CSoapPath> logFilesPath = new List<CSoapPath>();
+            List<CDiskLayout> disks = new List<CDiskLayout>();
+            List<CSoapPath> snapshots = new List<CSoapPath>();
+
+            ManagedObjectReference vmxFilDatastoreMor = DatastoreMorByPath(vm.VmxFileName, host);
+            // File paths are built only for reachable VMs with a resolvable vmx datastore;
+            // otherwise every file list stays empty and the vmx path stays null.
+            if (vm.ConnectionState != VirtualMachineConnectionState.inaccessible
+                && vm.ConnectionState != VirtualMachineConnectionState.invalid
+                && vm.ConnectionState != VirtualMachineConnectionState.orphaned
+                && vmxFilDatastoreMor != null)
+            {
+                //for vm folder in datastore
+                string vmxDatastoreMorValue = vmxFilDatastoreMor.Value;
+                string vmxFileDatastoreGuid = _datastores[vmxFilDatastoreMor].Guid;
+
+                vmxFileFullPathObj = CSoapPath.Create(datacenterMorValue, host.Value, vmxDatastoreMorValue, vmxFileDatastoreGuid, vm.VmxFileName);
+
+                foreach (string s in vm.ConfigFiles)
+                {
+                    // Config file names are relative to the vmx folder; prefixing ParentDir places
+                    // them on the vmx datastore.
+                    configFilesPath.Add(CSoapPath.Create(datacenterMorValue, host.Value, vmxDatastoreMorValue, vmxFileDatastoreGuid, s.Insert(0, vmxFileFullPathObj.ParentDir)));
+                }
+
+                //for log folder
+                string logDir = vm.LogDir;
+                ManagedObjectReference vmLogMor = DatastoreMorByPath(logDir, host);
+                if (vmLogMor != null)
+                {
+                    string logDsMorValue = vmLogMor.Value;
+                    string logFileDatastoreGuid = _datastores[vmLogMor].Guid;
+
+                    foreach (string s in vm.LogFiles)
+                    {
+                        // Adds a "/" separator only when logDir does not already end with one,
+                        // e.g. "[ds1] vm" + "vmware.log" -> "[ds1] vm/vmware.log".
+                        if (logDir.LastIndexOf("/") == logDir.Length - 1)
+                        {
+                            logFilesPath.Add(CSoapPath.Create(datacenterMorValue, host.Value, logDsMorValue, logFileDatastoreGuid, s.Insert(0, logDir)));                            
+                        }
+                        else
+                        {
+                            logFilesPath.Add(CSoapPath.Create(datacenterMorValue, host.Value, logDsMorValue, logFileDatastoreGuid, s.Insert(0, logDir + "/")));
+                        }
+                    }
+                }
+            
+                //for vm disks folder in datastore
+                foreach (VirtualMachineFileLayoutDiskLayout layout in vm.DiskLayouts)
+                {
+                    List<CSoapPath> layoutFilesPath = new List<CSoapPath>();
+                    foreach (string s in layout.diskFile)
+                    {
+                        ManagedObjectReference diskDatastoreMor = DatastoreMorByPath(s, host);
+                        // Disk files whose datastore cannot be resolved are dropped silently, so a
+                        // layout may end up with fewer files, or none.
+                        if (diskDatastoreMor != null)
+                        {
+                            string diskDsGuid = _datastores[diskDatastoreMor].Guid;
+                            layoutFilesPath.Add(CSoapPath.Create(datacenterMorValue, host.Value, diskDatastoreMor.Value, diskDsGuid, s));
+                        }
+                    }
+                    disks.Add(new CDiskLayout(layout.key, layoutFilesPath));
+                }
+
+                //for snapshots folder in datastore
+                foreach (string s in vm.SnapshotsFiles)
+                {
+                    ManagedObjectReference snapDatastoreMor = DatastoreMorByPath(s, host);
+                    if (snapDatastoreMor != null)
+                    {
+                        string snapDsMorValue = snapDatastoreMor.Value;
+                        string snapDsGuid = _datastores[snapDatastoreMor].Guid;
+                        snapshots.Add(CSoapPath.Create(datacenterMorValue, host.Value, snapDsMorValue, snapDsGuid, s));
+                    }                    
+                }
+            }
+
+            // Lists every datastore mounted on the VM's host, not only those the VM uses;
+            // vm.Datastores.Count is only the initial capacity.
+            Predicate<ManagedObjectReference> hostMorCompreator = r => ((r.type == host.type) && (r.Value == host.Value));
+            List<Datastore> datastores = new List<Datastore>(vm.Datastores.Count);
+            foreach (var pair in _datastores)
+            {
+                if (pair.Value.Hosts.Exists(hostMorCompreator))
+                {
+                    datastores.Add((Datastore)CreateEntity(pair.Key));
+                }
+            }
+
+            CVm vme = new CVm(mor.Value, vm.Name, vm.Uuid, vm.ResourcePool, vm.ConnectionState, vm.PowerState, vm.IsTemplate, 
+                vm.Disks, hostHardware, vmxFileFullPathObj, configFilesPath, logFilesPath, disks, snapshots, vm.GuestOs, vm.VmFolder, datastores);
+
+            return vme;
+        }
+
+        /// <summary>
+        /// Hosts and VMs - hierarchy only ESX(i) hosts and nested VMs
+        /// </summary>
+        public CEntity HostsAndVms()
+        {
+            return HostsAndVms(_rootObject);
+        }
+        /// <summary>
+        /// Hosts and VMs - hierarchy only ESX(i) hosts and nested VMs
+        /// </summary>
+        public CEntity HostsAndVms(ManagedObjectReference rootObject)
+        {
+            CEntity entity = CreateEntity(rootObject);
+            // A non-container root, such as a single VM, is returned with no children.
+            if ((entity is CContainerEntity) && _inventoryTree.ContainsKey(rootObject))
+            {
+                HostsAndVmsPopulateChilds(entity as CContainerEntity, rootObject);
+            }
+            return entity;
+        }
+        
+        void HostsAndVmsPopulateChilds(CContainerEntity entity, ManagedObjectReference entityMor)
+        {
+            if (!_inventoryTree.ContainsKey(entityMor))
+            {
+                return;
+            }
+
+            // Tree node names are matched literally: a datacenter's "vm" folder is skipped here,
+            // and in other views the "host" folder.
+            foreach (ManagedObjectReference mor in _inventoryTree[entityMor])
+            {
+                //Exclude from load sub dirs of vm
+                if ((entityMor.type == "Datacenter")
+                    && (mor.type == "Folder")
+                    && (_elements[mor].Name == "vm"))
+                {
+                    continue;
+                }
+
+                CEntity childEntity = CreateEntity(mor);
+                if (childEntity == null)
+                {
+                    continue;
+                }
+
+                //this is hirarchy for host and vm - so we should load vms for each host
+                if (childEntity.Type == CEntity.EType.HostSystem)
+                {
+                    // Hosts list their VMs directly, so VMs appear under hosts rather than under
+                    // the VM folders; host sub-entries are not walked further.
+                    HostSystemInfo hostInfo = _hosts[mor];
+                    foreach (ManagedObjectReference vmMor in hostInfo.VirtualMachines)
+                    {
+                        // CreateVm throws rather than returning null when the host or datastore
+                        // lookup fails, so one bad VM aborts the whole tree.
+                        CEntity vmEntity = CreateVm(vmMor);
+                        if (vmEntity == null)
+                        {
+                            continue;
+                        }
+
+                        vmEntity.Parent = childEntity;
+                        (childEntity as CContainerEntity).Childs.Add(vmEntity);
+                    }
+                }
+                else if ((childEntity is CContainerEntity) && _inventoryTree.ContainsKey(mor))
+                {
+                    HostsAndVmsPopulateChilds(childEntity as CContainerEntity, mor);
+                }
+                
+                childEntity.Parent = entity;
+                entity.Childs.Add(childEntity);
+            }
+        }
+
+        /// <summary>
+        /// Folders and VMs. Each branch contains: folders, dcs, resource pools and vms
+        /// </summary>
+        public CEntity FoldersAndVms()
+        {
+            return FoldersAndVms(_rootObject);
+        }
+        /// <summary>
+        /// Folders and VMs
+        /// </summary>
+        CEntity FoldersAndVms(ManagedObjectReference rootObject)
+        {
+            CEntity entity = CreateEntity(rootObject);
+            // Children come from _rootObject, not from the rootObject parameter; the two are equal
+            // through the only public caller.
+            if ( (entity is CContainerEntity) && _inventoryTree.ContainsKey(_rootObject))
+            {
+                FoldersAndVmsPopulateChilds(entity as CContainerEntity, _rootObject);                
+            }
+            return entity;
+        }
+       
+        void FoldersAndVmsPopulateChilds(CContainerEntity entity, ManagedObjectReference entityMor)
+        {
+            if (!_inventoryTree.ContainsKey(entityMor))
+            {
+                return;
+            }
+
+            foreach (ManagedObjectReference mor in _inventoryTree[entityMor])
+            {
+                //Exclude from load sub dirs of host
+                if ((entityMor.type == "Datacenter")
+                    && (mor.type == "Folder")
+                    && (_elements[mor].Name == "host"))
+                {
+                    continue;
+                }
+
+                CEntity childEntity = CreateEntity(mor);
+                if (childEntity == null)
+                {
+                    continue;
+                }
+
+                if ((childEntity is CContainerEntity) && _inventoryTree.ContainsKey(mor))
+                {
+                    FoldersAndVmsPopulateChilds(childEntity as CContainerEntity, mor);
+                }
+
+                childEntity.Parent = entity;
+                entity.Childs.Add(childEntity);
+            }            
+        }
+
+        /// <summary>
+        /// Hosts and Datastores - hierarchy only ESX(i) hosts and datastores. Each datastore in profile for each host.
+        /// </summary>
+        public CEntity HostsAndDatastores()
+        {
+            return HostsAndDatastores(_rootObject);
+        }
+        /// <summary>
+        /// Hosts and Datastores - hierarchy only ESX(i) hosts and datastores
+        /// </summary>
+        CEntity HostsAndDatastores(ManagedObjectReference rootObject)
+        {
+            CEntity entity = CreateEntity(rootObject);
+            if ((entity is CContainerEntity) && _inventoryTree.ContainsKey(rootObject))
+            {
+                HostsAndDatastoresPopulateChilds(entity as CContainerEntity, rootObject);
+            }
+            return entity;
+        }
+      
+        void HostsAndDatastoresPopulateChilds(CContainerEntity parent, ManagedObjectReference parentMor)
+        {
+            if (!_inventoryTree.ContainsKey(parentMor))
+            {
+                return;
+            }
+
+            MorComparer morComparer = new MorComparer();
+            foreach (ManagedObjectReference mor in _inventoryTree[parentMor])
+            {
+                //Exclude from load sub dirs of vm
+                if ((parentMor.type == "Datacenter")
+                    && (mor.type == "Folder")
+                    && (_elements[mor].Name == "vm"))
+                {
+                    continue;
+                }
+
+                CEntity childEntity = CreateEntity(mor);
+                if (childEntity == null)
+                {
+                    continue;
+                }
+
+                // Each host gets its own Datastore entity for every datastore mounted on it, so a
+                // shared datastore appears once per host.
+                if (childEntity.Type == CEntity.EType.HostSystem)
+                {
+                    foreach (var pair in _datastores)
+                    {
+                        foreach (ManagedObjectReference hostMor in pair.Value.Hosts)
+                        {
+                            if (morComparer.Equals(hostMor, mor))
+                            {
+                                CEntity dsEntity = CreateEntity(pair.Key);
+                                if (dsEntity != null)
+                                {
+                                    dsEntity.Parent = childEntity;
+                                    (childEntity as CContainerEntity).Childs.Add(dsEntity);
+                                }
+                            }
+                        }
+                    }
+                }
+                else if ((childEntity is CContainerEntity)
+                    && _inventoryTree.ContainsKey(mor))
+                {
+                    HostsAndDatastoresPopulateChilds(childEntity as CContainerEntity, mor);
+                }
+
+                childEntity.Parent = parent;
+                parent.Childs.Add(childEntity);
+            }
+        }
+
+        /// <summary>
+        /// ResourcePoolsAndVms = hierarchy without ESX(i) hosts
+        /// </summary>
+        public CEntity ResourcePoolsAndVms()
+        {
+            return ResourcePoolsAndVms(_rootObject);
+        }
+        /// <summary>
+        /// ResourcePoolsAndVms = hierarchy without ESX(i) hosts
+        /// </summary>
+        CEntity ResourcePoolsAndVms(ManagedObjectReference rootObject)
+        {
+            CEntity entity = CreateEntity(rootObject);
+            // As in FoldersAndVms, children come from _rootObject regardless of the argument.
+            if ((entity is CContainerEntity) && _inventoryTree.ContainsKey(_rootObject))
+            {
+                ResourcePoolsAndVmsPopulateChilds(entity as CContainerEntity, _rootObject);
+            }
+            return entity;
+        }
+        
+        void ResourcePoolsAndVmsPopulateChilds(CContainerEntity entity, ManagedObjectReference entityMor)
+        {
+            if (!_inventoryTree.ContainsKey(entityMor))
+            {
+                return;
+            }
+
+            foreach (ManagedObjectReference mor in _inventoryTree[entityMor])
+            {
+                // Only containers are kept, so hosts and VMs are never added in this view.
+                if ((mor.type != "ResourcePool")
+                    && (mor.type != "Folder")
+                    && (mor.type != "ComputeResource")
+                    && (mor.type != "ClusterComputeResource")
+                    && (mor.type != "Datacenter"))
+                {
+                    continue;
+                }
+
+                //Exclude from load sub dirs of vm
+                if ((entityMor.type == "Datacenter")
+                    && (mor.type == "Folder")
+                    && (_elements[mor].Name == "vm"))
+                {
+                    continue;
+                }
+
+                CEntity childEntity = CreateEntity(mor);
+                if (childEntity == null)
+                {
+                    continue;
+                }
+                
+
+                if ((childEntity is CContainerEntity) && _inventoryTree.ContainsKey(mor))
+                {
+                    ResourcePoolsAndVmsPopulateChilds(childEntity as CContainerEntity, mor);
+                }
+
+                childEntity.Parent = entity;
+                entity.Childs.Add(childEntity);
+            }
+        }
+
+        /// <summary>
+        /// Raw datacenter tree = whole hierarchy with VMs under their hosts
+        /// </summary>
+        public CEntity RawDatacenterTree()
+        {
+            CEntity entity = CreateEntity(_rootObject);
+            if ((entity is CContainerEntity) && _inventoryTree.ContainsKey(_rootObject))
+            {
+                RawDatacenterTreePopulateChilds(entity as CContainerEntity, _rootObject);
+            }
+            return entity;
+        }
+        
+        /// <summary>
+        /// No folder is skipped here, so VM folders appear alongside hosts, and VMs appear under
+        /// their hosts.
+        /// </summary>
+        void RawDatacenterTreePopulateChilds(CContainerEntity entity, ManagedObjectReference entityMor)
+        {
+            if (!_inventoryTree.ContainsKey(entityMor))
+            {
+                return;
+            }
+
+            foreach (ManagedObjectReference mor in _inventoryTree[entityMor])
+            {
+                CEntity childEntity = CreateEntity(mor);
+                if (childEntity == null)
+                {
+                    continue;
+                }
+
+                if (childEntity.Type == CEntity.EType.HostSystem)
+                {
+                    HostSystemInfo hostInfo = _hosts[mor];
+                    foreach (ManagedObjectReference vmMor in hostInfo.VirtualMachines)
+                    {
+                        CEntity vmEntity = CreateVm(vmMor);
+                        if (vmEntity == null)
+                        {
+                            continue;
+                        }
+
+                        vmEntity.Parent = childEntity;
+                        (childEntity as CContainerEntity).Childs.Add(vmEntity);
+                    }
+                }
+                else if ((childEntity is CContainerEntity) && _inventoryTree.ContainsKey(mor))
+                {
+                    RawDatacenterTreePopulateChilds(childEntity as CContainerEntity, mor);
+                }
+
+                childEntity.Parent = entity;
+                entity.Childs.Add(childEntity);
+            }
+        }
+
+        /// <summary>
+        /// Returns all object in hierarchy
+        /// </summary>
+        public List<CEntity> GetAllEntities()
+        {            
+            // Throws for any loaded object whose type CreateEntity does not know, such as a
+            // VirtualApp.
+            List<CEntity> entities = new List<CEntity>(_elements.Count);
+            foreach (ManagedObjectReference mor in _elements.Keys)
+            {
+                entities.Add(CreateEntity(mor));
+            }
+            return entities;
+        }
+
+        /// <summary>
+        /// Compares by type and Value because the SDK reference class uses reference equality; the
+        /// two strings are concatenated so equal references hash equally.
+        /// </summary>
+        private class MorComparer : IEqualityComparer<ManagedObjectReference>
+        {
+            public MorComparer()
+            {
+            }
+
+            public bool Equals(ManagedObjectReference x, ManagedObjectReference y)
+            {
+                return ((x.type == y.type) && (x.Value == y.Value));
+            }
+
+            public int GetHashCode(ManagedObjectReference obj)
+            {
+                string mix = obj.type + obj.Value;
+                return mix.GetHashCode();
+            }
+        }
+    }
 }
