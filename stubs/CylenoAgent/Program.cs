@@ -1,4 +1,4 @@
-// Stand-in for the transfer agent programs that 001_AgentProvider starts and drives through stdin and
+// Stand-in for the transfer agent programs that AgentProvider starts and drives through stdin and
 // stdout: the local agent (CylenoAgent.exe), the agent for an SSH host (CylenoAgent, here a shell
 // wrapper that runs this program under mono) and the Windows rcmd helper (rcmd.exe, this program
 // under that name). The original programs are not in the tree. This one speaks the protocols of

@@ -1,7 +1,7 @@
 // Stand-in for the COM library CylenoGuestAgentCtrlLib, which installs and drives a service on a
 // remote Windows host (remote console) and freezes a Windows guest with VSS. Neither remote Windows
 // hosts nor guests nor COM can be had here, so this plain stand-in carries only the members that
-// 001_AgentProvider calls: connecting (for the remote console, already creating the connection)
+// AgentProvider calls: connecting (for the remote console, already creating the connection)
 // fails the way the library fails for a host it cannot reach, and the code's own error paths take
 // it from there.
 using System;

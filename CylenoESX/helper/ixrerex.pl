@@ -1,5 +1,5 @@
 #!/usr/bin/perl
-# Host-side helper of the ESX file and command API (013_CylenoESX). The client (ElviVia.LibFactory)
+# Host-side helper of the ESX file and command API (CylenoESX). The client (ElviVia.LibFactory)
 # uploads it with its lib folder, starts it over SSH as
 #   perl ixrerex.pl -d -c -l <lib folder> -e <error file>
 # and talks to it through the channel (ElviVia.PerlSoapProtocol): the helper writes the marker
