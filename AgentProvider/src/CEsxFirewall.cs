@@ -9,13 +9,13 @@ namespace AgentProvider
 	/// <summary>
 	/// Opened is false when the port was already open, so only ports this code opened get closed.
 	/// </summary>
-	public struct СFirewallPort
+	public struct CFirewallPort
 	{
 		public readonly int Port;
 		public readonly bool IsOut;
 		public readonly bool Opened;
 
-		public СFirewallPort(int port, bool isOut, bool opened)
+		public CFirewallPort(int port, bool isOut, bool opened)
 		{
 			Port = port;
 			IsOut = isOut;
@@ -29,12 +29,12 @@ namespace AgentProvider
 	public class CEsxFirewall : IDisposable
 	{
 		CSshConnection _conn;
-		List<СFirewallPort> _openedPorts;
+		List<CFirewallPort> _openedPorts;
 
 		public CEsxFirewall(CSshConnection conn)
 		{
 			_conn = conn;
-			_openedPorts = new List<СFirewallPort>();
+			_openedPorts = new List<CFirewallPort>();
 		}
 
 		public void OpenServerPort(int port)
@@ -55,26 +55,26 @@ namespace AgentProvider
 			}
 		}
 
-		static СFirewallPort CheckAndOpenPortOut(PerlSoapProtocol prot, int port)
+		static CFirewallPort CheckAndOpenPortOut(PerlSoapProtocol prot, int port)
 		{
 			if (!ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.IsPortOpenOut, port))
 			{
 				ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.OpenPortOut, port);
-				return new СFirewallPort(port, true, true);
+				return new CFirewallPort(port, true, true);
 			}
 
-			return new СFirewallPort(port, true, false);
+			return new CFirewallPort(port, true, false);
 		}
 
-		static СFirewallPort CheckAndOpenPortIn(PerlSoapProtocol prot, int port)
+		static CFirewallPort CheckAndOpenPortIn(PerlSoapProtocol prot, int port)
 		{
 			if (!ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.IsPortOpenIn, port))
 			{
 				ESXManager.CommandFirewall(prot, ESXManager.FirewallOperations.OpenPortIn, port);
-				return new СFirewallPort(port, false, true);
+				return new CFirewallPort(port, false, true);
 			}
 
-			return new СFirewallPort(port, false, false);
+			return new CFirewallPort(port, false, false);
 		}
 
 		void ClosePorts()
@@ -82,7 +82,7 @@ namespace AgentProvider
 			using (var soap = GetPerlSOAP(_conn))
 			{
 				// If one close fails, the loop stops and the list is not cleared.
-				foreach (СFirewallPort port in _openedPorts)
+				foreach (CFirewallPort port in _openedPorts)
 				{
 					if (port.Opened)
 					{
