@@ -169,7 +169,7 @@ namespace AgentProvider
         {
             base.WaitReadyState();
             int exitCode;
-            CompletionReason res = WaitForCompletion(out exitCode, DEFAULE_TIMEOUT, _workingEvent);
+            CompletionReason res = WaitForCompletion(out exitCode, DEFAULT_TIMEOUT, _workingEvent);
             if (CompletionReason.Optional != res)
             {
                 if (res == CompletionReason.Error)
@@ -183,7 +183,7 @@ namespace AgentProvider
 
         protected void WaitUntilWorking()
         {
-            WaitUntilWorking(DEFAULE_TIMEOUT);
+            WaitUntilWorking(DEFAULT_TIMEOUT);
         }
 
         protected void WaitUntilWorking(int timeout)

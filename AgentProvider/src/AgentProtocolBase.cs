@@ -27,7 +27,7 @@ namespace AgentProvider
 		/// <summary>
 		/// Five minutes, in milliseconds (5 * 60 * 1000 = 300000), used for readiness waits.
 		/// </summary>
-		protected const int DEFAULE_TIMEOUT = 5 * 60 * 1000;
+		protected const int DEFAULT_TIMEOUT = 5 * 60 * 1000;
 
 		protected ManualResetEvent _readyEvent;
 		
@@ -150,7 +150,7 @@ namespace AgentProvider
 		
 		public virtual void WaitReadyState()
 		{
-			int res = WaitHandle.WaitAny(new WaitHandle[] { _readyEvent, _errorEvent, _closedEvent }, DEFAULE_TIMEOUT, false);
+			int res = WaitHandle.WaitAny(new WaitHandle[] { _readyEvent, _errorEvent, _closedEvent }, DEFAULT_TIMEOUT, false);
 			if(res == WaitHandle.WaitTimeout)
 			{
 				throw new CommonException("Timeout to start agent");

@@ -47,7 +47,7 @@ namespace AgentProvider
             // Being ready is not enough: also waits for the port announcement, and treats a close
             // or error before it as a failure.
             var eventNumber = 0;
-            var reason = WaitForCompletion(out eventNumber, DEFAULE_TIMEOUT,
+            var reason = WaitForCompletion(out eventNumber, DEFAULT_TIMEOUT,
                                            new EventWaitHandle[] { _listeningEvent });
 
             if (reason != CompletionReason.Optional)

@@ -144,7 +144,7 @@ namespace AgentProvider
 
             int reasonData = 0;
             // service process started then wait until service connected and server_ready
-            CompletionReason rc = WaitForCompletion(out reasonData, DEFAULE_TIMEOUT, _workingEvent);
+            CompletionReason rc = WaitForCompletion(out reasonData, DEFAULT_TIMEOUT, _workingEvent);
 
             // Only Optional, raised by the prompt event, counts as ready; every other outcome
             // throws.
@@ -165,7 +165,7 @@ namespace AgentProvider
 
         protected void WaitUntilWorking()
         {
-            WaitUntilWorking(DEFAULE_TIMEOUT);
+            WaitUntilWorking(DEFAULT_TIMEOUT);
         }
 
         protected void WaitUntilWorking(int timeout)
