@@ -134,10 +134,10 @@ namespace DBManager {
 
             public void GetHosts(MainDs.FoldersRow fr, List<HostsRow> hrows)
             {
-                foreach( MainDs.Folder_HostRow fxora in fr.GetFolder_HostRows())
+                foreach( MainDs.Folder_HostRow folderHost in fr.GetFolder_HostRows())
                 {
-                    if (!hrows.Contains(fxora.HostsRow) && fxora.HostsRow.GetFolder_HostRows().Length==1)
-                        hrows.Add(fxora.HostsRow);
+                    if (!hrows.Contains(folderHost.HostsRow) && folderHost.HostsRow.GetFolder_HostRows().Length==1)
+                        hrows.Add(folderHost.HostsRow);
                 }
                 foreach (MainDs.FoldersRow frow in fr.GetFoldersRows())
                     GetHosts(frow, hrows);

@@ -50,7 +50,7 @@ namespace DBManager
 		private ChangeEventHandler u;
 		private ChangeEventHandler v;
 
-		private delegate void IncrementalUpdateDelegete();
+		private delegate void IncrementalUpdateDelegate();
 
 		public enum HostType
 		{

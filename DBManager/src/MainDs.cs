@@ -684,7 +684,7 @@ namespace DBManager
 				// bound controls are changed on the right thread.
 				if (_synchronizingObject != null && _synchronizingObject.InvokeRequired)
 				{
-					_synchronizingObject.Invoke(new IncrementalUpdateDelegete(IncrementalUpdate), null);
+					_synchronizingObject.Invoke(new IncrementalUpdateDelegate(IncrementalUpdate), null);
 				}
 				else
 				{
