@@ -138,7 +138,7 @@ namespace SyraVo
       {
         throw new CommonException("Temp dir \"{0}\" not set", _tempDir);
       }
-      string catalonFile;
+      string catalogFile;
 
       LogFile.AppendToLog(1, "Starting filter for IO write redirection");
       // The IO redirection hook must be running on the temp dir before vcbMounter writes there,
@@ -179,7 +179,7 @@ namespace SyraVo
 
         LogFile.AppendToLog(1, "Waiting for VCB catalog");
         // The delegate ends the 60-second watch once the helper has been released or the directory exists.
-        catalonFile = method.ReverseCopyClient.WaitForVCBCatalog(_vcbJob.PID, _tempDir, delegate(string dir)
+        catalogFile = method.ReverseCopyClient.WaitForVCBCatalog(_vcbJob.PID, _tempDir, delegate(string dir)
                                                                                             {
                                                                                               return _vcbHelper == null || _vcbHelper.IsDirExists(dir);
                                                                                             });
@@ -198,7 +198,7 @@ namespace SyraVo
       }
 
       LogFile.AppendToLog(1, "Parsing VCB catalog");
-      List<CCatalogDisk> backupDisks = ParseCatalog(catalonFile);
+      List<CCatalogDisk> backupDisks = ParseCatalog(catalogFile);
 
       LogFile.AppendToLog(1, "Creating file list");
       List<CFileToBackup> filesToBackup = new List<CFileToBackup>();

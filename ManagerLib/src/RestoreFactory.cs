@@ -295,12 +295,12 @@ namespace SyraVo
                     {
                         // The item is looked up under the lock and fired outside it. This is only
                         // valid because this thread is the only one that removes items.
-                        int completedIemId = map[completedEventID];
+                        int completedItemId = map[completedEventID];
 
                         RestoreItem completedItem;
                         lock (cur)
                         {
-                            completedItem = cur._items[completedIemId];
+                            completedItem = cur._items[completedItemId];
                         }
                         completedItem.FireEvent();
 
@@ -310,8 +310,8 @@ namespace SyraVo
                         lock (cur)
                         {
                             // remove this item from list
-                            cur._items[completedIemId].Dispose();
-                            cur._items.Remove(completedIemId);
+                            cur._items[completedItemId].Dispose();
+                            cur._items.Remove(completedItemId);
                         }
                     }
                 }
