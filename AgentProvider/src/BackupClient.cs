@@ -322,9 +322,7 @@ namespace AgentProvider
         {
             try
             {
-                // This sends the remote path through the same client call as DeleteLocal; only the
-                // error text differs.
-                _client.DeleteLocal(remotePath);
+                _client.DeleteRemote(remotePath);
             }
             catch (Exception e)
             {

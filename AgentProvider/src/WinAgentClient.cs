@@ -215,10 +215,9 @@ namespace AgentProvider
 
             string result = _gatheredText;
             result = result.Trim('\n', '\t', '\r', ' ');
-            // Splitting on both CR and LF leaves empty entries between CRLF pairs. Single-value
-            // commands therefore fail their length check whenever their output spans more than one
-            // line.
-            return result.Split('\n', '\r');
+            // A CR LF pair is one line break. Single-value commands fail their length check
+            // whenever their output spans more than one line.
+            return result.Split(new string[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
         }
 
         public string GetEnv(string env)
@@ -339,7 +338,7 @@ namespace AgentProvider
         {
             // Each line becomes an argument after the file name, and a lone "." ends the text. A
             // line that is itself "." would end the text early.
-            string[] lines = text.Split('\r', '\n');
+            string[] lines = text.Split(new string[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
 
             string[] data = new string[lines.Length + 2];
 

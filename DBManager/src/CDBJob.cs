@@ -576,8 +576,7 @@ namespace DBManager
 		/// <summary>
 		/// The interval is in milliseconds, truncated to whole seconds. For example, 60000 ms with
 		/// repeatNumber 5 gives a 300 s step, added until the time is at or past now. A step of
-		/// zero, such as an interval under 1000 ms or a repeat of 0, never advances, so the loop
-		/// does not end while the start is in the past.
+		/// zero, such as an interval under 1000 ms or a repeat of 0, gives latestRun itself.
 		/// </summary>
 		private DateTime CalulateNextRun( DateTime latestRun, int interval, int repeatNumber )
 		{
@@ -586,7 +585,7 @@ namespace DBManager
 
 			DateTime startTime = latestRun;
 			DateTime now = DateTime.Now;
-			while( startTime < now )
+			while( seconds > 0 && startTime < now )
 			{
 				startTime = startTime.AddSeconds( seconds );
 			}

@@ -429,7 +429,8 @@ namespace IxreRex
 					if ((sshPath.IndexOf(shortCandidate) == 0 && sshPath.Length > shortCandidate.Length && sshPath[shortCandidate.Length] == '/') ||
 						(sshPath.IndexOf(longCandidate) == 0 && sshPath.Length > longCandidate.Length && sshPath[longCandidate.Length] == '/'))
 					{
-						string fullName = "[" + ds.Name + "] " + sshPath.Substring(ds.ScPath.Length + 1);
+						int prefixLength = sshPath.IndexOf(shortCandidate + "/") == 0 ? shortCandidate.Length : longCandidate.Length;
+						string fullName = "[" + ds.Name + "] " + sshPath.Substring(prefixLength + 1);
 						return Create(datacenterRef, hostRef, ds.Ref, ds.Uuid, fullName);
 					}
 				}

@@ -405,7 +405,7 @@ namespace IxreRex
                         return new ResourcePool(mor.Value, info.Name);
                     default:
                         {
-                            throw new CommonException("Unknown inventory object '{0}:{1}'", mor.Value, mor.type);
+                            return null;
                         }
                 }
             }
@@ -959,12 +959,15 @@ namespace IxreRex
         /// </summary>
         public List<CEntity> GetAllEntities()
         {            
-            // Throws for any loaded object whose type CreateEntity does not know, such as a
-            // VirtualApp.
+            // Skips any loaded object whose type CreateEntity does not know, such as a VirtualApp.
             List<CEntity> entities = new List<CEntity>(_elements.Count);
             foreach (ManagedObjectReference mor in _elements.Keys)
             {
-                entities.Add(CreateEntity(mor));
+                CEntity entity = CreateEntity(mor);
+                if (entity != null)
+                {
+                    entities.Add(entity);
+                }
             }
             return entities;
         }

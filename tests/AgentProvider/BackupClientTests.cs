@@ -97,6 +97,21 @@ namespace Cyleno.Tests
 		}
 
 		[Fact]
+		public void RcmdBrowsesReadsAndWritesThisMachine()
+		{
+			File.WriteAllText(P("a.txt"), "one\r\ntwo");
+			Directory.CreateDirectory(P("sub"));
+			using (WinRcmdProtocol rcmd = ((IWinRcmdFactory)new CLocalAgentFactory((CLocalAgentOptions)Local())).StartRcmd("CylenoRcmdService"))
+			{
+				Assert.Equal(new[] { "sub", "a.txt" }, rcmd.BrowseDirectory(_dir).Select(f => f.Name));
+				Assert.Equal("one\ntwo", rcmd.ReadTextFile(P("a.txt")));
+				// a CR LF pair ends one line
+				rcmd.WriteTextFile(P("b.txt"), "one\r\ntwo");
+			}
+			Assert.Equal(new[] { "one", "two" }, File.ReadAllLines(P("b.txt")));
+		}
+
+		[Fact]
 		public void BackupOfMissingFileFailsAndLeavesArchive()
 		{
 			string file = P("disk.vmdk"), vbk = P("vm.vbk");

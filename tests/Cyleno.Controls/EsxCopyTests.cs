@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -115,6 +116,13 @@ namespace Cyleno.Tests
                 list.DDBuffer = new PublicBuffer();
                 list.ParentDirectoryNode = new ESXDirectoryNode(a);
                 list.Refresh(true);
+                // Cancel in the progress window once the file is complete: the file stays
+                EventHandler<FileCopyManager.CompleteFileCopyEventArgs> cancel = (s, e) => form.Invoke((Action)(() =>
+                {
+                    Form copy = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "frmCopyProcess");
+                    copy.GetType().GetMethod("btnCopyCancel_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(copy, new object[] { null, EventArgs.Empty });
+                }));
+                FileCopyManager.OnCompleteFileCopy += cancel;
                 Click((Control)list, "x.txt", "toolStripMenuItemContextCopy_Click");
                 Click((Control)list, "b", "toolStripMenuItemContextPaste_Click");
                 // Paste returns once the copy has started; its progress window closes at the end
@@ -123,6 +131,7 @@ namespace Cyleno.Tests
                     Thread.Sleep(100);
                     Application.DoEvents();
                 }
+                FileCopyManager.OnCompleteFileCopy -= cancel;
                 // The control's handler of the manager's static completion event outlives its form
                 typeof(FileCopyManager).GetEvent("OnCompleteFileCopy").RemoveEventHandler(null,
                     Delegate.CreateDelegate(typeof(EventHandler<FileCopyManager.CompleteFileCopyEventArgs>), (object)list, "CompleteFileCopy"));

@@ -113,6 +113,14 @@ namespace Cyleno.Tests.Catalogue
             CDBObjectsInJobs.GetAll(other);
             job2.Save();
             Assert.Empty(CDBObjectsInJobs.GetAll(new CDBManager(), job2).Cast<CDBObjectInJob>());
+
+            // a repeat with no step (count 0) gives the latest run as the next run instead of counting forever
+            schedule.RepeatSpecified = true;
+            schedule.RepeatNumber = 0;
+            job2.SetScheduleOptions(schedule);
+            System.Threading.Tasks.Task<string> next = System.Threading.Tasks.Task.Run(() => job2.GetNextRun());
+            Assert.True(next.Wait(10000));
+            Assert.Equal(schedule.LatestRun.ToShortDateString() + " " + schedule.LatestRun.ToLongTimeString(), next.Result);
         }
 
         [Fact]

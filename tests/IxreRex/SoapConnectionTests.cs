@@ -35,6 +35,8 @@ namespace Cyleno.Tests.SoapLayer
                 CVm vm = FindVm(conn, "vm1");
                 Assert.Equal("[ds1] vm1/vm1.vmx", vm.VmxFile.FullName);
                 Assert.Equal("/vmfs/volumes/" + vi.DatastoreUuid + "/vm1/vm1.vmx", vm.VmxFile.ScPath);
+                // a service-console path under the datastore's name names the same file
+                Assert.Equal("[ds1] vm1/vm1.vmx", CSoapPath.CreateFromSshPath("/vmfs/volumes/ds1/vm1/vm1.vmx", vm.Datastores, vm.VmxFile.DatacenterRef, vm.VmxFile.HostRef).FullName);
                 Assert.Equal("[ds1] vm1/vmware.log", vm.LogFiles.Single().FullName);
                 Assert.Equal(new[] { "[ds1] vm1/vm1.vmdk", "[ds1] vm1/vm1-flat.vmdk" }, vm.DiskLayouts.Single().Paths.Select(p => p.FullName));
                 Assert.Equal(VimApi.VirtualMachinePowerState.poweredOff, vm.PowerState);

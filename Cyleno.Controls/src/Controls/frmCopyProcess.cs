@@ -67,6 +67,10 @@ namespace Cyleno.Controls
         private string _totalPercentText = string.Empty;
         private DateTime _startCurrentCopyFileTime;
         private IFileInfo _currentCopyFile;
+        /// <summary>
+        /// Set when the current file reached 100 %, so a cancel after it keeps that file.
+        /// </summary>
+        private bool _currentFileComplete;
         private IDirectoryInfo _currentTargetDir;
         private string _currentNewFileName;
         private bool _greateHandle;
@@ -197,8 +201,9 @@ namespace Cyleno.Controls
                     _copyManager.OnCopyProcess -= CopyProgess;
                     _timer.Stop();
                     // On cancel or failure, the file that was being written is deleted from the
-                    // target. Delete errors are ignored because the copy is already ending.
-                    if (_cancel && _currentCopyFile != null)
+                    // target, unless it was complete. Delete errors are ignored because the copy
+                    // is already ending.
+                    if (_cancel && _currentCopyFile != null && !_currentFileComplete)
                     {
                         try
                         {
@@ -326,6 +331,7 @@ namespace Cyleno.Controls
             // at Progress 50 gives 1050 / 100 * 50 = 500, not 525. The loss is always under 100
             // bytes.
             _currentFileBytesCopied = e.CurrentCopyFile.Size / 100L * e.Progress;
+            _currentFileComplete = e.Progress == 100;
 
             //--Atualizar o campo do arquivo que está sendo copiado
             _lblSourceFileNameText = e.CurrentCopyFile.Host + ": " + e.CurrentCopyFile.FullName;
