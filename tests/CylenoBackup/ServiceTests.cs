@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Threading;
 using DBManager;
 using Cyleno.Tests.Engine;
@@ -62,6 +65,21 @@ namespace Cyleno.Tests.CylenoBackup
             manual.SetOptions(options);
             CDBJob deleted = Job(man, "deleted", CDBJob.EType.FileCopy, dst, due);
             deleted.Row.is_deleted = true;
+            // The service polls every 200 ms for a run to start, and a run that the licence
+            // refuses may end sooner (it is then not retried). A failure report goes to a mail
+            // server that turns it down after a second, which the run waits for.
+            TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
+            smtp.Start();
+            new Thread(() => RefuseMail(smtp)) { IsBackground = true }.Start();
+            CDBMailOptions stored = CDBMailOptions.Get(man);
+            CMailOptions mail = stored.MailOptions;
+            mail.Enabled = true;
+            mail.OnFailure = true;
+            mail.From = "backup@localhost";
+            mail.To = "admin@localhost";
+            mail.Server = "localhost";
+            mail.Port = ((IPEndPoint)smtp.LocalEndpoint).Port;
+            stored.MailOptions = mail;
             man.Save();
 
             string log = Path.Combine(_dir, "xdg", "Cyleno", "Backup", "ValdeVio.log");
@@ -87,6 +105,7 @@ namespace Cyleno.Tests.CylenoBackup
                 Assert.True(stopped, "the service did not stop");
                 Assert.Contains("service ValdeVio stopped", host.StandardOutput.ReadToEnd());
             }
+            smtp.Stop();
             Assert.Equal(1, CountLines(log, "Work completing"));
 
             CDBManager after = new CDBManager();
@@ -104,6 +123,24 @@ namespace Cyleno.Tests.CylenoBackup
             Assert.Empty(CDBJob.Get(after, later.Id).GetAllSesions());
             Assert.Empty(CDBJob.Get(after, manual.Id).GetAllSesions());
             Assert.Empty(CDBJob.Get(after, deleted.Id).GetAllSesions());
+        }
+
+        static void RefuseMail(TcpListener smtp)
+        {
+            byte[] refusal = Encoding.ASCII.GetBytes("554 not now\r\n");
+            try
+            {
+                while (true)
+                    using (TcpClient client = smtp.AcceptTcpClient())
+                    {
+                        Thread.Sleep(1000);
+                        client.GetStream().Write(refusal, 0, refusal.Length);
+                    }
+            }
+            catch (Exception)
+            {
+                // the listener is stopped
+            }
         }
 
         static int CountLines(string file, string text)
